@@ -1,0 +1,37 @@
+using System.Windows.Forms;
+using Torrimex.Navsuite.SharedLocalModules;
+using System.Timers;
+using Torrimex.Toolkit.Configuration;
+using Torrimex.Toolkit.LanguageTranslation;
+using Torrimex.Navsuite.SharedLocalModules.Configuration;
+using Torrimex.Navsuite.EventMediator;
+using Torrimex.Toolkit.ExceptionManagement;
+
+namespace Torrimex.Navsuite.Applications.Dialog
+{
+    class SimulateCip
+    {
+        private byte _Value;
+        private byte _ValueDO;
+
+        internal void SetScreenBacklightLevel(byte val)
+        {
+            _Value = val;
+        }
+
+        internal void SetScreenBacklightLevelDigitalOnly(byte val)
+        {
+            _ValueDO = val;
+        }
+
+        internal byte GetScreenBacklightLevel()
+        {
+            return (byte)(_Value - 2);
+        }
+
+        internal byte GetScreenBacklightLevelDigitalOnly()
+        {
+            return _ValueDO;
+        }
+    }
+}
