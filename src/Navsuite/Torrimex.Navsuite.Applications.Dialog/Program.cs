@@ -1,0 +1,7 @@
+namespace Torrimex.Navsuite.Applications.Dialog
+{
+    static class Program
+    {
+        static void Main() { }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Configuration;
+
+namespace Torrimex.Navsuite.Common
+{
+    /// <summary>
+    /// Typed access to the application configuration (App.config appSettings).
+    /// </summary>
+    public static class AppSettingsHelper
+    {
+        /// <summary>
+        /// The product variant the software runs on (setting "Product").
+        /// </summary>
+        public static ProductCode Product
+        {
+            get { return (ProductCode)Enum.Parse(typeof(ProductCode), Get("Product", ProductCode.CyvofenPC.ToString())); }
+        }
+
+        /// <summary>
+        /// Base name of the image resources (setting "ImageResourceBasePath").
+        /// </summary>
+        public static string ImageResourceBasePath
+        {
+            get { return Get("ImageResourceBasePath", "Torrimex.Navsuite.Images"); }
+        }
+
+        /// <summary>
+        /// Reads a setting, or the default when it is not set.
+        /// </summary>
+        internal static string Get(string key, string defaultValue)
+        {
+            string value = ConfigurationManager.AppSettings[key];
+            return string.IsNullOrEmpty(value) ? defaultValue : value;
+        }
+
+        /// <summary>
+        /// Resolves a folder setting: relative paths are taken from the program's folder.
+        /// </summary>
+        internal static string GetFolder(string key, string defaultValue)
+        {
+            return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Get(key, defaultValue));
+        }
+    }
+}
