@@ -5,7 +5,7 @@ using Torrimex.Navsuite.Common.UI;
 using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.Enumerations;
 using Torrimex.Navsuite.UI;
-using Torrimex.Navsuite.Common.ImageLoader;
+using Torrimex.Navsuite.ImageLoader;
 using Torrimex.Toolkit.LanguageTranslation;
 
 namespace Torrimex.Navsuite.Applications.Dialog

@@ -1,0 +1,104 @@
+// Stand-in for the Navsuite shell, the host program that shows the applications' panes on the display
+// and switches pages and applications; it is not rebuilt here. This window shows the Dialog application's
+// panes, gives them the current page, routes the keypad's arrow and Enter keys to them, and shows what a
+// pane asks for (it has no charts or radar to switch to).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Torrimex.Navsuite.Applications.Common;
+using Torrimex.Navsuite.Common.Enumerations;
+using Torrimex.Navsuite.Common.UI;
+using Torrimex.Toolkit.LanguageTranslation;
+
+namespace Torrimex.Navsuite.Applications.Dialog
+{
+    /// <summary>
+    /// The window that plays the Navsuite shell's part.
+    /// </summary>
+    public class NavsuiteShellForm : Form
+    {
+        private readonly DialogApplication _application;
+        private readonly Label _lblRequest = new Label();
+
+        public NavsuiteShellForm(DialogApplication application)
+        {
+            _application = application;
+            Text = "Navsuite";
+            ClientSize = new Size(1000, 720);
+            _lblRequest.Dock = DockStyle.Top;
+            _lblRequest.Height = 30;
+            _lblRequest.TextAlign = ContentAlignment.MiddleLeft;
+            application.PageSelectorPane.Dock = DockStyle.Fill;
+            application.PageSelectorPane.AddButtonStateChangedEventHandler(Pane_ButtonStateChanged);
+            Controls.Add(application.PageSelectorPane);
+            Controls.Add(_lblRequest);
+            ShowPage(PageDataController.PageKey + "01");
+        }
+
+        /// <summary>
+        /// What the panes ask for: "Page|PageNN" shows that page.
+        /// </summary>
+        private void Pane_ButtonStateChanged(object sender, MultiChangedEventArgs e)
+        {
+            string[] request = e.EventTemplate.DomainData.Split('|');
+            if (request[0] == "Page")
+            {
+                ShowPage(request[1]);
+            }
+        }
+
+        /// <summary>
+        /// Makes a page the current one: the page selector is given its key, layout, panes and
+        /// instruments bar, and the window shows its title.
+        /// </summary>
+        private void ShowPage(string pageId)
+        {
+            Dictionary<string, string> settings = PageDataController.Instance.GetAllSettingsForPage(pageId);
+            PageSelectorPaneForm pane = _application.PageSelectorPane;
+            pane.AppPageID = pageId;
+            pane.AppPageLayout = (DisplayType)Enum.Parse(typeof(DisplayType), settings["DisplayType"]);
+            pane.InstrumentsBarOn = bool.Parse(settings["InstrumentsBarOn"]);
+            pane.Panes = settings["Apps"].Split(',').Where(a => a.Length > 0)
+                .Select(a => (PaneBaseControl)new PagePane((ApplicationType)Enum.Parse(typeof(ApplicationType), a))).ToArray();
+            _lblRequest.Text = LT.Get("Page") + ": " + settings["Title"];
+        }
+
+        /// <summary>
+        /// The keypad: arrow keys move the focus of the pane, Enter presses what has the focus.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            PaneBaseControl pane = _application.PageSelectorPane;
+            switch (keyData)
+            {
+                case Keys.Left:
+                case Keys.Right:
+                case Keys.Up:
+                case Keys.Down:
+                    return pane.PanEvent(keyData);
+                case Keys.Enter:
+                    IFocusable focus = pane.GetFocusManager().GetFocus();
+                    if (focus != null)
+                    {
+                        focus.Press();
+                        return true;
+                    }
+                    break;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        /// <summary>
+        /// A pane of the current page, which the shell would show: it stands for its application.
+        /// </summary>
+        private class PagePane : PaneBaseControl
+        {
+            public PagePane(ApplicationType applicationType)
+            {
+                _applicationType = applicationType;
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Torrimex.Navsuite.Common.UI
+{
+    /// <summary>
+    /// State of a MultiButton. Disabled and Inactive buttons do not react to a press.
+    /// </summary>
+    public enum ButtonState
+    {
+        ButtonDefault,
+        Enabled,
+        Disabled,
+        Active,
+        Inactive,
+        Released,
+        UpShort
+    }
+}

@@ -1,0 +1,119 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Torrimex.Navsuite.Common.UI
+{
+    /// <summary>
+    /// Base class of the dialogs shown over a pane: a key, a title, a soft-key menu of its own that
+    /// takes the place of the pane's menu while the dialog is open, and a back panel for its content.
+    /// </summary>
+    public class NavDialog : UserControl
+    {
+        private const int Margin = 8;
+
+        /// <summary>
+        /// The panel the dialog's content goes on.
+        /// </summary>
+        protected Panel _backPanel;
+
+        /// <summary>
+        /// The region of the back panel free for content.
+        /// </summary>
+        protected Rectangle _availableRegion;
+
+        protected Theme _currentTheme;
+
+        private readonly string _key;
+        private readonly Label _titleLabel;
+        private SoftKeyMenu _dialogMenu;
+
+        public NavDialog(string key)
+        {
+            _key = key;
+            Name = key;
+            _backPanel = new Panel();
+            _backPanel.Dock = DockStyle.Fill;
+            _titleLabel = new Label();
+            _titleLabel.Dock = DockStyle.Top;
+            _titleLabel.Height = 36;
+            _titleLabel.TextAlign = ContentAlignment.MiddleCenter;
+            Controls.Add(_backPanel);
+            Controls.Add(_titleLabel);
+            _backPanel.Resize += delegate { SetAvailableRegion(); };
+        }
+
+        /// <summary>
+        /// The key the dialog is registered, opened and closed by.
+        /// </summary>
+        public string Key
+        {
+            get { return _key; }
+        }
+
+        public string DialogTitle
+        {
+            get { return _titleLabel.Text; }
+            set { _titleLabel.Text = value; }
+        }
+
+        public SoftKeyMenu DialogMenu
+        {
+            get { return _dialogMenu; }
+            set { _dialogMenu = value; }
+        }
+
+        public Theme CurrentTheme
+        {
+            set
+            {
+                _currentTheme = value;
+                RefreshTheme();
+            }
+        }
+
+        /// <summary>
+        /// Applies the current theme to the dialog and its menu.
+        /// </summary>
+        protected virtual void RefreshTheme()
+        {
+            BackColor = _backPanel.BackColor = _currentTheme.GetColor("DialogBackColor");
+            _titleLabel.BackColor = _currentTheme.GetColor("DialogTitleBackColor");
+            _titleLabel.ForeColor = _currentTheme.GetColor("DialogTitleForeColor");
+            _titleLabel.Font = _currentTheme.GetFont("DialogTitleFont");
+            if (_dialogMenu != null)
+            {
+                _dialogMenu.CurrentTheme = _currentTheme;
+            }
+        }
+
+        /// <summary>
+        /// The controls whose children take the focus while the dialog is open.
+        /// </summary>
+        public Control[] GetFocusableControls()
+        {
+            return new Control[] { _backPanel, _dialogMenu };
+        }
+
+        public IFocusPolicy GetFocusPolicy()
+        {
+            return new FocusPolicy2D();
+        }
+
+        /// <summary>
+        /// Puts the focus on the dialog's menu.
+        /// </summary>
+        public void InitFocus(FocusManager focusManager)
+        {
+            if (_dialogMenu != null && _dialogMenu.CurrentPanel != null)
+            {
+                _dialogMenu.CurrentPanel.SetFocus();
+            }
+        }
+
+        private void SetAvailableRegion()
+        {
+            _availableRegion = new Rectangle(Margin, Margin,
+                System.Math.Max(0, _backPanel.ClientSize.Width - 2 * Margin), System.Math.Max(0, _backPanel.ClientSize.Height - 2 * Margin));
+        }
+    }
+}
