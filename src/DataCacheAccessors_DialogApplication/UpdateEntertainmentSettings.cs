@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using Torrimex.Navsuite.DataCaching;
-using Torrimex.Navsuite.Common.Event;
 using Torrimex.Navsuite.Data.GlobalData;
 
 namespace Torrimex.Navsuite.Applications.Dialog.SetUp.DataCacheAccessors

@@ -57,5 +57,24 @@ namespace Torrimex.Toolkit.LanguageTranslation
             _currentLanguage = language;
             _texts = texts;
         }
+
+        private static readonly System.Globalization.NumberFormatInfo _numberFmt = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
+
+        /// <summary>
+        /// The format of the numbers shown and typed: the invariant format with the chosen decimal separator.
+        /// </summary>
+        public static System.Globalization.NumberFormatInfo NumberFmt
+        {
+            get { return _numberFmt; }
+        }
+
+        /// <summary>
+        /// The decimal separator of the numbers shown and typed.
+        /// </summary>
+        public static string DecimalSeparator
+        {
+            get { return _numberFmt.NumberDecimalSeparator; }
+            set { _numberFmt.NumberDecimalSeparator = value; }
+        }
     }
 }

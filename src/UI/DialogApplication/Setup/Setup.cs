@@ -173,7 +173,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 				case DistanceUnitsLarge.NauticalMiles:
 					unitsString = "Nautical Miles";
 					break;
-				case DistanceUnitsLarge.StatuteMiles:
+				case DistanceUnitsLarge.Miles:
 					unitsString = "Statute Miles";
 					break;
 			}
@@ -236,10 +236,10 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 			string unitsString = string.Empty;
 			switch (temperatureCategory)
 			{
-				case TemperatureUnits.DegreesFarenheit:
+				case TemperatureUnits.Fahrenheit:
 					unitsString = "Degrees Fahrenheit";
 					break;
-				case TemperatureUnits.DegreesCelsius:
+				case TemperatureUnits.Celsius:
 					unitsString = "Degrees Celsius";
 					break;
 			}
@@ -305,10 +305,10 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 				case SpeedUnits.Knots:
 					unitsString = "Knots";
 					break;
-				case SpeedUnits.MilesPerHour:
+				case SpeedUnits.MPH:
 					unitsString = "Mile per Hour";
 					break;
-				case SpeedUnits.KilometersPerHour:
+				case SpeedUnits.KPH:
 					unitsString = "Kilometers per hour";
 					break;
 			}

@@ -407,7 +407,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 						aisFilteringVal = Distance.Meters(currentAIS.FilterDistanceMax).InKM;
                         aisFilterByDistText = "(0" + LT.DecimalSeparator + "02-555 " + localUnits + ")"; 
 					} break;
-				case DistanceUnitsLarge.StatuteMiles:
+				case DistanceUnitsLarge.Miles:
 					{
 						navMin = new decimal(1,0,0,false,2); 
 						navMax = 1;
