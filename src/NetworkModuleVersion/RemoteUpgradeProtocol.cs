@@ -31,6 +31,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.NetworkModuleVersion
 			dataToSend = ASCIIEncoding.ASCII.GetBytes("CLOSE");
 			udpClient.Send(dataToSend,dataToSend.Length,new IPEndPoint(IPAddress.Loopback,LocalPort));
 			listenThread.Join();
+			udpClient.Close();
 		}
 		
 		public void SendDiscovery()
@@ -39,7 +40,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.NetworkModuleVersion
 			sendData += "HELLO" + "\n";
 			byte[] dataToSend;
 			dataToSend=ASCIIEncoding.ASCII.GetBytes(sendData);
-			udpClient.Send(dataToSend,dataToSend.Length,new IPEndPoint(IPAddress.Broadcast,TargetPort));
+			udpClient.Send(dataToSend,dataToSend.Length,new IPEndPoint(AppSettingsHelper.NetworkModuleDiscoveryAddress,TargetPort));
 		}
 
 		public class RemoteClient

@@ -45,7 +45,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.NetworkModuleVersion
             {
                 string[] items = new string[] { address, args.platform, args.osVersion, args.upgraderVersion };
                 ListViewItem lvitem = new ListViewItem(items);
-                lvitem.SubItems[0].Name = address;
+                lvitem.Name = address;
                 lstNetworkDevices.Items.Add(lvitem);
             }
         }

@@ -40,5 +40,22 @@ namespace Torrimex.Navsuite.Common
         {
             return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Get(key, defaultValue));
         }
+
+        /// <summary>
+        /// Backlight levels are kept by a simulation instead of the CIP (setting "DebugBacklight", true or false).
+        /// </summary>
+        public static bool DebugBacklight
+        {
+            get { return bool.Parse(Get("DebugBacklight", bool.FalseString)); }
+        }
+
+        /// <summary>
+        /// Address the network-module discovery is sent to (setting "NetworkModuleDiscoveryAddress");
+        /// the broadcast address when not set.
+        /// </summary>
+        public static System.Net.IPAddress NetworkModuleDiscoveryAddress
+        {
+            get { return System.Net.IPAddress.Parse(Get("NetworkModuleDiscoveryAddress", System.Net.IPAddress.Broadcast.ToString())); }
+        }
     }
 }

@@ -1,9 +1,7 @@
 using System.Windows.Forms;
 using Torrimex.Navsuite.SharedLocalModules;
 using System.Timers;
-using Torrimex.Toolkit.Configuration;
 using Torrimex.Toolkit.LanguageTranslation;
-using Torrimex.Navsuite.SharedLocalModules.Configuration;
 using Torrimex.Navsuite.EventMediator;
 using Torrimex.Toolkit.ExceptionManagement;
 
