@@ -12,6 +12,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
         static void Main()
         {
             Application.EnableVisualStyles();
+            Application.AddMessageFilter(new ServiceKeys());
             Application.Run(new NavsuiteShellForm(new DialogApplication()));
         }
     }
