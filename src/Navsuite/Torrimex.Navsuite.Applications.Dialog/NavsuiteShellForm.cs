@@ -66,11 +66,17 @@ namespace Torrimex.Navsuite.Applications.Dialog
         }
 
         /// <summary>
-        /// The keypad: arrow keys move the focus of the pane, Enter presses what has the focus.
+        /// The keypad: arrow keys move the focus of the pane, Enter presses what has the focus; a text or
+        /// list box being edited keeps its keys.
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             PaneBaseControl pane = _application.PageSelectorPane;
+            Control target = Control.FromHandle(msg.HWnd);
+            if (target is TextBoxBase || target is ComboBox)
+            {
+                return base.ProcessCmdKey(ref msg, keyData);
+            }
             switch (keyData)
             {
                 case Keys.Left:
