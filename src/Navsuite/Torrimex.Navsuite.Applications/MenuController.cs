@@ -20,7 +20,7 @@ namespace Torrimex.Navsuite.Applications
 
         public MenuController()
         {
-            _definitions.Load(Path.Combine(AppSettingsHelper.GetFolder("MenuFolder", "Data"), "Menus.xml"));
+            _definitions.Load(Path.Combine(AppSettingsHelper.ShippedDataFolder, "Menus.xml"));
         }
 
         /// <summary>

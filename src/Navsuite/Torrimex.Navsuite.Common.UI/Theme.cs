@@ -62,7 +62,7 @@ namespace Torrimex.Navsuite.Common.UI
             {
                 if (_default == null)
                 {
-                    _default = new Theme(Path.Combine(AppSettingsHelper.GetFolder("ThemeFolder", "Data"), "Theme.xml"));
+                    _default = new Theme(Path.Combine(AppSettingsHelper.ShippedDataFolder, "Theme.xml"));
                 }
                 return _default;
             }

@@ -34,6 +34,14 @@ namespace Torrimex.Navsuite.Common
         }
 
         /// <summary>
+        /// The folder of the data shipped with the program (menus, theme, texts, default data sets).
+        /// </summary>
+        internal static string ShippedDataFolder
+        {
+            get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"); }
+        }
+
+        /// <summary>
         /// Resolves a folder setting: relative paths are taken from the program's folder.
         /// </summary>
         internal static string GetFolder(string key, string defaultValue)

@@ -64,7 +64,7 @@ namespace Torrimex.Navsuite.DataCaching
                     string path = GetPath(dataSetType);
                     if (!File.Exists(path))
                     {
-                        path = Path.Combine(AppSettingsHelper.GetFolder("DefaultDataFolder", Path.Combine("Data", "Defaults")), dataSetType.Name + ".xml");
+                        path = Path.Combine(AppSettingsHelper.ShippedDataFolder, "Defaults", dataSetType.Name + ".xml");
                     }
                     if (File.Exists(path))
                     {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Torrimex.Navsuite.Common;
@@ -12,7 +11,6 @@ namespace Torrimex.Toolkit.LanguageTranslation
     public static class LT
     {
         private static Dictionary<string, string> _texts;
-        private static string _currentLanguage;
 
         /// <summary>
         /// The text of a key in the current language, or the key itself.
@@ -42,7 +40,7 @@ namespace Torrimex.Toolkit.LanguageTranslation
         private static void LoadLanguage(string language)
         {
             var texts = new Dictionary<string, string>();
-            string path = Path.Combine(AppSettingsHelper.GetFolder("LanguageFolder", "Data"), "Strings." + language + ".txt");
+            string path = Path.Combine(AppSettingsHelper.ShippedDataFolder, "Strings." + language + ".txt");
             if (File.Exists(path))
             {
                 foreach (string line in File.ReadAllLines(path))
@@ -50,11 +48,10 @@ namespace Torrimex.Toolkit.LanguageTranslation
                     int tab = line.IndexOf('\t');
                     if (tab > 0)
                     {
-                        texts[line.Substring(0, tab)] = line.Substring(tab + 1).Replace("\\n", Environment.NewLine);
+                        texts[line.Substring(0, tab)] = line.Substring(tab + 1);
                     }
                 }
             }
-            _currentLanguage = language;
             _texts = texts;
         }
 
