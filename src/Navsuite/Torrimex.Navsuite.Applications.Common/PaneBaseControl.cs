@@ -139,6 +139,22 @@ namespace Torrimex.Navsuite.Applications.Common
             SetFocusableControls();
             return dialog;
         }
+
+        /// <summary>
+        /// A control of the open dialogs, found by its name; null when none has it.
+        /// </summary>
+        public Control GetControl(string name)
+        {
+            foreach (NavDialog dialog in _openDialogs)
+            {
+                Control[] found = dialog.Controls.Find(name, true);
+                if (found.Length > 0)
+                {
+                    return found[0];
+                }
+            }
+            return null;
+        }
         #endregion
 
         #region Focus

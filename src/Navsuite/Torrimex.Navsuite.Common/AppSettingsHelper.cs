@@ -65,5 +65,120 @@ namespace Torrimex.Navsuite.Common
         {
             get { return System.Net.IPAddress.Parse(Get("NetworkModuleDiscoveryAddress", System.Net.IPAddress.Broadcast.ToString())); }
         }
+
+        /// <summary>
+        /// An AIS receiver is fitted (setting "AIS", true or false).
+        /// </summary>
+        public static bool AIS
+        {
+            get { return bool.Parse(Get("AIS", bool.FalseString)); }
+        }
+
+        /// <summary>
+        /// The AIS simulation may be switched on in System Setup (setting "ShowAISSimulateOption", true or false).
+        /// </summary>
+        public static bool ShowAISSimulateOption
+        {
+            get { return bool.Parse(Get("ShowAISSimulateOption", bool.FalseString)); }
+        }
+
+        /// <summary>
+        /// The product has a feature (setting "Features": the feature codes, e.g. "+AP+DS").
+        /// </summary>
+        public static bool Feature(string featureCode)
+        {
+            return Get("Features", string.Empty).Contains(featureCode);
+        }
+
+        /// <summary>
+        /// A mouse is connected, so the scroll buttons are shown (setting "IsMouseConnected", true or false).
+        /// </summary>
+        public static bool IsMouseConnected
+        {
+            get { return bool.Parse(Get("IsMouseConnected", bool.TrueString)); }
+        }
+
+        private static bool? _useSimNet;
+
+        /// <summary>
+        /// The SimNet bus is used (setting "UseSimNet", true or false); the program may switch it off.
+        /// </summary>
+        public static bool UseSimNet
+        {
+            get { return _useSimNet ?? bool.Parse(Get("UseSimNet", bool.TrueString)); }
+            set { _useSimNet = value; }
+        }
+
+        /// <summary>
+        /// The OP30 keypads are not looked for (setting "IgnoreOP30", true or false).
+        /// </summary>
+        public static bool IgnoreOP30
+        {
+            get { return bool.Parse(Get("IgnoreOP30", bool.FalseString)); }
+        }
+
+        /// <summary>
+        /// Folder of the radar's log files (setting "RadarLogFileLocation"); relative to the program's folder.
+        /// </summary>
+        public static string RadarLogFileLocation
+        {
+            get { return GetFolder("RadarLogFileLocation", "RadarLogs"); }
+        }
+
+        /// <summary>
+        /// Name of the radar's upgrade file on a removable drive (setting "RadarUpgradeFile").
+        /// </summary>
+        public static string RadarUpgradeFile
+        {
+            get { return Get("RadarUpgradeFile", "RadarUpgrade.bin"); }
+        }
+
+        /// <summary>
+        /// Name of the sounder's upgrade file on a removable drive (setting "SounderUpgradeFile").
+        /// </summary>
+        public static string SounderUpgradeFile
+        {
+            get { return Get("SounderUpgradeFile", "SounderUpgrade.bin"); }
+        }
+
+        /// <summary>
+        /// Path of the C-Map chart manager program (setting "ChartManagerPath").
+        /// </summary>
+        public static string ChartManagerPath
+        {
+            get { return Get("ChartManagerPath", string.Empty); }
+        }
+
+        /// <summary>
+        /// Path of the device spy program (setting "DeviceSpyPath").
+        /// </summary>
+        public static string DeviceSpyPath
+        {
+            get { return Get("DeviceSpyPath", string.Empty); }
+        }
+
+        /// <summary>
+        /// Regular expression of the channels the channel diagnostics dump (setting "ChannelDumpFilter").
+        /// </summary>
+        public static string ChannelDumpFilter
+        {
+            get { return Get("ChannelDumpFilter", ".*"); }
+        }
+
+        /// <summary>
+        /// Free space, in bytes, below which a disk counts as full (setting "LowDiskSpace").
+        /// </summary>
+        public static long LowDiskSpace
+        {
+            get { return long.Parse(Get("LowDiskSpace", "104857600")); }
+        }
+
+        /// <summary>
+        /// Multicast address of the event mediator (setting "EventMediatorMulticastAddress").
+        /// </summary>
+        public static System.Net.IPAddress EventMediatorMulticastAddress
+        {
+            get { return System.Net.IPAddress.Parse(Get("EventMediatorMulticastAddress", "239.255.50.1")); }
+        }
     }
 }

@@ -15,6 +15,25 @@ namespace Torrimex.Navsuite.UI
     public enum ApplicationDialogMenu
     {
         DialogSavePageConfirm,
-        DialogPageEdit
+        DialogPageEdit,
+        AISFilterByType,
+        AISList,
+        AISMessagesDetail,
+        AISMessagesList,
+        AISSourcesDetail,
+        ChooseImageMenu,
+        CopyMediaMenu,
+        DeleteLogFileMenu,
+        EditMediaMusicMenu,
+        EditMediaVideoMenu,
+        EntertainmentSetupMenu,
+        GroupRepetitionInterval,
+        KeypadControllerMenu,
+        NmeaConfigFileMenu,
+        SetMediaLocationMenu,
+        SoftwareVersionInfo,
+        TimeZoneSetupMenu,
+        UpgradeProgressCMap,
+        UpgradeRemoteHardware
     }
 }

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Torrimex.Navsuite.Common;
 
 namespace Torrimex.Toolkit.LanguageTranslation
@@ -10,7 +12,10 @@ namespace Torrimex.Toolkit.LanguageTranslation
     /// </summary>
     public static class LT
     {
+        private const string StringsPrefix = "Strings.";
+
         private static Dictionary<string, string> _texts;
+        private static string _currentLanguage;
 
         /// <summary>
         /// The text of a key in the current language, or the key itself.
@@ -23,6 +28,63 @@ namespace Torrimex.Toolkit.LanguageTranslation
             }
             string text;
             return Texts.TryGetValue(key, out text) ? text : key;
+        }
+
+        /// <summary>
+        /// The text of an enum value's name.
+        /// </summary>
+        public static string Get(Enum value)
+        {
+            return Get(value.ToString());
+        }
+
+        /// <summary>
+        /// The text of a key marked optional by a leading '@': the key without its mark where no text is given.
+        /// </summary>
+        public static string GetOptional(string key)
+        {
+            string text;
+            return Texts.TryGetValue(key, out text) ? text : key.TrimStart('@');
+        }
+
+        /// <summary>
+        /// The text shown where a value is missing.
+        /// </summary>
+        public static string NoValue
+        {
+            get { return Get("N/A"); }
+        }
+
+        /// <summary>
+        /// The language of the texts.
+        /// </summary>
+        public static string CurrentLanguage
+        {
+            get
+            {
+                if (_texts == null)
+                {
+                    LoadLanguage(AppSettingsHelper.Get("Language", "English-US"));
+                }
+                return _currentLanguage;
+            }
+        }
+
+        /// <summary>
+        /// The languages that have a strings file.
+        /// </summary>
+        public static List<string> GetAvailableLanguages()
+        {
+            return Directory.GetFiles(AppSettingsHelper.ShippedDataFolder, StringsPrefix + "*.txt")
+                .Select(path => Path.GetFileNameWithoutExtension(path).Substring(StringsPrefix.Length)).OrderBy(l => l).ToList();
+        }
+
+        /// <summary>
+        /// Shows the texts in another language from now on.
+        /// </summary>
+        public static void SetLanguage(string language)
+        {
+            LoadLanguage(language);
         }
 
         private static Dictionary<string, string> Texts
@@ -40,7 +102,7 @@ namespace Torrimex.Toolkit.LanguageTranslation
         private static void LoadLanguage(string language)
         {
             var texts = new Dictionary<string, string>();
-            string path = Path.Combine(AppSettingsHelper.ShippedDataFolder, "Strings." + language + ".txt");
+            string path = Path.Combine(AppSettingsHelper.ShippedDataFolder, StringsPrefix + language + ".txt");
             if (File.Exists(path))
             {
                 foreach (string line in File.ReadAllLines(path))
@@ -53,6 +115,7 @@ namespace Torrimex.Toolkit.LanguageTranslation
                 }
             }
             _texts = texts;
+            _currentLanguage = language;
         }
 
         private static readonly System.Globalization.NumberFormatInfo _numberFmt = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
