@@ -1,4 +1,7 @@
+using System;
 using Torrimex.Navsuite.Common;
+using Torrimex.Navsuite.SharedLocalModules.AIS;
+using Torrimex.Navsuite.Stubs;
 
 namespace Torrimex.Navsuite.SharedLocalModules
 {
@@ -8,6 +11,7 @@ namespace Torrimex.Navsuite.SharedLocalModules
     public static class SharedModuleManager
     {
         private static readonly UIModeHandler _uiModeHandler = new UIModeHandler();
+        private static readonly Lazy<AISHandler> _aisHandler = new Lazy<AISHandler>(StartAIS);
 
         /// <summary>
         /// Holder of the current UI interaction mode.
@@ -15,6 +19,22 @@ namespace Torrimex.Navsuite.SharedLocalModules
         public static UIModeHandler UIModeHandler
         {
             get { return _uiModeHandler; }
+        }
+
+        /// <summary>
+        /// The AIS module, fed by the AIS receiver from its first use on.
+        /// </summary>
+        public static AISHandler AISHandler
+        {
+            get { return _aisHandler.Value; }
+        }
+
+        private static AISHandler StartAIS()
+        {
+            AISReceiver receiver = new AISReceiver(AISReceiver.DefaultTargetsFile);
+            AISHandler handler = new AISHandler(receiver);
+            receiver.Start();
+            return handler;
         }
     }
 
