@@ -29,6 +29,15 @@ namespace Torrimex.Navsuite.Common.UI
     }
 
     /// <summary>
+    /// Named dimensions (pixels) of the theme.
+    /// </summary>
+    public enum ThemeDimension
+    {
+        ScrollButtonDimension,
+        DialogScrollSpacing
+    }
+
+    /// <summary>
     /// UI theme: colours, fonts, images, sizes and locations by key, read from Data/Theme.xml.
     /// The theme has no art: an image is a blank placeholder of the colour the theme gives it.
     /// </summary>
@@ -113,6 +122,11 @@ namespace Torrimex.Navsuite.Common.UI
         {
             string[] parts = GetValue("Size", size.ToString(), "100,100").Split(',');
             return new Size(int.Parse(parts[0]), int.Parse(parts[1]));
+        }
+
+        public int GetDimension(ThemeDimension dimension)
+        {
+            return int.Parse(GetValue("Dimension", dimension.ToString(), "0"));
         }
 
         private string GetValue(string kind, string key, string defaultValue)

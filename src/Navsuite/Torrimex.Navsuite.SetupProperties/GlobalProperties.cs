@@ -744,11 +744,12 @@ namespace Torrimex.Navsuite.SetupProperties
         }
 
         /// <summary>
-        /// The tracks record vessel tracks setting.
+        /// The tracks record vessel tracks setting; set by the data cache server's TrackCmd.
         /// </summary>
         public bool TracksRecordVesselTracks
         {
             get { return Get<bool>(); }
+            internal set { Set(value, new TracksRecordVesselTracksChangedEventArgs(value)); }
         }
 
         /// <summary>
