@@ -1,7 +1,10 @@
 // Stand-in for the network modules (radar, sounder, SimNet gateway devices) that answer the discovery of
-// RemoteUpgradeProtocol: it listens for "HELLO" on UDP port 49500 of the loopback address and answers
-// "SYSTEM INFO" with the versions of each module named in NetworkModules.txt, each from that module's own
-// loopback address. Run: mono NavsuiteStubs.exe [modules file]
+// RemoteUpgradeProtocol and of the remote-upgrade library: it listens for "HELLO" on UDP port 49500 of the
+// loopback address and answers "SYSTEM INFO" with the versions and serial number of each module named in
+// NetworkModules.txt, each from that module's own loopback address. Each module takes an upgrade file on
+// TCP port 49501 of its address ("UPGRADE <length>" line, then the file): the file's first line is the
+// version of the software it carries, which the module then reports as its OS version (in memory).
+// Run: mono NavsuiteStubs.exe [modules file]
 
 using System;
 using System.Collections.Generic;
@@ -21,12 +24,14 @@ namespace Torrimex.Navsuite.Stubs
         private const int TargetPort = 49500;
 
         private readonly UdpClient _listener;
-        private readonly List<KeyValuePair<UdpClient, byte[]>> _modules = new List<KeyValuePair<UdpClient, byte[]>>();
+        private const int UpgradePort = 49501;
+
+        private readonly List<Module> _modules = new List<Module>();
         private readonly Thread _thread;
 
         /// <summary>
         /// Starts answering for the modules of a file (lines "address, platform, OS version, upgrader
-        /// version" separated by tabs; lines beginning with # are comments).
+        /// version, serial number" separated by tabs; lines beginning with # are comments).
         /// </summary>
         public NetworkModuleStandIn(string modulesFile)
         {
@@ -36,10 +41,7 @@ namespace Torrimex.Navsuite.Stubs
                 {
                     continue;
                 }
-                string[] fields = line.Split('\t');
-                UdpClient module = new UdpClient(new IPEndPoint(IPAddress.Parse(fields[0]), 0));
-                string reply = "SYSTEM INFO\n" + fields[2] + "\n" + fields[3] + "\n" + fields[1];
-                _modules.Add(new KeyValuePair<UdpClient, byte[]>(module, Encoding.ASCII.GetBytes(reply)));
+                _modules.Add(new Module(line.Split('\t')));
             }
             _listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, TargetPort));
             _thread = new Thread(Listen) { IsBackground = true, Name = "NetworkModuleStandIn" };
@@ -60,9 +62,9 @@ namespace Torrimex.Navsuite.Stubs
         public void Dispose()
         {
             _listener.Close();
-            foreach (KeyValuePair<UdpClient, byte[]> module in _modules)
+            foreach (Module module in _modules)
             {
-                module.Key.Close();
+                module.Close();
             }
             _thread.Join(1000);
         }
@@ -77,9 +79,9 @@ namespace Torrimex.Navsuite.Stubs
                     string request = Encoding.ASCII.GetString(_listener.Receive(ref sender));
                     if (request.Split('\n')[0] == "HELLO")
                     {
-                        foreach (KeyValuePair<UdpClient, byte[]> module in _modules)
+                        foreach (Module module in _modules)
                         {
-                            module.Key.Send(module.Value, module.Value.Length, sender);
+                            module.Answer(sender);
                         }
                     }
                 }
@@ -91,6 +93,94 @@ namespace Torrimex.Navsuite.Stubs
             catch (ObjectDisposedException)
             {
                 // The listener was closed.
+            }
+        }
+
+        /// <summary>
+        /// One module: answers the discovery from its address and takes upgrade files there.
+        /// </summary>
+        private class Module
+        {
+            private readonly UdpClient _udp;
+            private readonly TcpListener _upgrades;
+            private readonly string[] _fields;
+
+            public Module(string[] fields)
+            {
+                _fields = fields;
+                IPAddress address = IPAddress.Parse(fields[0]);
+                _udp = new UdpClient(new IPEndPoint(address, 0));
+                _upgrades = new TcpListener(address, UpgradePort);
+                _upgrades.Start();
+                new Thread(TakeUpgrades) { IsBackground = true, Name = "NetworkModuleUpgrade" }.Start();
+            }
+
+            public void Answer(IPEndPoint discoverer)
+            {
+                string serial = _fields.Length > 4 ? _fields[4] : string.Empty;
+                byte[] reply = Encoding.ASCII.GetBytes("SYSTEM INFO\n" + _fields[2] + "\n" + _fields[3] + "\n" + _fields[1] + "\n" + serial);
+                _udp.Send(reply, reply.Length, discoverer);
+            }
+
+            public void Close()
+            {
+                _udp.Close();
+                _upgrades.Stop();
+            }
+
+            private void TakeUpgrades()
+            {
+                try
+                {
+                    while (true)
+                    {
+                        using (TcpClient client = _upgrades.AcceptTcpClient())
+                        try
+                        {
+                            NetworkStream stream = client.GetStream();
+                            byte[] image = new byte[int.Parse(ReadLine(stream).Split(' ')[1])];
+                            for (int read = 0; read < image.Length;)
+                            {
+                                int count = stream.Read(image, read, image.Length - read);
+                                if (count == 0)
+                                {
+                                    throw new IOException("The upgrade file was cut short");
+                                }
+                                read += count;
+                            }
+                            string version = Encoding.ASCII.GetString(image).Split('\n')[0].Trim();
+                            string answer = version.Length > 0 ? "DONE " + version : "FAIL The upgrade file names no version";
+                            if (version.Length > 0)
+                            {
+                                _fields[2] = version;
+                            }
+                            byte[] bytes = Encoding.ASCII.GetBytes(answer + "\n");
+                            stream.Write(bytes, 0, bytes.Length);
+                        }
+                        catch (IOException)
+                        {
+                            // The sender went away: the module keeps its software.
+                        }
+                    }
+                }
+                catch (SocketException)
+                {
+                    // The listener was stopped.
+                }
+                catch (ObjectDisposedException)
+                {
+                    // The listener was stopped.
+                }
+            }
+
+            private static string ReadLine(Stream stream)
+            {
+                StringBuilder line = new StringBuilder();
+                for (int b = stream.ReadByte(); b >= 0 && b != '\n'; b = stream.ReadByte())
+                {
+                    line.Append((char)b);
+                }
+                return line.ToString();
             }
         }
 

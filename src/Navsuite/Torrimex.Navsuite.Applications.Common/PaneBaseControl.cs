@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.Enumerations;
 using Torrimex.Navsuite.Common.UI;
+using Torrimex.Toolkit.LanguageTranslation;
 
 namespace Torrimex.Navsuite.Applications.Common
 {
@@ -154,6 +156,102 @@ namespace Torrimex.Navsuite.Applications.Common
                 }
             }
             return null;
+        }
+        #endregion
+
+        #region Messages
+        /// <summary>
+        /// Key of the message dialogs shown over the pane.
+        /// </summary>
+        public const string MessageDialogKey = "Message";
+
+        /// <summary>
+        /// Shows a message over the pane with up to two buttons in its menu. A button closes it and calls
+        /// the response delegate: Confirmed for the top button, not for the bottom one.
+        /// </summary>
+        /// <param name="message">The text shown.</param>
+        /// <param name="title">The dialog's title.</param>
+        /// <param name="topButtonText">Text of the top (confirming) button; none when empty.</param>
+        /// <param name="bottomButtonText">Text of the bottom button; none when empty.</param>
+        /// <param name="response">Called with the answer; may be null.</param>
+        /// <param name="showButtons">false: no buttons, the code closes the message.</param>
+        public void ShowMessage(string message, string title, string topButtonText, string bottomButtonText, NavMessageResponseDelegate response = null, bool showButtons = true)
+        {
+            ShowMessageDialog(new NavMessageDialog(MessageDialogKey, message, false), title,
+                showButtons ? topButtonText : null, showButtons ? bottomButtonText : null, response);
+        }
+
+        /// <summary>
+        /// Shows a question over the pane with OK and Cancel.
+        /// </summary>
+        public void ShowMessageOkCancel(string message, string title, NavMessageResponseDelegate response)
+        {
+            ShowMessage(message, title, LT.Get("Ok"), LT.Get("Cancel"), response);
+        }
+
+        /// <summary>
+        /// Shows a message over the pane with a Return button.
+        /// </summary>
+        public void ShowMessageReturn(string message, string title)
+        {
+            ShowMessage(message, title, null, LT.Get("Return"));
+        }
+
+        /// <summary>
+        /// Shows a long text (a report) over the pane, scrolling, with a Return button.
+        /// </summary>
+        public void ShowReport(string text, string title)
+        {
+            ShowMessageDialog(new NavMessageDialog(MessageDialogKey, text, true), title, null, LT.Get("Return"), null);
+        }
+
+        /// <summary>
+        /// Shows rows of information in a grid over the pane, with a Return button.
+        /// </summary>
+        public void ShowMessageGrid(List<string[]> rows, string title, Font font, int numColumns, int rowHeight, float[] columnWidths)
+        {
+            NavScrollingGridDialog grid = new NavScrollingGridDialog(MessageDialogKey);
+            grid.GridInitialise(numColumns, rowHeight, columnWidths);
+            grid.GridOverrideFont = font;
+            for (int i = 0; i < rows.Count; i++)
+            {
+                grid.GridAddRow(i.ToString(), rows[i], true);
+            }
+            ShowMessageDialog(grid, title, null, LT.Get("Return"), null);
+        }
+
+        private void ShowMessageDialog(NavDialog dialog, string title, string topButtonText, string bottomButtonText, NavMessageResponseDelegate response)
+        {
+            dialog.DialogTitle = title;
+            dialog.DialogMenu = new SoftKeyMenu();
+            dialog.DialogMenu.AddPanel("MainPanel");
+            AddMessageButton(dialog, "btnTop", topButtonText, true, response);
+            AddMessageButton(dialog, "btnBottom", bottomButtonText, false, response);
+            RegisterDialog(dialog);
+            OpenDialog(dialog.Key);
+        }
+
+        private void AddMessageButton(NavDialog dialog, string name, string text, bool confirms, NavMessageResponseDelegate response)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return;
+            }
+            MultiButton button = new MultiButton(text);
+            button.Name = name;
+            button.StateChanged += delegate
+            {
+                if (TopDialog == dialog)
+                {
+                    CloseDialog();
+                }
+                dialog.Dispose();
+                if (response != null)
+                {
+                    response(this, new NavMessageResponseEventArgs(confirms, text));
+                }
+            };
+            dialog.DialogMenu.AddButton("MainPanel", button);
         }
         #endregion
 

@@ -1,5 +1,10 @@
 using System;
+using System.Diagnostics;
+using System.Reflection;
 using System.Windows.Forms;
+using Torrimex.Navsuite.Common;
+using Torrimex.Navsuite.Common.DateTimeProvider;
+using Torrimex.Navsuite.SetupProperties;
 
 namespace Torrimex.Navsuite.Applications.Dialog
 {
@@ -12,8 +17,30 @@ namespace Torrimex.Navsuite.Applications.Dialog
         static void Main()
         {
             Application.EnableVisualStyles();
+            SingletonApplicationContext.Initialise();
+            AppRestarter.Instance.RestartRequested += (sender, e) => Restart(e.Force);
+            string timeZone = GlobalProperties.Instance.SystemTimeZone;
+            if (!string.IsNullOrEmpty(timeZone))
+            {
+                NSDateTime.Instance.SetSystemTimeZone(timeZone);
+            }
             Application.AddMessageFilter(new ServiceKeys());
             Application.Run(new NavsuiteShellForm(new DialogApplication()));
+        }
+
+        /// <summary>
+        /// Starts the program again (under Mono when it runs under Mono) and ends this one.
+        /// </summary>
+        private static void Restart(bool force)
+        {
+            string program = Assembly.GetEntryAssembly().Location;
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            Process.Start(mono ? Process.GetCurrentProcess().MainModule.FileName : program, mono ? "\"" + program + "\"" : string.Empty);
+            if (force)
+            {
+                Environment.Exit(0);
+            }
+            Application.Exit();
         }
     }
 }

@@ -64,10 +64,40 @@ namespace Torrimex.Navsuite.Applications
                     {
                         Bind(button, (Delegate)delegates[int.Parse(buttonDefinition.GetAttribute("delegate"))]);
                     }
+                    foreach (XmlElement child in buttonDefinition.SelectNodes("Child"))
+                    {
+                        button.AddChild(child.GetAttribute("domain"));
+                    }
+                    if (buttonDefinition.HasAttribute("slider"))
+                    {
+                        BindSlider(button, buttonDefinition, delegates);
+                    }
                     softKeyMenu.AddButton(panelName, button);
                 }
             }
             return softKeyMenu;
+        }
+
+        /// <summary>
+        /// Makes a button a slider over the range of its "slider" attribute ("minimum,maximum"); the
+        /// attributes sliderClicked, valueChanged, sliderCancelled and sliderAutoClosed give the positions
+        /// of the delegates of its slider's events.
+        /// </summary>
+        private static void BindSlider(MultiButton button, XmlElement definition, ArrayList delegates)
+        {
+            string[] range = definition.GetAttribute("slider").Split(',');
+            button.SetSliderRange(float.Parse(range[0], System.Globalization.CultureInfo.InvariantCulture),
+                float.Parse(range[1], System.Globalization.CultureInfo.InvariantCulture));
+            Func<string, Delegate> handler = attribute => definition.HasAttribute(attribute)
+                ? (Delegate)delegates[int.Parse(definition.GetAttribute(attribute))] : null;
+            Delegate clicked = handler("sliderClicked");
+            Delegate valueChanged = handler("valueChanged");
+            Delegate cancelled = handler("sliderCancelled");
+            Delegate autoClosed = handler("sliderAutoClosed");
+            button.SliderClicked += (sender, e) => { if (clicked != null) clicked.DynamicInvoke(sender, e); };
+            button.ValueChanged += (sender, e) => { if (valueChanged != null) valueChanged.DynamicInvoke(sender, e); };
+            button.SliderCancelled += (sender, e) => { if (cancelled != null) cancelled.DynamicInvoke(sender, e); };
+            button.SliderAutoClosed += (sender, e) => { if (autoClosed != null) autoClosed.DynamicInvoke(sender, e); };
         }
 
         private static void Bind(MultiButton button, Delegate handler)

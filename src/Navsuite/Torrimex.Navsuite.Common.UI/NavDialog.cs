@@ -26,6 +26,7 @@ namespace Torrimex.Navsuite.Common.UI
         private readonly string _key;
         private readonly Label _titleLabel;
         private SoftKeyMenu _dialogMenu;
+        private DialogManager _dialogManager;
 
         public NavDialog(string key)
         {
@@ -60,6 +61,14 @@ namespace Torrimex.Navsuite.Common.UI
         {
             get { return _dialogMenu; }
             set { _dialogMenu = value; }
+        }
+
+        /// <summary>
+        /// Asks the pane that shows the dialog to close it or to show a message over it.
+        /// </summary>
+        public DialogManager DialogManager
+        {
+            get { return _dialogManager ?? (_dialogManager = new DialogManager(this)); }
         }
 
         public Theme CurrentTheme

@@ -180,5 +180,23 @@ namespace Torrimex.Navsuite.Common
         {
             get { return System.Net.IPAddress.Parse(Get("EventMediatorMulticastAddress", "239.255.50.1")); }
         }
+
+        /// <summary>
+        /// Machine name of the master node this display follows (setting "MasterNode"); not set: the
+        /// display is its own master.
+        /// </summary>
+        public static string MasterNode
+        {
+            get { return Get("MasterNode", string.Empty); }
+        }
+
+        /// <summary>
+        /// Folders standing in for removable drives (setting "RemovableDriveFolders": "letter=folder" pairs
+        /// separated by ';', folders relative to the program's folder).
+        /// </summary>
+        public static string RemovableDriveFolders
+        {
+            get { return Get("RemovableDriveFolders", string.Empty); }
+        }
     }
 }

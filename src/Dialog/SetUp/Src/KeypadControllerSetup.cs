@@ -4,7 +4,6 @@ using System.Diagnostics;
 
 using Welmelio.Pegasus;
 using Welmelio.OP30;
-using Welmelio.Pgn;
 
 using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.UI;
@@ -13,7 +12,6 @@ using Torrimex.Toolkit.LanguageTranslation;
 
 using Torrimex.Navsuite.Logging;
 using Torrimex.Navsuite.TraceLoggingFilters;
-using Torrimex.Navsuite.Applications.Dialog.SetUp.Properties;
 
 namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 {
@@ -35,7 +33,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
         private int _dirtyCount;
         private delegate void OP30ChangeDelegate();
 
-        private int _sliderPreserve;
+        private int _sliderPreserve = GUI_CONTROL_NULL;
 
         private string _selectedKeypadSerialID;
 

@@ -103,7 +103,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
                     break;
                 }
             }
-            string issueNumberString = ((I + 1) < cnt ? strArrResult[I + 1] : strArrResult[I]).Replace("\\", "");
+            string issueNumberString = ((I + 1) < cnt ? strArrResult[I + 1] : strArrResult[I]).Replace(System.IO.Path.DirectorySeparatorChar.ToString(), "");
             int issueNumberInteger;
             bool succeeded = int.TryParse(issueNumberString, out issueNumberInteger);
             if (!succeeded)

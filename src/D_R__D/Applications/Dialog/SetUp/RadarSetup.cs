@@ -2,7 +2,6 @@ using System;
 using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.UI;
 using System.IO;
-using Torrimex.Navsuite.SharedLocalModules.Radar;
 using System.Collections;
 using Torrimex.Toolkit.ExceptionManagement;
 using Torrimex.Navsuite.SharedLocalModules;
@@ -12,7 +11,6 @@ using Torrimex.Navsuite.EventMediator;
 using Torrimex.Navsuite.Logging;
 using System.Diagnostics;
 using System.Timers;
-using Torrimex.Navsuite.ApplicationBase;
 
 namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 {

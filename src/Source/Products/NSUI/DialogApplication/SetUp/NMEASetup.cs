@@ -107,7 +107,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 			while (nodeEnumerator.MoveNext())
 			{
 				NodeStatusRegisterEntry nodeStatus = nodeEnumerator.Current as NodeStatusRegisterEntry;
-				if (nodeStatus.MachineName.ToUpper() == System.Environment.MachineName && nodeStatus.MasterNode == nodeStatus.MachineName)
+				if (nodeStatus.MachineName.ToUpper() == System.Environment.MachineName.ToUpper() && nodeStatus.MasterNode == nodeStatus.MachineName)
 					return true;
 			}
 			return false;

@@ -1,11 +1,7 @@
 #region Using Directives
 
 
-using HardwareServiceInterface;
 
-using Torrimex.Navsuite.ApplicationBase;
-using Torrimex.Navsuite.ApplicationBase.LogicalDiskHelpers;
-using Torrimex.Navsuite.DeviceManagement.Configuration;
 using Torrimex.Toolkit.ExceptionManagement;
 
 #endregion
