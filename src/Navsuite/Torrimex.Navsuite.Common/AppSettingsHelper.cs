@@ -180,5 +180,13 @@ namespace Torrimex.Navsuite.Common
         {
             get { return System.Net.IPAddress.Parse(Get("EventMediatorMulticastAddress", "239.255.50.1")); }
         }
+
+        /// <summary>
+        /// Folder of the backups of the data sets (setting "BackupFolder"); relative to the program's folder.
+        /// </summary>
+        public static string BackupFolder
+        {
+            get { return GetFolder("BackupFolder", "NSBackup"); }
+        }
     }
 }

@@ -61,16 +61,7 @@ namespace Torrimex.Navsuite.DataCaching
                 if (!_dataSets.TryGetValue(dataSetType, out dataSet))
                 {
                     dataSet = (DataSet)Activator.CreateInstance(dataSetType);
-                    string path = GetPath(dataSetType);
-                    if (!File.Exists(path))
-                    {
-                        path = Path.Combine(AppSettingsHelper.ShippedDataFolder, "Defaults", dataSetType.Name + ".xml");
-                    }
-                    if (File.Exists(path))
-                    {
-                        dataSet.ReadXml(path, XmlReadMode.IgnoreSchema);
-                    }
-                    dataSet.AcceptChanges();
+                    Read(dataSet);
                     _dataSets[dataSetType] = dataSet;
                 }
                 return dataSet;
@@ -94,7 +85,37 @@ namespace Torrimex.Navsuite.DataCaching
             }
         }
 
-        private string GetPath(Type dataSetType)
+        /// <summary>
+        /// Reads a cached data set again: from its file, or from the shipped defaults where it has none.
+        /// </summary>
+        internal void Reload(Type dataSetType)
+        {
+            DataSet dataSet = GetDataSet(dataSetType);
+            lock (dataSet)
+            {
+                dataSet.Clear();
+                Read(dataSet);
+            }
+        }
+
+        private void Read(DataSet dataSet)
+        {
+            string path = GetPath(dataSet.GetType());
+            if (!File.Exists(path))
+            {
+                path = Path.Combine(AppSettingsHelper.ShippedDataFolder, "Defaults", dataSet.GetType().Name + ".xml");
+            }
+            if (File.Exists(path))
+            {
+                dataSet.ReadXml(path, XmlReadMode.IgnoreSchema);
+            }
+            dataSet.AcceptChanges();
+        }
+
+        /// <summary>
+        /// The file a data set is saved in.
+        /// </summary>
+        internal string GetPath(Type dataSetType)
         {
             return Path.Combine(_dataFolder, dataSetType.Name + ".xml");
         }

@@ -8,6 +8,7 @@ namespace Torrimex.Navsuite.SharedLocalModules
     public static class SharedModuleManager
     {
         private static readonly UIModeHandler _uiModeHandler = new UIModeHandler();
+        private static readonly RadarHandler _radarHandler = new RadarHandler();
 
         /// <summary>
         /// Holder of the current UI interaction mode.
@@ -15,6 +16,14 @@ namespace Torrimex.Navsuite.SharedLocalModules
         public static UIModeHandler UIModeHandler
         {
             get { return _uiModeHandler; }
+        }
+
+        /// <summary>
+        /// The console's radar module.
+        /// </summary>
+        public static RadarHandler RadarHandler
+        {
+            get { return _radarHandler; }
         }
     }
 

@@ -1,0 +1,65 @@
+// Stand-in for the remoting interface types of Torrimex's CIP hardware service: the values passed to
+// and from the service (display mode, key beeps, keypads).
+
+using Torrimex.Navsuite.HardwareServiceInterface;
+
+namespace Torrimex.Cip.RemotingInterfaces
+{
+    /// <summary>
+    /// How a key of a CIP keypad beeps.
+    /// </summary>
+    public enum KeyBeepType
+    {
+        Silent,
+        Press,
+        PressAndRelease,
+        ConfigurableBeep,
+        AlarmBeepButton
+    }
+
+    /// <summary>
+    /// A keypad attached to the CIP.
+    /// </summary>
+    public class KeypadDescriptor
+    {
+        private readonly string _firmwareVersion;
+
+        /// <param name="firmwareVersion">The keypad's firmware version.</param>
+        public KeypadDescriptor(string firmwareVersion)
+        {
+            _firmwareVersion = firmwareVersion;
+        }
+
+        /// <summary>
+        /// The keypad's firmware version.
+        /// </summary>
+        public string FirmwareVersion
+        {
+            get { return _firmwareVersion; }
+        }
+    }
+
+    /// <summary>
+    /// A display mode; made, it is handed to the hardware service, which keeps it.
+    /// </summary>
+    public class CResolution
+    {
+        private readonly int _width;
+        private readonly int _height;
+
+        /// <param name="width">Width in pixels.</param>
+        /// <param name="height">Height in pixels.</param>
+        public CResolution(int width, int height)
+        {
+            _width = width;
+            _height = height;
+            CipProxy.DisplayMode = this;
+        }
+
+        /// <inheritdoc/>
+        public override string ToString()
+        {
+            return _width + "x" + _height;
+        }
+    }
+}

@@ -1,0 +1,84 @@
+// Stand-ins for Torrimex's wrappers of Windows calls: SystemName (kernel32 SetComputerName),
+// ShutdownHelper (ExitWindowsEx restart), SystemAudio (the master volume) and WindowOperations (user32
+// SetWindowPos). None changes this machine: the name, volume and window positions are kept in memory,
+// and a restart of the machine ends this program instead.
+
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace Torrimex.Navsuite.Common
+{
+    /// <summary>
+    /// The computer's NetBIOS name (stand-in: kept in memory).
+    /// </summary>
+    public static class SystemName
+    {
+        private static string _name = Environment.MachineName;
+
+        /// <summary>
+        /// Sets the computer name taken at the next start; false where Windows refuses the name
+        /// (empty, longer than 15 characters, or with a character a NetBIOS name may not have).
+        /// </summary>
+        public static bool SetBIOSNAME(string name)
+        {
+            if (string.IsNullOrEmpty(name) || name.Length > 15 || name.IndexOfAny("\\/:*?\"<>|. ".ToCharArray()) >= 0)
+            {
+                return false;
+            }
+            _name = name;
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Restarts the computer (stand-in: ends this program).
+    /// </summary>
+    public static class ShutdownHelper
+    {
+        /// <summary>
+        /// Restarts the computer: here, ends this program.
+        /// </summary>
+        public static void Restart()
+        {
+            Application.Exit();
+        }
+    }
+
+    /// <summary>
+    /// The computer's master volume (stand-in: kept in memory).
+    /// </summary>
+    public static class SystemAudio
+    {
+        /// <summary>
+        /// The master volume, in percent.
+        /// </summary>
+        public static float VolumePercent { get; set; } = 50f;
+    }
+
+    /// <summary>
+    /// Window placement of other programs' windows (stand-in: the requests are kept in memory).
+    /// </summary>
+    public static class WindowOperations
+    {
+        /// <summary>Keeps the window's size.</summary>
+        public const uint SWP_NOSIZE = 0x0001;
+
+        /// <summary>Keeps the window's position.</summary>
+        public const uint SWP_NOMOVE = 0x0002;
+
+        /// <summary>Puts the window above all windows that are not topmost.</summary>
+        public static readonly IntPtr HWND_TOPMOST = new IntPtr(-1);
+
+        private static readonly Dictionary<IntPtr, IntPtr> _placements = new Dictionary<IntPtr, IntPtr>();
+
+        /// <summary>
+        /// Places a window in the Z order (and moves or sizes it unless the flags say not to).
+        /// </summary>
+        public static bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags)
+        {
+            _placements[hWnd] = hWndInsertAfter;
+            return true;
+        }
+    }
+}
