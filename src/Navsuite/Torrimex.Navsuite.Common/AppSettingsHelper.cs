@@ -198,5 +198,13 @@ namespace Torrimex.Navsuite.Common
         {
             get { return Get("RemovableDriveFolders", string.Empty); }
         }
+
+        /// <summary>
+        /// Folder of the backups of the data sets (setting "BackupFolder"); relative to the program's folder.
+        /// </summary>
+        public static string BackupFolder
+        {
+            get { return GetFolder("BackupFolder", "NSBackup"); }
+        }
     }
 }

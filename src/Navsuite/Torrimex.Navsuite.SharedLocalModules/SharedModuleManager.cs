@@ -12,6 +12,7 @@ namespace Torrimex.Navsuite.SharedLocalModules
     {
         private static readonly UIModeHandler _uiModeHandler = new UIModeHandler();
         private static readonly Lazy<AISHandler> _aisHandler = new Lazy<AISHandler>(StartAIS);
+        private static readonly RadarHandler _radarHandler = new RadarHandler();
 
         /// <summary>
         /// Holder of the current UI interaction mode.
@@ -35,6 +36,14 @@ namespace Torrimex.Navsuite.SharedLocalModules
             AISHandler handler = new AISHandler(receiver);
             receiver.Start();
             return handler;
+        }
+
+        /// <summary>
+        /// The console's radar module.
+        /// </summary>
+        public static RadarHandler RadarHandler
+        {
+            get { return _radarHandler; }
         }
     }
 
