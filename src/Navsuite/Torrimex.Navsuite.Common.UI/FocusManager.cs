@@ -136,6 +136,14 @@ namespace Torrimex.Navsuite.Common.UI
         }
 
         /// <summary>
+        /// The control the focus goes to when none has it: the first focusable control.
+        /// </summary>
+        public IFocusable Default()
+        {
+            return Candidates().FirstOrDefault();
+        }
+
+        /// <summary>
         /// Moves the focus in the direction of an arrow key, as the policy says.
         /// </summary>
         public void Move(Keys direction)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using Torrimex.Toolkit.LanguageTranslation;
 
 namespace Torrimex.Navsuite.Common.UI
 {
@@ -65,6 +66,24 @@ namespace Torrimex.Navsuite.Common.UI
                 _currentSelectedChildIndex = value;
                 DomainData = _childDomainData[value];
             }
+        }
+
+        /// <summary>
+        /// Shows an On/Off button (children On, Off) as on or off, its value "Yes" or "No".
+        /// </summary>
+        public static void SetOnOff(MultiButton button, bool on)
+        {
+            button.CurrentSelectedChildIndex = on ? 0 : 1;
+            button.AdditionalButtonText = LT.Get(on ? "Yes" : "No");
+        }
+
+        /// <summary>
+        /// Shows a value button as standing for the child of the given DomainData, its value that child's text.
+        /// </summary>
+        public static void SetValue(MultiButton button, string value)
+        {
+            button.CurrentSelectedChildIndex = button._childDomainData.IndexOf(value);
+            button.AdditionalButtonText = LT.Get(value);
         }
 
         /// <summary>

@@ -9,15 +9,13 @@ namespace Torrimex.Navsuite.Common.UI
     /// </summary>
     public class NavDialog : UserControl
     {
-        private const int Margin = 8;
-
         /// <summary>
         /// The panel the dialog's content goes on.
         /// </summary>
         protected Panel _backPanel;
 
         /// <summary>
-        /// The region of the back panel free for content.
+        /// The region of the dialog free for content (below the title, when there is one).
         /// </summary>
         protected Rectangle _availableRegion;
 
@@ -33,14 +31,13 @@ namespace Torrimex.Navsuite.Common.UI
             _key = key;
             Name = key;
             _backPanel = new Panel();
-            _backPanel.Dock = DockStyle.Fill;
             _titleLabel = new Label();
             _titleLabel.Dock = DockStyle.Top;
             _titleLabel.Height = 36;
             _titleLabel.TextAlign = ContentAlignment.MiddleCenter;
+            _titleLabel.Visible = false;
             Controls.Add(_backPanel);
             Controls.Add(_titleLabel);
-            _backPanel.Resize += delegate { SetAvailableRegion(); };
         }
 
         /// <summary>
@@ -54,7 +51,12 @@ namespace Torrimex.Navsuite.Common.UI
         public string DialogTitle
         {
             get { return _titleLabel.Text; }
-            set { _titleLabel.Text = value; }
+            set
+            {
+                _titleLabel.Text = value;
+                _titleLabel.Visible = !string.IsNullOrEmpty(value);
+                OnResize(System.EventArgs.Empty);
+            }
         }
 
         public SoftKeyMenu DialogMenu
@@ -119,10 +121,36 @@ namespace Torrimex.Navsuite.Common.UI
             }
         }
 
-        private void SetAvailableRegion()
+        /// <summary>
+        /// The pane that shows the dialog, which holds the keypad focus.
+        /// </summary>
+        public IFocusManagerProvider FocusManagerProvider
         {
-            _availableRegion = new Rectangle(Margin, Margin,
-                System.Math.Max(0, _backPanel.ClientSize.Width - 2 * Margin), System.Math.Max(0, _backPanel.ClientSize.Height - 2 * Margin));
+            get
+            {
+                Control control = Parent;
+                while (control != null && !(control is IFocusManagerProvider))
+                {
+                    control = control.Parent;
+                }
+                return (IFocusManagerProvider)control;
+            }
+        }
+
+        /// <summary>
+        /// Lays the content out in the region free for it: the back panel fills it.
+        /// </summary>
+        protected virtual void DialogRegionChanged()
+        {
+            _backPanel.Bounds = _availableRegion;
+        }
+
+        protected override void OnResize(System.EventArgs e)
+        {
+            base.OnResize(e);
+            int top = _titleLabel.Visible ? _titleLabel.Height : 0;
+            _availableRegion = new Rectangle(0, top, ClientSize.Width, System.Math.Max(0, ClientSize.Height - top));
+            DialogRegionChanged();
         }
     }
 }

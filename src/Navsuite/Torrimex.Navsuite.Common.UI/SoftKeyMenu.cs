@@ -70,6 +70,14 @@ namespace Torrimex.Navsuite.Common.UI
         }
 
         /// <summary>
+        /// A button of any panel, by its name.
+        /// </summary>
+        public MultiButton GetButton(string buttonName)
+        {
+            return _panels.Values.SelectMany(p => p.Buttons).FirstOrDefault(b => b.Name == buttonName);
+        }
+
+        /// <summary>
         /// Shows a panel in place of the current one.
         /// </summary>
         public void SetCurrentPanel(string panelName)
@@ -163,7 +171,10 @@ namespace Torrimex.Navsuite.Common.UI
             int height = ClientSize.Height / Slots;
             for (int i = 0; i < _buttons.Count; i++)
             {
-                _buttons[i].SetBounds(2, i * height + 2, ClientSize.Width - 4, height - 4);
+                if (!_buttons[i].HasManualLocation)
+                {
+                    _buttons[i].SetBounds(2, i * height + 2, ClientSize.Width - 4, height - 4);
+                }
             }
         }
 

@@ -12,16 +12,13 @@ using Torrimex.Navsuite.Common.UnitConversion;
 using Torrimex.Navsuite.SharedUI;
 using Torrimex.Navsuite.EventMediatorPublishableEvents;
 using Torrimex.Navsuite.SetupProperties;
-using App = Torrimex.Navsuite.Common.CommonApp;
 using Torrimex.Navsuite.EventMediator;
 using Torrimex.Navsuite.HardwareServiceInterface;
 using Torrimex.Cip.RemotingInterfaces;
-using Torrimex.Navsuite.DeviceStatus;
 using Torrimex.Navsuite.DeviceManagement;
 using Torrimex.Navsuite.ServerStatusTracking;
 using Torrimex.Navsuite.Geo;
 using Torrimex.Navsuite.Applications.Dialog.SetUp;
-using Torrimex.Navsuite.Applications.Dialog.Cyvofen6000iImport;
 using Torrimex.Navsuite.SharedLocalModules;
 using Torrimex.Navsuite.SharedLocalModules.AIS;
 
@@ -199,7 +196,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             string[,] _navigationEndOfRouteArray = { { ((int)NavigationEndOfRouteAction.Stop).ToString(), LT.Get("Stop Navigating") }, { ((int)NavigationEndOfRouteAction.Continue).ToString(), LT.Get("Keep Navigating") } };
             navigationControls[ctrlIndex++] = CreateListBox(LT.Get("At End of Route"), "NavigationEndOfRoute", _navigationEndOfRouteArray, new NavListboxItemSelectedEventHandler(NavigationEndOfRouteListboxValueChanged), ((int)GlobalProperties.Instance.NavigationAtEndOfRoute).ToString());
 
-            navigationControls[10] = CreateCheckBox(LT.Get("Phantom Loran"), "NavigationPhantomLoran", GlobalProperties.Instance.NavigationPhantomLoran, new NavCheckBoxStateChangedEventHandler(NavigationPhantomLoranStateChanged));
+            navigationControls[ctrlIndex++] = CreateCheckBox(LT.Get("Phantom Loran"), "NavigationPhantomLoran", GlobalProperties.Instance.NavigationPhantomLoran, new NavCheckBoxStateChangedEventHandler(NavigationPhantomLoranStateChanged));
 
             string _navigationGriSetting = "4990 " + LT.Get("Central Pacific");
             switch(GlobalProperties.Instance.NavigationGRIIndex) 
@@ -799,11 +796,11 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             if ((AppSettingsHelper.Product == ProductCode.Cyvofen6000i) && (_pcModelName != "Mako"))
             {
-                controlsSystem = new Control[NUM_VISIBLE_ROWS];
+                controlsSystem = new Control[NUM_VISIBLE_ROWS + 1];
             }
             else
             {
-                controlsSystem = new Control[11];
+                controlsSystem = new Control[12];
                 hasControlBar = false;
             }
 
@@ -901,7 +898,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             branchBackupRestore.Title = LT.Get("Backup/Restore");
             Control[] backupRestoreControls = new Control[3];
             backupRestoreControls[0] = CreateTreeButton(LT.Get("Routes Tracks and Waypoints"), "SystemRestoreNavigationData", LT.Get("Routes Tracks and Waypoints"), new EventHandler(OnSystemRestoreNavigationDataCmd));
-            backupRestoreControls[1] = CreateTreeButton(LT.Get("Local Settings"), "SystemRestoreGlobalSettings", LT.Get("Restore Local Settings"), new EventHandler(OnSystemRestoreSettingsCmd));
+            backupRestoreControls[1] = CreateTreeButton(LT.Get("Local Settings"), "SystemRestoreLocalSettings", LT.Get("Restore Local Settings"), new EventHandler(OnSystemRestoreSettingsCmd));
             backupRestoreControls[2] = CreateTreeButton(LT.Get("Global Settings"), "SystemRestoreGlobalSettings", LT.Get("Restore Global Settings"), new EventHandler(OnSystemRestoreGlobalSettingsCmd));
             branchBackupRestore.SetLeaves(backupRestoreControls);
             _branches.Add(branchBackupRestore);
@@ -910,8 +907,8 @@ namespace Torrimex.Navsuite.Applications.Dialog
             branchFactoryDefaults.Title = LT.Get("Reset To Factory Defaults");
             Control[] factoryDefaultsControls = new Control[3];
             factoryDefaultsControls[0] = CreateTreeButton(LT.Get("Routes Tracks and Waypoints"), "SystemRestoreNavigationDataFactoryDefaults", LT.Get("Delete Routes Tracks and Waypoints"), new EventHandler(OnSystemRestoreNavigationDataFactoryDefaultsCmd));
-            factoryDefaultsControls[1] = CreateTreeButton(LT.Get("Local Settings"), "SystemRestoreGlobalDataFactoryDefaults", LT.Get("Restore Local Settings"), new EventHandler(OnSystemRestoreGlobalSettingsFactoryDefaultsCmd));
-            factoryDefaultsControls[2] = CreateTreeButton(LT.Get("Global Settings"), "SystemRestoreLocalDataFactoryDefaults", LT.Get("Restore Global Settings"), new EventHandler(OnSystemRestoreLocalSettingsFactoryDefaultsCmd));
+            factoryDefaultsControls[1] = CreateTreeButton(LT.Get("Local Settings"), "SystemRestoreLocalDataFactoryDefaults", LT.Get("Restore Local Settings"), new EventHandler(OnSystemRestoreLocalSettingsFactoryDefaultsCmd));
+            factoryDefaultsControls[2] = CreateTreeButton(LT.Get("Global Settings"), "SystemRestoreGlobalDataFactoryDefaults", LT.Get("Restore Global Settings"), new EventHandler(OnSystemRestoreGlobalSettingsFactoryDefaultsCmd));
             branchFactoryDefaults.SetLeaves(factoryDefaultsControls);
             _branches.Add(branchFactoryDefaults);
 

@@ -141,7 +141,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             EventMediator.EventMediatorFacade.Subscribe(this, true);
 
-            HookupDataSourceEvents();
+            if (_dataSourceListBoxes != null) HookupDataSourceEvents();
 		}
 
         #region Event Hookups

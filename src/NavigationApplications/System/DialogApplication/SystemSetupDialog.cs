@@ -13,9 +13,7 @@ using Torrimex.Navsuite.Geo;
 using Torrimex.Navsuite.MenuController;
 using Torrimex.Navsuite.UI;
 using Torrimex.Navsuite.SharedLocalModules;
-using Torrimex.Navsuite.SharedLocalModules.Pegasus;
 using Torrimex.Navsuite.SharedLocalModules.AIS;
-using Torrimex.Navsuite.SharedLocalModules.Common;
 using Torrimex.Navsuite.DeviceManagement;
 
 namespace Torrimex.Navsuite.Applications.Dialog
@@ -426,7 +424,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
         [EventHandler(typeof(UnitsLiquidVolumeChangedEventArgs))]
         private void OnLiquidVolumeUnitsChanged(LiquidVolumeUnits newUnits)
         {
-            NavListBox unitsLiquid = (NavListBox)this.GetControl("UnitsLiquid");
+            NavListBox unitsLiquid = (NavListBox)this.GetControl("UnitsLiquidVolume");
             if (unitsLiquid != null)
             {
                 unitsLiquid.Content = LT.Get(newUnits);

@@ -6,9 +6,7 @@ using System.Windows.Forms;
 
 using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.SetupProperties;
-using Torrimex.Navsuite.ServerComms.Utilities;
 using Torrimex.Navsuite.Common.UI;
-using Torrimex.Navsuite.FileHandling;
 using Torrimex.Navsuite.SharedUI;
 using Torrimex.Navsuite.MenuController;
 using Torrimex.Navsuite.SharedLocalModules;
