@@ -206,5 +206,14 @@ namespace Torrimex.Navsuite.Common
         {
             get { return GetFolder("BackupFolder", "NSBackup"); }
         }
+
+        /// <summary>
+        /// Folder of this machine shared as "Media" for the media libraries (setting "MediaFolder");
+        /// relative to the program's folder.
+        /// </summary>
+        public static string MediaFolder
+        {
+            get { return GetFolder("MediaFolder", "Media"); }
+        }
     }
 }
