@@ -69,6 +69,27 @@ namespace Torrimex.Navsuite.Applications.Common
 
         public IFocusable PaneLastFocus { get; set; }
 
+        /// <summary>
+        /// The position of the pane on its page, given by the shell.
+        /// </summary>
+        public int PanePosition { get; set; }
+
+        /// <summary>
+        /// The area the pane shows its content and dialogs in.
+        /// </summary>
+        public Control ContentControl
+        {
+            get { return pnlPane; }
+        }
+
+        /// <summary>
+        /// Where on the screen the pane's dialogs are shown.
+        /// </summary>
+        public System.Drawing.Point DialogLocation
+        {
+            get { return pnlPane.PointToScreen(System.Drawing.Point.Empty); }
+        }
+
         public virtual bool BorderVisible
         {
             get { return _borderVisible; }

@@ -8,6 +8,8 @@ namespace Torrimex.Navsuite.Applications.Dialog
     {
         private readonly PageSelectorPaneForm _pageSelectorPane;
         private readonly PageSelectorController _pageSelectorController;
+        private readonly AppSelectorPaneForm _appSelectorPane;
+        private readonly AppSelectorController _appSelectorController;
 
         public DialogApplication()
         {
@@ -17,6 +19,11 @@ namespace Torrimex.Navsuite.Applications.Dialog
             _pageSelectorController = new PageSelectorController(_pageSelectorPane, this);
             _pageSelectorController.SetUpApplicationMenu(menuController);
             _pageSelectorController.SetUpDialogs(menuController);
+
+            _appSelectorPane = new AppSelectorPaneForm();
+            _appSelectorController = new AppSelectorController(_appSelectorPane, this);
+            _appSelectorController.SetUpApplicationMenu(menuController);
+            _appSelectorController.SetUpDialogs(menuController);
         }
 
         /// <summary>
@@ -25,6 +32,14 @@ namespace Torrimex.Navsuite.Applications.Dialog
         public PageSelectorPaneForm PageSelectorPane
         {
             get { return _pageSelectorPane; }
+        }
+
+        /// <summary>
+        /// The pane that picks the application of a pane and opens System Setup.
+        /// </summary>
+        public AppSelectorPaneForm AppSelectorPane
+        {
+            get { return _appSelectorPane; }
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Navsuite shell, the host program that shows the applications' panes on the display
 // and switches pages and applications; it is not rebuilt here. This window shows the Dialog application's
-// panes, gives them the current page, routes the keypad's arrow and Enter keys to them, and shows what a
-// pane asks for (it has no charts or radar to switch to).
+// panes (one at a time; the pane key switches), gives them the current page, routes the keypad's arrow,
+// Enter and Escape keys to them, and shows what a pane asks for (it has no charts or radar to switch to).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -19,8 +19,12 @@ namespace Torrimex.Navsuite.Applications.Dialog
     /// </summary>
     public class NavsuiteShellForm : Form
     {
+        /// <summary>The key that shows the other pane of the Dialog application.</summary>
+        public const Keys PaneKey = Keys.F2;
+
         private readonly DialogApplication _application;
         private readonly Label _lblRequest = new Label();
+        private PaneBaseControl _shownPane;
 
         public NavsuiteShellForm(DialogApplication application)
         {
@@ -30,11 +34,30 @@ namespace Torrimex.Navsuite.Applications.Dialog
             _lblRequest.Dock = DockStyle.Top;
             _lblRequest.Height = 30;
             _lblRequest.TextAlign = ContentAlignment.MiddleLeft;
-            application.PageSelectorPane.Dock = DockStyle.Fill;
-            application.PageSelectorPane.AddButtonStateChangedEventHandler(Pane_ButtonStateChanged);
-            Controls.Add(application.PageSelectorPane);
+            foreach (ButtonMatrixPaneForm pane in new ButtonMatrixPaneForm[] { application.PageSelectorPane, application.AppSelectorPane })
+            {
+                pane.Dock = DockStyle.Fill;
+                pane.Visible = false;
+                pane.AddButtonStateChangedEventHandler(Pane_ButtonStateChanged);
+                Controls.Add(pane);
+            }
             Controls.Add(_lblRequest);
+            application.AppSelectorPane.ChangePaneMode = "FullPane";
+            ShowPane(application.PageSelectorPane);
             ShowPage(PageDataController.PageKey + "01");
+        }
+
+        /// <summary>
+        /// Shows one of the Dialog application's panes in place of the other.
+        /// </summary>
+        public void ShowPane(PaneBaseControl pane)
+        {
+            if (_shownPane != null)
+            {
+                _shownPane.Visible = false;
+            }
+            _shownPane = pane;
+            pane.Visible = true;
         }
 
         /// <summary>
@@ -43,9 +66,17 @@ namespace Torrimex.Navsuite.Applications.Dialog
         private void Pane_ButtonStateChanged(object sender, MultiChangedEventArgs e)
         {
             string[] request = e.EventTemplate.DomainData.Split('|');
-            if (request[0] == "Page")
+            switch (request[0])
             {
-                ShowPage(request[1]);
+                case "Page":
+                    ShowPage(request[1]);
+                    break;
+                case "ChangePane":
+                    _lblRequest.Text = LT.Get("Application") + ": " + LT.Get("ApplicationType" + request[1]) + " (" + LT.Get(request[request.Length - 1]) + ")";
+                    break;
+                case "Setup":
+                    _lblRequest.Text = LT.Get("Setup") + ": " + LT.Get(request[1]);
+                    break;
             }
         }
 
@@ -60,8 +91,11 @@ namespace Torrimex.Navsuite.Applications.Dialog
             pane.AppPageID = pageId;
             pane.AppPageLayout = (DisplayType)Enum.Parse(typeof(DisplayType), settings["DisplayType"]);
             pane.InstrumentsBarOn = bool.Parse(settings["InstrumentsBarOn"]);
-            pane.Panes = settings["Apps"].Split(',').Where(a => a.Length > 0)
-                .Select(a => (PaneBaseControl)new PagePane((ApplicationType)Enum.Parse(typeof(ApplicationType), a))).ToArray();
+            PaneBaseControl[] panes = settings["Apps"].Split(',').Where(a => a.Length > 0)
+                .Select((a, position) => (PaneBaseControl)new PagePane((ApplicationType)Enum.Parse(typeof(ApplicationType), a)) { PanePosition = position }).ToArray();
+            pane.Panes = panes;
+            _application.AppSelectorPane.CurrentPanes = panes;
+            _application.AppSelectorPane.ActivePane = panes[0];
             _lblRequest.Text = LT.Get("Page") + ": " + settings["Title"];
         }
 
@@ -71,7 +105,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            PaneBaseControl pane = _application.PageSelectorPane;
+            PaneBaseControl pane = _shownPane;
             Control target = Control.FromHandle(msg.HWnd);
             if (target is TextBoxBase || target is ComboBox)
             {
@@ -84,6 +118,18 @@ namespace Torrimex.Navsuite.Applications.Dialog
                 case Keys.Up:
                 case Keys.Down:
                     return pane.PanEvent(keyData);
+                case PaneKey:
+                    ShowPane(pane == _application.PageSelectorPane ? (PaneBaseControl)_application.AppSelectorPane : _application.PageSelectorPane);
+                    return true;
+                case Keys.Escape:
+                    MultiButton returnButton = pane.HasOpenDialogs && pane.TopDialog.DialogMenu != null
+                        ? FocusManager.FindFocusableControls(pane.TopDialog.DialogMenu).OfType<MultiButton>().FirstOrDefault(b => b.IsReturn) : null;
+                    if (returnButton != null)
+                    {
+                        returnButton.Press();
+                        return true;
+                    }
+                    break;
                 case Keys.Enter:
                     IFocusable focus = pane.GetFocusManager().GetFocus();
                     if (focus != null)

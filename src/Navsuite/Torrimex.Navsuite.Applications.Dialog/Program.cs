@@ -4,7 +4,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.DateTimeProvider;
+using Torrimex.Navsuite.Applications.Dialog.SetUp;
 using Torrimex.Navsuite.SetupProperties;
+using Torrimex.Toolkit.LanguageTranslation;
 
 namespace Torrimex.Navsuite.Applications.Dialog
 {
@@ -18,6 +20,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
         {
             Application.EnableVisualStyles();
             SingletonApplicationContext.Initialise();
+            LT.SetLanguage(LocalSetupProperties.Instance.SystemLanguage);
             AppRestarter.Instance.RestartRequested += (sender, e) => Restart(e.Force);
             string timeZone = GlobalProperties.Instance.SystemTimeZone;
             if (!string.IsNullOrEmpty(timeZone))

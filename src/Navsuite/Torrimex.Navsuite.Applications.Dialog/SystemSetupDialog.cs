@@ -590,5 +590,15 @@ namespace Torrimex.Navsuite.Applications.Dialog
         {
             Handler<EventHandler>(Function.RestoreGlobalDataFactoryDefaults)?.Invoke(sender, e);
         }
+
+        private void ChartingCMapDVDImage_Click(object sender, EventArgs e)
+        {
+            Handler<EventHandler>(Function.CMapDVDImage)?.Invoke(sender, e);
+        }
+
+        private void RadarDeleteLogFile_Click(object sender, EventArgs e)
+        {
+            Handler<EventHandler>(Function.RadarDeleteLogFile)?.Invoke(sender, e);
+        }
     }
 }

@@ -64,9 +64,14 @@ namespace Torrimex.Navsuite.Applications
                     {
                         Bind(button, (Delegate)delegates[int.Parse(buttonDefinition.GetAttribute("delegate"))]);
                     }
-                    foreach (XmlElement child in buttonDefinition.SelectNodes("Child"))
+                    XmlNodeList children = buttonDefinition.SelectNodes("Child");
+                    for (int i = 0; i < children.Count; i++)
                     {
-                        button.AddChild(child.GetAttribute("domain"));
+                        button.AddChild(((XmlElement)children[i]).GetAttribute("domain"));
+                        if (((XmlElement)children[i]).HasAttribute("selected"))
+                        {
+                            button.CurrentSelectedChildIndex = i;
+                        }
                     }
                     if (buttonDefinition.HasAttribute("slider"))
                     {

@@ -14,3 +14,14 @@ namespace Torrimex.Navsuite.Common.UI
         UpShort
     }
 }
+
+namespace Torrimex.Navsuite.Common.UI
+{
+    /// <summary>
+    /// Part of a MultiButton its text is drawn in.
+    /// </summary>
+    public enum ButtonSector
+    {
+        Bottom
+    }
+}

@@ -138,11 +138,11 @@ namespace Torrimex.Navsuite.Common.UI
         }
 
         /// <summary>
-        /// Lays the content out in the region free for it: the back panel fills it.
+        /// Lays the content out anew when the region free for it changes; the back panel fills the region
+        /// when this is called.
         /// </summary>
         protected virtual void DialogRegionChanged()
         {
-            _backPanel.Bounds = _availableRegion;
         }
 
         protected override void OnResize(System.EventArgs e)
@@ -150,6 +150,7 @@ namespace Torrimex.Navsuite.Common.UI
             base.OnResize(e);
             int top = _titleLabel.Visible ? _titleLabel.Height : 0;
             _availableRegion = new Rectangle(0, top, ClientSize.Width, System.Math.Max(0, ClientSize.Height - top));
+            _backPanel.Bounds = _availableRegion;
             DialogRegionChanged();
         }
     }

@@ -1,4 +1,6 @@
+using System.Collections.Specialized;
 using System.Drawing;
+using System.Reflection;
 
 namespace Torrimex.Navsuite.ImageLoader
 {
@@ -18,6 +20,23 @@ namespace Torrimex.Navsuite.ImageLoader
                 g.Clear(Color.DimGray);
             }
             return bitmap;
+        }
+
+        /// <summary>
+        /// The bitmaps of the program's image resources whose path starts with a base, by path.
+        /// </summary>
+        public static HybridDictionary GetBitmapsAt(string pathBase)
+        {
+            HybridDictionary bitmaps = new HybridDictionary();
+            Assembly assembly = Assembly.GetEntryAssembly() ?? typeof(IL).Assembly;
+            foreach (string name in assembly.GetManifestResourceNames())
+            {
+                if (name.StartsWith(pathBase))
+                {
+                    bitmaps[name] = new Bitmap(assembly.GetManifestResourceStream(name));
+                }
+            }
+            return bitmaps;
         }
     }
 }

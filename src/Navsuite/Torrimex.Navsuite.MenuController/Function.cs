@@ -205,6 +205,7 @@ namespace Torrimex.Navsuite.MenuController
         ChannelDiagnostics = 195,
         GlobalResetDataSources = 196,
         SimNetDeviceInstanceID = 197,
-        LocalResetDataSources = 198
+        LocalResetDataSources = 198,
+        RadarDeleteLogFile = 199
     }
 }

@@ -267,7 +267,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             NavTreeBranch branchCharting = new NavTreeBranch();
             branchCharting.Title = LT.Get("Chart");
 
-            Control[] chartingControls = new Control[8];
+            Control[] chartingControls = new Control[9];
             chartingControls[0] = CreateTreeButton(LT.Get("C-Map Chart Manager"), "ChartingChartManager", LT.Get("Launch"), new EventHandler(ChartingChartManager_Click));
             chartingControls[1] = CreateTreeButton(LT.Get("C-Map Chart Diagnostics"), "CMapChartDiagnostics", LT.Get("View"), new EventHandler(ViewChartDiagnostics_Click));
 
@@ -310,6 +310,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             string _deepContourDisplayValue = _deepContourValue.ToString("0.00", LT.NumberFmt);
             chartingControls[7] = CreateNumericBox(LT.Get("Deep Contour") + " (" + LT.Get(cInfoDepth.CurrentDisplayUnit) + ")", "ChartingDeepContour", _deepContourDisplayValue, 9999, 0,2, new NavTextboxContentChangedEventHandler(ChartingDeepContourChanged));
 
+            chartingControls[8] = CreateTreeButton(LT.Get("Update C-Map Chart from DVD"), "ChartingCMapDVDImage", LT.Get("Update"), new EventHandler(ChartingCMapDVDImage_Click));
             branchCharting.SetLeaves(chartingControls);
 
             _branches.Add(branchCharting);
@@ -389,7 +390,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             NavTreeBranch branchRadar = new NavTreeBranch();
             branchRadar.Title = LT.Get("Radar");
-            Control[] controlsRadar = new Control[4];
+            Control[] controlsRadar = new Control[5];
 
             Distance _radarHeight = GlobalProperties.Instance.RadarAntennaHeight;
 
@@ -433,6 +434,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             string[,] _radarPowerOnActionArray = { { ((int)RadarStandyMode.StandBy).ToString(), LT.Get("StandBy") }, { ((int)RadarStandyMode.Off).ToString(), LT.Get("Remain Off") } };
             controlsRadar[2] = CreateListBox(LT.Get("Radar Power on Action"), "RadarPowerOnAction", _radarPowerOnActionArray, new NavListboxItemSelectedEventHandler(RadarPowerOnActionListboxValueChanged), ((int)GlobalProperties.Instance.RadarPowerOnAction).ToString());
             controlsRadar[3] = CreateTreeButton(LT.Get("Radar Information"), "RadarInfo", "Radar Information", new EventHandler(DisplayRadarInformation_Click));
+            controlsRadar[4] = CreateTreeButton(LT.Get("Delete Radar Log Files"), "RadarDeleteLogFile", LT.Get("Delete"), new EventHandler(RadarDeleteLogFile_Click));
 
 
             branchRadar.SetLeaves(controlsRadar);

@@ -1198,6 +1198,8 @@ namespace Torrimex.Navsuite.Applications.Dialog
             treeDelegates.Add(new NavTextboxContentChangedEventHandler(DoSetSimNetDeviceInstanceID));
             // Reset Data Sources
             treeDelegates.Add(new EventHandler(DoLocalResetDataSourceSelection));
+            // Launch the Delete Radar Log File dialog
+            treeDelegates.Add(new EventHandler(LaunchRadarDeleteLogFile));
 
             return treeDelegates;
         }

@@ -5,25 +5,18 @@ using System.Management;
 using System.Media;
 using System.Timers;
 using Torrimex.Cip.RemotingInterfaces;
-using Torrimex.Navsuite.ApplicationBase;
 using Torrimex.Navsuite.Applications.Common;
-using Torrimex.Navsuite.Applications.Dialog.AISFilters;
 using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.UI;
 using Torrimex.Navsuite.DeviceManagement;
-using Torrimex.Navsuite.DeviceManagement.Controllers;
 using Torrimex.Navsuite.EventMediator;
-using Torrimex.Navsuite.EventMediator.Transports;
 using Torrimex.Navsuite.EventMediatorInterface;
 using Torrimex.Navsuite.EventMediatorPublishableEvents;
 using Torrimex.Navsuite.Logging;
 using Torrimex.Navsuite.SharedLocalModules.AIS;
-using Torrimex.Navsuite.SharedLocalModules.Configuration;
 using Torrimex.Navsuite.UI;
-using Torrimex.Navsuite.UpgradeNetworkModule;
 using Torrimex.Toolkit.ExceptionManagement;
 using Torrimex.Toolkit.LanguageTranslation;
-using Torrimex.Toolkit.NSData.NSData;
 using Torrimex.Navsuite.SharedLocalModules;
 using System.Net.NetworkInformation;
 
@@ -36,7 +29,6 @@ namespace Torrimex.Navsuite.Applications.Dialog
 	/// </summary>
 	public sealed class AppSelectorController : ControllerBase
 	{
-        private PaneBaseControl _pane;
         private AppSelectorPaneForm _paneLocal;
 
 		public AppSelectorController(AppSelectorPaneForm pane, DialogApplication app)
@@ -234,7 +226,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             _paneLocal._setupDelegates.DialogGroupRepetitionInterval.DialogMenu = menu;
 
-            _paneLocal._setupDelegates.DialogGroupRepetitionInterval.DialogMenu.GetButton("btnOk").State = ButtonState.Disabled;
+            _paneLocal._setupDelegates.DialogGroupRepetitionInterval.DialogMenu.GetButton("btnOK").State = ButtonState.Disabled;
             _paneLocal.RegisterDialog(_paneLocal._setupDelegates.DialogGroupRepetitionInterval);
 
             #endregion
