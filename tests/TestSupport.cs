@@ -38,3 +38,108 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
     }
 }
+
+namespace Torrimex.Navsuite.Applications.Dialog.Tests
+{
+    /// <summary>
+    /// The program as Program.Main joins it (the Dialog application in the shell window), driven as a
+    /// user drives it: the application selector's buttons, System Setup's leaves and the messages.
+    /// </summary>
+    internal sealed class ShellHarness : System.IDisposable
+    {
+        public ShellHarness()
+        {
+            TestSupport.ResetData();
+            Application = new DialogApplication();
+            Shell = new NavsuiteShellForm(Application);
+            Pane = Application.AppSelectorPane;
+            Shell.ShowPane(Pane);
+            Shell.Show();
+        }
+
+        public DialogApplication Application { get; private set; }
+
+        public NavsuiteShellForm Shell { get; private set; }
+
+        public AppSelectorPaneForm Pane { get; private set; }
+
+        /// <summary>
+        /// What the shell shows in its top line.
+        /// </summary>
+        public string Request
+        {
+            get { return TestSupport.Find<Label>(Shell).Single(l => l.Parent == Shell).Text; }
+        }
+
+        public Torrimex.Navsuite.Common.UI.NavDialog Top
+        {
+            get { return Pane.TopDialog; }
+        }
+
+        /// <summary>
+        /// Presses a button of the application selector's menu.
+        /// </summary>
+        public void PressMenu(string name)
+        {
+            Pane.ApplicationMenu.GetButton("MainPanel", name).Press();
+        }
+
+        /// <summary>
+        /// Opens System Setup from the application selector's menu.
+        /// </summary>
+        public SystemSetupDialog OpenSystemSetup()
+        {
+            PressMenu("btnSystemSetup");
+            return (SystemSetupDialog)Pane.TopDialog;
+        }
+
+        /// <summary>
+        /// A leaf of the open System Setup tree, its branch expanded.
+        /// </summary>
+        public T Leaf<T>(string name) where T : Control
+        {
+            Control leaf = ((SystemSetupDialog)TestSupport.Find<SystemSetupDialog>(Pane).Last()).GetControl(name);
+            Torrimex.Navsuite.Common.UI.NavTreeBranch branch = (Torrimex.Navsuite.Common.UI.NavTreeBranch)leaf.Parent;
+            if (!branch.Expanded)
+            {
+                branch.Press();
+            }
+            return (T)leaf;
+        }
+
+        /// <summary>
+        /// Picks the item of a list leaf with a text.
+        /// </summary>
+        public static void Pick(Torrimex.Navsuite.Common.UI.NavListBox box, string text)
+        {
+            box.Press();
+            ComboBox selection = TestSupport.Find<ComboBox>(box).Single();
+            selection.SelectedIndex = selection.Items.IndexOf(text);
+            box.Press();
+        }
+
+        /// <summary>
+        /// Types a value into a text or numeric leaf.
+        /// </summary>
+        public static void Type(Torrimex.Navsuite.Common.UI.NavTextBoxBase box, string text)
+        {
+            box.Press();
+            TestSupport.Find<TextBox>(box).Single().Text = text;
+            box.Press();
+        }
+
+        /// <summary>
+        /// Presses a button of the top dialog's menu (a message's: btnTop, btnBottom).
+        /// </summary>
+        public void PressDialog(string name)
+        {
+            Pane.TopDialog.DialogMenu.GetButton(name).Press();
+        }
+
+        public void Dispose()
+        {
+            Shell.Dispose();
+            TestSupport.ResetData();
+        }
+    }
+}

@@ -20,7 +20,7 @@ namespace Torrimex.Navsuite.Applications.Common
         protected SoftKeyMenu _ApplicationMenu;
         protected HelpProvider _HelpProvider = new HelpProvider();
         protected FocusManager _PaneFocusManager = new FocusManager();
-        protected Theme _currentTheme;
+        protected Theme _currentTheme = Theme.Default;
         protected ApplicationType _applicationType = ApplicationType.CoreSettings;
         protected string _paneSubType;
 

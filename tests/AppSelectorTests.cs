@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using Torrimex.Navsuite.Common.UI;
+using Torrimex.Navsuite.Common.UnitConversion;
+using Xunit;
+using ButtonState = Torrimex.Navsuite.Common.UI.ButtonState;
+
+namespace Torrimex.Navsuite.Applications.Dialog.Tests
+{
+    /// <summary>
+    /// The application selector's jobs and System Setup's units, from the program's start.
+    /// </summary>
+    public class AppSelectorTests : IDisposable
+    {
+        private readonly ShellHarness _program = new ShellHarness();
+
+        public void Dispose()
+        {
+            _program.Dispose();
+        }
+
+        private MultiButton Application(string text)
+        {
+            return TestSupport.Find<MultiButton>(_program.Pane).Single(b => b.Name.StartsWith("btnApplication") && b.Text == text && b.State != ButtonState.Inactive);
+        }
+
+        [Fact]
+        public void ApplicationButtonsComeFromTheMenuDataAndAskTheShellForTheirApplication()
+        {
+            MultiButton[] buttons = TestSupport.Find<MultiButton>(_program.Pane).Where(b => b.Name.StartsWith("btnApplication")).ToArray();
+            Assert.Equal(14, buttons.Length);
+            Assert.Equal(ButtonState.Inactive, buttons.Single(b => b.Name == "btnApplication8").State);
+
+            Application("Radar").Press();
+
+            Assert.Equal("Application: Radar (FullPane)", _program.Request);
+        }
+
+        [Fact]
+        public void CurrentPaneModeDeactivatesTheApplicationsNotAllowedBesideThePagesOtherPanes()
+        {
+            TestSupport.Find<MultiButton>(_program.Application.PageSelectorPane).First(b => b.Name == "Page13").Press();
+            MultiButton camera = Application("Camera");
+            MultiButton radar = Application("Radar");
+
+            _program.PressMenu("btnCurrentPane");
+            Assert.Equal(ButtonState.Inactive, camera.State);
+            Assert.Equal(ButtonState.Active, radar.State);
+            radar.Press();
+            Assert.Equal("Application: Radar (CurrentPane)", _program.Request);
+
+            _program.PressMenu("btnFullPane");
+            Assert.Equal(ButtonState.Active, camera.State);
+        }
+
+        [Fact]
+        public void SystemSetupOpensWithBranchesThatExpandCollapseAndScroll_AndReturnClosesIt()
+        {
+            SystemSetupDialog dialog = _program.OpenSystemSetup();
+            NavTreeBranch[] branches = TestSupport.Find<NavTreeBranch>(dialog);
+            Assert.Equal(new[] { "Units", "Data Sources", "Navigation", "Chart", "Tracks", "Radar", "Sounder", "AIS", "Entertainment", "Installation", "Vessel Statistics", "System", "Backup/Restore", "Reset To Factory Defaults" },
+                branches.Select(b => b.Title).ToArray());
+
+            NavTreeBranch units = branches[0];
+            units.Press();
+            Assert.True(dialog.GetControl("UnitsDepth").Visible);
+            System.Windows.Forms.Control tree = dialog.GetControl("UnitsDepth").Parent.Parent;
+            TestSupport.Find<System.Windows.Forms.Button>(dialog).Single(b => b.Name == "Bottom").PerformClick();
+            Assert.True(tree.Parent.Top < 0);
+            units.Press();
+            Assert.False(dialog.GetControl("UnitsDepth").Visible);
+
+            _program.PressDialog("btnReturn");
+            Assert.False(_program.Pane.HasOpenDialogs);
+        }
+
+        [Fact]
+        public void UnitsChangeIsStoredAndRescalesTheLeavesThatShowIt()
+        {
+            SystemSetupDialog dialog = _program.OpenSystemSetup();
+            NavNumericBox transducer = _program.Leaf<NavNumericBox>("SounderTransducerDepth");
+            double feet = double.Parse(transducer.Content, System.Globalization.CultureInfo.InvariantCulture);
+
+            ShellHarness.Pick(_program.Leaf<NavListBox>("UnitsDepth"), "Meters");
+
+            Assert.Equal("Meters", NauticalFormatProvider.Instance.GetUnitInfo("Depth").CurrentDisplayUnit);
+            Assert.Contains("(Meters)", transducer.Title);
+            Assert.Equal(feet * 0.3048, double.Parse(transducer.Content, System.Globalization.CultureInfo.InvariantCulture), 2);
+        }
+    }
+}
