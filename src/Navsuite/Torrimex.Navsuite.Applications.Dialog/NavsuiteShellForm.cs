@@ -1,7 +1,8 @@
 // Stand-in for the Navsuite shell, the host program that shows the applications' panes on the display
 // and switches pages and applications; it is not rebuilt here. This window shows the Dialog application's
 // panes (one at a time; the pane key switches), gives them the current page, routes the keypad's arrow,
-// Enter and Escape keys to them, and shows what a pane asks for (it has no charts or radar to switch to).
+// Enter and Escape keys to them, and shows what a pane asks for (it has no charts or radar to switch to,
+// nor other applications to start).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -10,6 +11,9 @@ using System.Windows.Forms;
 using Torrimex.Navsuite.Applications.Common;
 using Torrimex.Navsuite.Common.Enumerations;
 using Torrimex.Navsuite.Common.UI;
+using Torrimex.Navsuite.EventMediator;
+using Torrimex.Navsuite.EventMediatorInterface;
+using Torrimex.Navsuite.EventMediatorPublishableEvents;
 using Torrimex.Toolkit.LanguageTranslation;
 
 namespace Torrimex.Navsuite.Applications.Dialog
@@ -45,6 +49,13 @@ namespace Torrimex.Navsuite.Applications.Dialog
             application.AppSelectorPane.ChangePaneMode = "FullPane";
             ShowPane(application.PageSelectorPane);
             ShowPage(PageDataController.PageKey + "01");
+            EventMediatorFacade.Subscribe(this, true);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            EventMediatorFacade.Unsubscribe(this);
+            base.Dispose(disposing);
         }
 
         /// <summary>
@@ -81,6 +92,15 @@ namespace Torrimex.Navsuite.Applications.Dialog
         }
 
         /// <summary>
+        /// An application asked to be started (e.g. the C-Map chart manager): the window shows the request.
+        /// </summary>
+        [EventHandler(typeof(ApplicationManagementEventArgs))]
+        private void OnApplicationManagement(ApplicationManagementEventArgs e)
+        {
+            _lblRequest.Text = LT.Get("Launch") + ": " + LT.Get(e.ApplicationKey) + " (" + e.MachineName + ")";
+        }
+
+        /// <summary>
         /// Makes a page the current one: the page selector is given its key, layout, panes and
         /// instruments bar, and the window shows its title.
         /// </summary>
@@ -95,7 +115,9 @@ namespace Torrimex.Navsuite.Applications.Dialog
                 .Select((a, position) => (PaneBaseControl)new PagePane((ApplicationType)Enum.Parse(typeof(ApplicationType), a)) { PanePosition = position }).ToArray();
             pane.Panes = panes;
             _application.AppSelectorPane.CurrentPanes = panes;
-            _application.AppSelectorPane.ActivePane = panes[0];
+            // The application selector is shown in the active pane's place: what it shows on the active pane appears over it.
+            _application.AppSelectorPane.PanePosition = panes[0].PanePosition;
+            _application.AppSelectorPane.ActivePane = _application.AppSelectorPane;
             _lblRequest.Text = LT.Get("Page") + ": " + settings["Title"];
         }
 

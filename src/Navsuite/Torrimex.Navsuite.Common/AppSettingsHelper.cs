@@ -142,11 +142,12 @@ namespace Torrimex.Navsuite.Common
         }
 
         /// <summary>
-        /// Path of the C-Map chart manager program (setting "ChartManagerPath").
+        /// Path of the C-Map chart manager program (setting "ChartManagerPath"; relative paths are taken from
+        /// the program's folder; not set: none is installed).
         /// </summary>
         public static string ChartManagerPath
         {
-            get { return Get("ChartManagerPath", string.Empty); }
+            get { return GetFolder("ChartManagerPath", string.Empty); }
         }
 
         /// <summary>

@@ -78,7 +78,6 @@ namespace Torrimex.Navsuite.Common
     /// </summary>
     public enum PositionFormat
     {
-        DegMinSec,
         DegreesMinutes,
         DecimalDegrees
     }

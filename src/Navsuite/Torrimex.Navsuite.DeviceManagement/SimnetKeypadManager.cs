@@ -24,6 +24,7 @@ namespace Torrimex.Navsuite.DeviceManagement
 
         private static readonly object _instanceLock = new object();
         private static SimnetKeypadManager _instance;
+        private static readonly string[] _kinds = { "Compass", "WaterSpeed", "Position", "WindApparent", "WindCalculated", "Depth", "Temperature", "Environment", "DistanceLog" };
 
         private readonly OP30Manager _keypadManager = new OP30Manager();
         private readonly Dictionary<string, PegasusDataSource> _selected = new Dictionary<string, PegasusDataSource>();
@@ -235,14 +236,14 @@ namespace Torrimex.Navsuite.DeviceManagement
         }
 
         /// <summary>
-        /// Forgets the sources this display has selected.
+        /// Forgets the sources this display has selected; the sources of every kind are then reported again.
         /// </summary>
         public void SetLocalResetDataSourceSelection()
         {
             Raise(DatasourcesLocalResetStarted);
-            foreach (string kind in _selected.Keys.ToArray())
+            _selected.Clear();
+            foreach (string kind in _kinds)
             {
-                _selected.Remove(kind);
                 Raise(ChangedEvent(kind));
             }
         }

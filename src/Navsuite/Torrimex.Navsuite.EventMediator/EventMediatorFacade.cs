@@ -9,7 +9,8 @@ namespace Torrimex.Navsuite.EventMediator
 {
     /// <summary>
     /// Publish/subscribe of the Navsuite events, in process. A subscriber's methods marked
-    /// [EventHandler(typeof(XxxEventArgs))] are called with the values each published XxxEventArgs carries.
+    /// [EventHandler(typeof(XxxEventArgs))] are called with the values each published XxxEventArgs carries;
+    /// a subscribed control that has been disposed is called no more.
     /// </summary>
     public static class EventMediatorFacade
     {
@@ -65,6 +66,8 @@ namespace Torrimex.Navsuite.EventMediator
             Subscription[] handlers;
             lock (_subscriptions)
             {
+                // A control disposed without unsubscribing gets no more events.
+                _subscriptions.RemoveAll(s => s.Subscriber is Control && ((Control)s.Subscriber).IsDisposed);
                 handlers = _subscriptions.Where(s => s.EventType == publishableEvent.GetType()).ToArray();
             }
             object[] values = publishableEvent.GetType()

@@ -133,7 +133,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                 navigationControls[ctrlIndex++] = CreateListBox(LT.GetOptional("@Autopilot Mode"), "AutopilotMode", _navigationAutopilotModeArray, new NavListboxItemSelectedEventHandler(NavigationAutopilotModeListboxValueChanged), ((int)GlobalProperties.Instance.PositionAutopilotMode).ToString());
             }
 
-            string[,] _navigationPositionFormatArray = { { "0", LT.Get("Degrees/Minutes/Seconds") }, { "1", LT.Get("Degrees/Minutes") } };
+            string[,] _navigationPositionFormatArray = { { "0", LT.Get("Degrees/Minutes") }, { "1", LT.Get("Decimal Degrees") } };
             string positionUnit = "0";
             if (cInfoPosition.CurrentDisplayUnit == "Dec") { positionUnit = "1"; }
             navigationControls[ctrlIndex++] = CreateListBox(LT.Get("Position Format"), "NavigationPositionFormat", _navigationPositionFormatArray, new NavListboxItemSelectedEventHandler(NavigationPositionFormatListboxValueChanged), positionUnit);

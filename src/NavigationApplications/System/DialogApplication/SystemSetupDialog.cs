@@ -322,9 +322,9 @@ namespace Torrimex.Navsuite.Applications.Dialog
         private void UpdateForPositionFormatChanged(PositionFormat newFormat)
         {
             NavListBox posFormat = (NavListBox)this.GetControl("NavigationPositionFormat");
-            if (newFormat == PositionFormat.DegMinSec)
+            if (newFormat == PositionFormat.DecimalDegrees)
             {
-                posFormat.Content = LT.Get("Degrees/Minutes/Seconds");
+                posFormat.Content = LT.Get("Decimal Degrees");
             }
             else
             {
