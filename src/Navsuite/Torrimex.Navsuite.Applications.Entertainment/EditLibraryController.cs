@@ -63,6 +63,7 @@ namespace Torrimex.Navsuite.Applications.Entertainment
             _videoName.Name = "txtVideoName";
             _videoName.Dock = DockStyle.Bottom;
             _dialogEditVideoLibrary.Controls.Add(_videoName);
+            _videoName.BringToFront();
             _dialogSetMediaLocation.GridRowSelected += (s, e) => Enable(_dialogSetMediaLocation, e.NumRowsSelected > 0, ButtonState.Inactive, "btnSetLocation");
             _dialogEditMusicLibrary.GridRowSelected += (s, e) => Enable(_dialogEditMusicLibrary, e.NumRowsSelected > 0, ButtonState.Disabled, "btnEdit", "btnDelete");
             _dialogChooseImage.GridRowSelected += (s, e) => Enable(_dialogChooseImage, e.NumRowsSelected > 0, ButtonState.Disabled, "btnSelect");

@@ -18,6 +18,7 @@ namespace Torrimex.Navsuite.Common.UI
 
         private readonly List<string> _childDomainData = new List<string>();
         private int _currentSelectedChildIndex;
+        private bool _showsChildValue;
         private bool _isSlider;
         private float _sliderMinimum;
         private float _sliderMaximum;
@@ -78,12 +79,14 @@ namespace Torrimex.Navsuite.Common.UI
         }
 
         /// <summary>
-        /// Shows a value button as standing for the child of the given DomainData, its value that child's text.
+        /// Shows a value button as standing for the child of the given DomainData, its value that child's text;
+        /// from then on a press shows the next child's text.
         /// </summary>
         public static void SetValue(MultiButton button, string value)
         {
             button.CurrentSelectedChildIndex = button._childDomainData.IndexOf(value);
             button.AdditionalButtonText = LT.Get(value);
+            button._showsChildValue = true;
         }
 
         /// <summary>
@@ -106,7 +109,8 @@ namespace Torrimex.Navsuite.Common.UI
         }
 
         /// <summary>
-        /// A slider button opens its slider; a button with children moves on to the next child.
+        /// A slider button opens its slider; a button with children moves on to the next child (a value
+        /// button shows its text).
         /// </summary>
         /// <returns>true when the press was taken (no StateChanged).</returns>
         private bool PressSliderOrChild()
@@ -123,6 +127,10 @@ namespace Torrimex.Navsuite.Common.UI
             if (_childDomainData.Count > 0)
             {
                 CurrentSelectedChildIndex = (_currentSelectedChildIndex + 1) % _childDomainData.Count;
+                if (_showsChildValue)
+                {
+                    AdditionalButtonText = LT.Get(DomainData);
+                }
             }
             return false;
         }
