@@ -195,9 +195,14 @@ namespace Torrimex.Navsuite.Applications.Common
         /// <param name="topButtonText">Text of the top (confirming) button; none when empty.</param>
         /// <param name="bottomButtonText">Text of the bottom button; none when empty.</param>
         /// <param name="response">Called with the answer; may be null.</param>
-        /// <param name="showButtons">false: no buttons, the code closes the message.</param>
+        /// <param name="showButtons">false: no buttons, the code closes the message; true with no button
+        /// text given: a Return button.</param>
         public void ShowMessage(string message, string title, string topButtonText, string bottomButtonText, NavMessageResponseDelegate response = null, bool showButtons = true)
         {
+            if (showButtons && string.IsNullOrEmpty(topButtonText) && string.IsNullOrEmpty(bottomButtonText))
+            {
+                bottomButtonText = LT.Get("Return");
+            }
             ShowMessageDialog(new NavMessageDialog(MessageDialogKey, message, false), title,
                 showButtons ? topButtonText : null, showButtons ? bottomButtonText : null, response);
         }

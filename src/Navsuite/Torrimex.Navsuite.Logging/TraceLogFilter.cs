@@ -44,11 +44,11 @@ namespace Torrimex.Navsuite.Logging
         }
 
         /// <summary>
-        /// Writes a formatted line at the Verbose level.
+        /// Writes a formatted line at the Info level (the level of the general-purpose filter).
         /// </summary>
         public void WriteLine(string format, params object[] args)
         {
-            WriteLine(TraceLevel.Verbose, format, args);
+            WriteLine(TraceLevel.Info, format, args);
         }
     }
 }

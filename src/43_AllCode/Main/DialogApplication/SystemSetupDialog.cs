@@ -777,7 +777,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     {
                         for (int column = 0; column < 4; column++)
                         {
-                            if ((keyBeepMaskConfig[row][column] == KeyBeepType.Press) || (keyBeepMaskConfig[row][column] == KeyBeepType.PressAndRelease))
+                            if ((keyBeepMaskConfig[row][column] == KeyBeepType.Press) || (keyBeepMaskConfig[row][column] == KeyBeepType.PressAndRelease) || (keyBeepMaskConfig[row][column] == KeyBeepType.ConfigurableBeep))
                             {
                                 _keyboardBeepsEnabled = true;
                             }

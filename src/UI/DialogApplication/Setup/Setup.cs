@@ -2013,7 +2013,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 				if (cip != null && int.TryParse(e.NewContent, out newValue))
 				{
 					byte newValByte = BacklightForm.Percentage(newValue - 1);
-					cip.SetScreenBacklightLevelDigitalOnly(newValByte);
+					cip.SetScreenBacklightLevel(newValByte);
 				}
 			}
 			catch { }
@@ -2027,7 +2027,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 				if (cip != null && int.TryParse(e.NewContent, out newValue))
 				{
 					byte newValByte = BacklightForm.Percentage(newValue - 1);
-					cip.SetScreenBacklightLevel(newValByte);
+					cip.SetScreenBacklightLevelDigitalOnly(newValByte);
 				}
 			}
 			catch { }

@@ -2145,7 +2145,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
         private void DoChangeDeviceNameOKClicked()
         {
             string domainName = System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().DomainName;
-            if (String.IsNullOrEmpty(domainName))
+            if (String.IsNullOrEmpty(domainName) || domainName == "(none)") // "(none)": no domain, as Mono reads it on Linux
             {
                 bool result = SystemName.SetBIOSNAME(_NewDeviceName);
                 if (result)
