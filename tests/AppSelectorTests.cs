@@ -29,7 +29,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         {
             MultiButton[] buttons = TestSupport.Find<MultiButton>(_program.Pane).Where(b => b.Name.StartsWith("btnApplication")).ToArray();
             Assert.Equal(14, buttons.Length);
-            Assert.Equal(ButtonState.Inactive, buttons.Single(b => b.Name == "btnApplication8").State);
+            Assert.Equal(ButtonState.Inactive, buttons.Single(b => b.Name == "btnApplication5").State);
 
             Application("Radar").Press();
 

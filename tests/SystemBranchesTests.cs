@@ -273,9 +273,9 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Fact]
-        public void OnAPmpThatIsNotMasterTheMastersJobsAreRefused_AndImportReportsWhatItTookFromTheDrive()
+        public void OnAUsbDisplayThatIsNotMasterTheMastersJobsAreRefused_AndImportReportsWhatItTookFromTheDrive()
         {
-            InProgram("Product=PMP;MasterNode=OTHER;Features=;AIS=false", () =>
+            InProgram("Product=USB;MasterNode=OTHER;Features=;AIS=false", () =>
             {
                 using (ShellHarness program = new ShellHarness())
                 {
