@@ -6,6 +6,7 @@ using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.DateTimeProvider;
 using Torrimex.Navsuite.Applications.Dialog.SetUp;
 using Torrimex.Navsuite.SetupProperties;
+using Torrimex.Toolkit.ExceptionManagement;
 using Torrimex.Toolkit.LanguageTranslation;
 
 namespace Torrimex.Navsuite.Applications.Dialog
@@ -19,6 +20,9 @@ namespace Torrimex.Navsuite.Applications.Dialog
         static void Main()
         {
             Application.EnableVisualStyles();
+            // What a job throws to the window's events (e.g. starting a Windows installer this machine
+            // lacks) is published, as the shell does, and the program goes on.
+            Application.ThreadException += (sender, e) => ExceptionManager.Publish(e.Exception);
             SingletonApplicationContext.Initialise();
             LT.SetLanguage(LocalSetupProperties.Instance.SystemLanguage);
             AppRestarter.Instance.RestartRequested += (sender, e) => Restart(e.Force);
