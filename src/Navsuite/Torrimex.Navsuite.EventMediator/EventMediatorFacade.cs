@@ -79,12 +79,6 @@ namespace Torrimex.Navsuite.EventMediator
             {
                 object[] arguments = GetArguments(handler.Method.GetParameters(), publishableEvent, values);
                 Control control = handler.Subscriber as Control;
-                if (control != null && control.IsDisposed)
-                {
-                    // A control that is gone handles no more events.
-                    Unsubscribe(control);
-                    continue;
-                }
                 if (handler.OnGuiThread && control != null && control.IsHandleCreated && control.InvokeRequired)
                 {
                     control.Invoke(new Action(() => handler.Method.Invoke(handler.Subscriber, arguments)));
