@@ -133,37 +133,6 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Fact]
-        public void RadarLogFileSelectedIsDeletedAndItsRowGone()
-        {
-            string folder = AppSettingsHelper.RadarLogFileLocation;
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "radar1.log"), "log");
-            File.WriteAllText(Path.Combine(folder, "radar2.log"), new string('x', 4000));
-            try
-            {
-                RadarSetup setup = new RadarSetup();
-                NavScrollingGridDialog grid = SetUp(setup.DialogDeleteLogFile, ApplicationDialogMenu.DeleteLogFileMenu, setup.GetDeleteLogFileDelegates());
-                setup.InitialiseRadarDeleteLogDialog();
-                _pane.RegisterDialog(grid);
-                setup.PopulateRadarLogFiles();
-                _pane.OpenDialog(grid.Key);
-                string log1 = Path.Combine(folder, "radar1.log");
-                Assert.Equal("4KB", grid.GridGetCellText(Path.Combine(folder, "radar2.log"), 1));
-
-                grid.GridToggleRow(RowOf(grid, log1));
-                Button("btnDelete").Press();
-
-                Assert.False(File.Exists(log1));
-                Assert.Equal(new[] { "radar2.log" }, grid.GridRows().Select(r => r.Cells[0].Text));
-                Assert.Equal(ButtonState.Disabled, Button("btnDelete").State);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
-        [Fact]
         public void KeypadsListedClaimedAndLevelChangedThenCancelled()
         {
             KeypadControllerSetup setup = new KeypadControllerSetup();

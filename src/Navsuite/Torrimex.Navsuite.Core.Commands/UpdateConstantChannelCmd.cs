@@ -8,7 +8,7 @@ namespace Torrimex.Navsuite.Core.Commands
 {
     /// <summary>
     /// Model server command: sets a constant data channel, a vessel dimension (in meters) the model uses.
-    /// Each constant is kept in its setting, whose change is published.
+    /// Each constant is kept in its setting, whose change is published, and in its channel.
     /// </summary>
     public class UpdateConstantChannelCmd : ICommand
     {
@@ -44,6 +44,7 @@ namespace Torrimex.Navsuite.Core.Commands
                 throw new ArgumentOutOfRangeException("value", _value, "Not a depth: " + _channelName);
             }
             setConstant(Depth.Meters(_value));
+            Torrimex.Navsuite.ChannelManager.ChannelManager.Instance.SetValue(_channelName, _value);
         }
     }
 }
