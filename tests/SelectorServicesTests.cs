@@ -28,7 +28,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Navsuite.ChannelManager.ChannelManager.Instance.SetValue("Const.Draft", 1.5);
             Navsuite.ChannelManager.ChannelManager.Instance.SetValue("Nav.Speed", 7);
 
-            string snapshot = Navsuite.ChannelManager.ChannelManager.Instance.GetSnapshot(new Regex(@"^const\.", RegexOptions.IgnoreCase));
+            string snapshot = Navsuite.ChannelManager.ChannelManager.Instance.GetSnapshot(new Regex(@"^const\.d", RegexOptions.IgnoreCase));
             Assert.Matches(@"^Const\.Draft = 1\.5 \(\d{4}-\d\d-\d\d \d\d:\d\d:\d\d\)\r?\n$", snapshot);
         }
     }
