@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using Torrimex.Navsuite.Common.UI;
 using Torrimex.Navsuite.Common.UnitConversion;
 using Xunit;
@@ -39,11 +40,17 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         [Fact]
         public void CurrentPaneModeDeactivatesTheApplicationsNotAllowedBesideThePagesOtherPanes()
         {
-            TestSupport.Find<MultiButton>(_program.Application.PageSelectorPane).First(b => b.Name == "Page13").Press();
             MultiButton camera = Application("Camera");
             MultiButton radar = Application("Radar");
+            MultiButton settings = Application("Settings");
 
             _program.PressMenu("btnCurrentPane");
+            Assert.Equal(ButtonState.Inactive, settings.State);
+            Assert.Equal(ButtonState.Active, camera.State);
+            _program.Key(NavsuiteShellForm.PaneKey);
+            TestSupport.Find<MultiButton>(_program.Application.PageSelectorPane).First(b => b.Name == "Page13").Press();
+            _program.Key(NavsuiteShellForm.PaneKey);
+            Assert.True(_program.Pane.Visible);
             Assert.Equal(ButtonState.Inactive, camera.State);
             Assert.Equal(ButtonState.Active, radar.State);
             radar.Press();
@@ -70,8 +77,17 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             units.Press();
             Assert.False(dialog.GetControl("UnitsDepth").Visible);
 
-            _program.PressDialog("btnReturn");
+            // A number edited with the keys, then a list's choice: the keys reach the shell again after each.
+            NavNumericBox draft = _program.Leaf<NavNumericBox>("VesselDraft");
+            draft.Press();
+            _program.Key(Keys.D6, '6');
+            Assert.False(_program.Key(Keys.Enter));
+            Assert.Equal("6.00", draft.Content);
+            ShellHarness.Pick(_program.Leaf<NavListBox>("UnitsSpeed"), "MPH");
+            Assert.True(_program.Key(Keys.Escape));
             Assert.False(_program.Pane.HasOpenDialogs);
+            Assert.True(_program.Key(NavsuiteShellForm.PaneKey));
+            Assert.True(_program.Application.PageSelectorPane.Visible);
         }
 
         [Fact]

@@ -136,6 +136,24 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Pane.TopDialog.DialogMenu.GetButton(name).Press();
         }
 
+        /// <summary>
+        /// Presses a key, or types its character, as the message loop gives it: to the control with the
+        /// keyboard focus, whose window (the shell) sees it first. True when the shell took it.
+        /// </summary>
+        public bool Key(Keys key, char typed = '\0')
+        {
+            System.Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+            Control focus = Control.FromHandle((System.IntPtr)xplatUI.GetMethod("GetFocus", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+            Message message = Message.Create(focus.Handle, typed == '\0' ? 0x0100 : 0x0102, (System.IntPtr)(typed == '\0' ? (int)key : typed), System.IntPtr.Zero);
+            if (focus.PreProcessControlMessage(ref message) == PreProcessControlState.MessageProcessed)
+            {
+                return true;
+            }
+            object[] arguments = { message };
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(focus, arguments);
+            return false;
+        }
+
         public void Dispose()
         {
             Shell.Dispose();

@@ -157,9 +157,15 @@ namespace Torrimex.Navsuite.Applications.Common
                 return null;
             }
             NavDialog dialog = _openDialogs.Pop();
+            // The keyboard focus comes back to the pane: a control of the removed dialog would keep the keys.
+            bool focused = dialog.ContainsFocus;
             pnlPane.Controls.Remove(dialog);
             ShowMenu(HasOpenDialogs ? TopDialog.DialogMenu : _ApplicationMenu);
             SetFocusableControls();
+            if (focused)
+            {
+                Focus();
+            }
             return dialog;
         }
 

@@ -118,18 +118,19 @@ namespace Torrimex.Navsuite.Applications.Dialog
             // The application selector is shown in the active pane's place: what it shows on the active pane appears over it.
             _application.AppSelectorPane.PanePosition = panes[0].PanePosition;
             _application.AppSelectorPane.ActivePane = _application.AppSelectorPane;
+            _application.AppSelectorPane.SetApplicationAvailability();
             _lblRequest.Text = LT.Get("Page") + ": " + settings["Title"];
         }
 
         /// <summary>
         /// The keypad: arrow keys move the focus of the pane, Enter presses what has the focus; a text or
-        /// list box being edited keeps its keys.
+        /// list box being edited (shown) keeps its keys.
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             PaneBaseControl pane = _shownPane;
             Control target = Control.FromHandle(msg.HWnd);
-            if (target is TextBoxBase || target is ComboBox)
+            if ((target is TextBoxBase || target is ComboBox) && target.Visible)
             {
                 return base.ProcessCmdKey(ref msg, keyData);
             }
