@@ -1,6 +1,6 @@
 // Stand-in for the remoting proxy of Torrimex's CIP hardware service (the console interface processor
-// that drives the displays' backlights and the keypads). It keeps in memory the levels, key-beep mask and
-// display mode it is given and answers with them; its firmware version, model name and keypads are read
+// that drives the displays' backlights and the keypads). It keeps in memory the levels and key-beep mask
+// it is given and answers with them; its firmware version, model name and keypads are read
 // from Cip.txt beside the program.
 
 using System.Linq;
@@ -20,11 +20,6 @@ namespace Torrimex.Navsuite.HardwareServiceInterface
         private byte _screenBacklightLevelDigitalOnly = 100;
         private byte _keypadBacklightLevel = 100;
         private KeyBeepType[][] _keyBeepMask = Enumerable.Range(0, 4).Select(row => Enumerable.Repeat(KeyBeepType.Press, 4).ToArray()).ToArray();
-
-        /// <summary>
-        /// The display mode the hardware service was last given.
-        /// </summary>
-        internal static CResolution DisplayMode { get; set; }
 
         /// <summary>
         /// Backlight level (percent) of the first display.

@@ -1,8 +1,6 @@
 // Stand-in for the remoting interface types of Torrimex's CIP hardware service: the values passed to
 // and from the service (display mode, key beeps, keypads).
 
-using Torrimex.Navsuite.HardwareServiceInterface;
-
 namespace Torrimex.Cip.RemotingInterfaces
 {
     /// <summary>
@@ -40,26 +38,14 @@ namespace Torrimex.Cip.RemotingInterfaces
     }
 
     /// <summary>
-    /// A display mode; made, it is handed to the hardware service, which keeps it.
+    /// A display mode.
     /// </summary>
     public class CResolution
     {
-        private readonly int _width;
-        private readonly int _height;
-
         /// <param name="width">Width in pixels.</param>
         /// <param name="height">Height in pixels.</param>
         public CResolution(int width, int height)
         {
-            _width = width;
-            _height = height;
-            CipProxy.DisplayMode = this;
-        }
-
-        /// <inheritdoc/>
-        public override string ToString()
-        {
-            return _width + "x" + _height;
         }
     }
 }

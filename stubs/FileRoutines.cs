@@ -1,5 +1,5 @@
 // Stand-in for Torrimex's Win32 wrapper of CopyFileEx (kernel32), which copies a file and reports the
-// progress to a callback that may cancel the copy. The copy is real (a stream copy in chunks); the
+// progress to a callback. The copy is real (a stream copy in chunks, replacing the destination); the
 // options the stand-in cannot honour are ignored.
 using System;
 using System.IO;
@@ -12,22 +12,16 @@ namespace Torrimex.Toolkit
     [Flags]
     public enum CopyFileOptions
     {
-        None = 0x0,
-        FailIfDestinationExists = 0x1,
-        Restartable = 0x2,
         AllowDecryptedDestination = 0x8,
         ReplaceExisting = 0x10000
     }
 
     /// <summary>
-    /// What a progress callback asks of the copy (PROGRESS_CONTINUE, _CANCEL, _STOP, _QUIET).
+    /// What a progress callback asks of the copy (PROGRESS_CONTINUE).
     /// </summary>
     public enum CopyFileCallbackAction
     {
-        Continue = 0,
-        Cancel = 1,
-        Stop = 2,
-        Quiet = 3
+        Continue = 0
     }
 
     /// <summary>
@@ -40,15 +34,12 @@ namespace Torrimex.Toolkit
         private const int ChunkSize = 64 * 1024;
 
         /// <summary>
-        /// Copies a file, calling the callback after each chunk; Cancel or Stop ends the copy (Cancel
-        /// deletes the partial destination) with an OperationCanceledException.
+        /// Copies a file, calling the callback after each chunk.
         /// </summary>
         public static void CopyFile(FileInfo source, FileInfo destination, CopyFileOptions options, CopyFileCallback callback, object state)
         {
-            bool quiet = false;
-            FileMode mode = (options & CopyFileOptions.FailIfDestinationExists) != 0 ? FileMode.CreateNew : FileMode.Create;
             using (FileStream input = source.OpenRead())
-            using (FileStream output = new FileStream(destination.FullName, mode, FileAccess.Write))
+            using (FileStream output = new FileStream(destination.FullName, FileMode.Create, FileAccess.Write))
             {
                 byte[] buffer = new byte[ChunkSize];
                 long copied = 0;
@@ -56,16 +47,9 @@ namespace Torrimex.Toolkit
                 {
                     output.Write(buffer, 0, read);
                     copied += read;
-                    CopyFileCallbackAction action = callback == null || quiet ? CopyFileCallbackAction.Continue : callback(source, destination, state, input.Length, copied);
-                    quiet |= action == CopyFileCallbackAction.Quiet;
-                    if (action == CopyFileCallbackAction.Cancel || action == CopyFileCallbackAction.Stop)
+                    if (callback != null)
                     {
-                        output.Close();
-                        if (action == CopyFileCallbackAction.Cancel)
-                        {
-                            destination.Delete();
-                        }
-                        throw new OperationCanceledException("The copy of " + source.Name + " was cancelled");
+                        callback(source, destination, state, input.Length, copied);
                     }
                 }
             }

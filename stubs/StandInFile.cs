@@ -1,3 +1,5 @@
+// Part of the stand-ins: reads the state files that some of them answer from (Cip.txt, Radar.txt),
+// kept beside the program.
 using System;
 using System.Collections.Generic;
 using System.IO;

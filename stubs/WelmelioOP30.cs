@@ -45,10 +45,8 @@ namespace Welmelio.OP30
         sbyte LightLevel { get; set; }
 
         /// <summary>
-        /// When the keypad was last asked to show itself (it beeps and flashes).
+        /// Asks the keypad to show itself (it beeps and flashes).
         /// </summary>
-        DateTime? IdentifiedAt { get; }
-
         void Identify();
 
         /// <summary>
@@ -100,7 +98,6 @@ namespace Welmelio.OP30
             public bool IsDirty { get; private set; }
             public sbyte SoundLevel { get; set; }
             public sbyte LightLevel { get; set; }
-            public DateTime? IdentifiedAt { get; private set; }
 
             public bool Claimed
             {
@@ -109,7 +106,7 @@ namespace Welmelio.OP30
 
             public void Identify()
             {
-                IdentifiedAt = DateTime.Now;
+                // The keypad beeps and flashes: there is none here to do so.
             }
 
             public void Claim(uint masterId)

@@ -1,21 +1,18 @@
 // Stand-ins for Torrimex's wrappers of Windows calls: SystemName (kernel32 SetComputerName),
 // ShutdownHelper (ExitWindowsEx restart), SystemAudio (the master volume) and WindowOperations (user32
-// SetWindowPos). None changes this machine: the name, volume and window positions are kept in memory,
-// and a restart of the machine ends this program instead.
+// SetWindowPos). None changes this machine: a name is only checked, the volume is kept in memory, a
+// window placement is accepted, and a restart of the machine ends this program instead.
 
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace Torrimex.Navsuite.Common
 {
     /// <summary>
-    /// The computer's NetBIOS name (stand-in: kept in memory).
+    /// The computer's NetBIOS name (stand-in: the name is checked as Windows checks it, not set).
     /// </summary>
     public static class SystemName
     {
-        private static string _name = Environment.MachineName;
-
         /// <summary>
         /// Sets the computer name taken at the next start; false where Windows refuses the name
         /// (empty, longer than 15 characters, or with a character a NetBIOS name may not have).
@@ -26,7 +23,6 @@ namespace Torrimex.Navsuite.Common
             {
                 return false;
             }
-            _name = name;
             return true;
         }
     }
@@ -57,7 +53,7 @@ namespace Torrimex.Navsuite.Common
     }
 
     /// <summary>
-    /// Window placement of other programs' windows (stand-in: the requests are kept in memory).
+    /// Window placement of other programs' windows (stand-in: there are none here; a request is accepted).
     /// </summary>
     public static class WindowOperations
     {
@@ -70,14 +66,11 @@ namespace Torrimex.Navsuite.Common
         /// <summary>Puts the window above all windows that are not topmost.</summary>
         public static readonly IntPtr HWND_TOPMOST = new IntPtr(-1);
 
-        private static readonly Dictionary<IntPtr, IntPtr> _placements = new Dictionary<IntPtr, IntPtr>();
-
         /// <summary>
         /// Places a window in the Z order (and moves or sizes it unless the flags say not to).
         /// </summary>
         public static bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags)
         {
-            _placements[hWnd] = hWndInsertAfter;
             return true;
         }
     }

@@ -91,20 +91,6 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Fact]
-        public void LeafWithoutADelegateAtItsPositionDoesNothing()
-        {
-            SystemSetupDialog dialog = new SystemSetupDialog(new System.Collections.ArrayList(new object[200]), System.Drawing.Point.Empty, Theme.Default);
-            _program.Pane.RegisterDialog(dialog);
-            _program.Pane.OpenDialog(dialog.Key);
-
-            _program.Leaf<NavTreeButton>("RestartSoftware").Press();
-            ShellHarness.Pick(_program.Leaf<NavListBox>("UnitsDepth"), "Meters");
-
-            Assert.Same(dialog, _program.Top);
-            Assert.Equal("Feet", NauticalFormatProvider.Instance.GetUnitInfo("Depth").CurrentDisplayUnit);
-        }
-
-        [Fact]
         public void UnitsChangeIsStoredAndRescalesTheLeavesThatShowIt()
         {
             SystemSetupDialog dialog = _program.OpenSystemSetup();

@@ -55,6 +55,11 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Assert.True(done());
         }
 
+        private static int RowOf(NavScrollingGridDialog grid, string code)
+        {
+            return Array.FindIndex(grid.GridRows(), r => r.Code == code);
+        }
+
         private static string[] Row(NavScrollingGridDialog grid, string code)
         {
             return grid.GridRows().Single(r => r.Code == code || r.Cells[0].Text == code).Cells.Select(c => c.Text).ToArray();
@@ -110,7 +115,26 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
                 {
                     _program.OpenSystemSetup();
                     NavScrollingGridDialog keypads = Open("KeypadControllerStatus");
-                    Pump(() => keypads.GridRows().Length == 3);
+                    Func<string, string> canControl = id => keypads.GridRows().Length == 3 ? Row(keypads, id)[2] : null;
+                    Pump(() => canControl("2001001") == "Yes" && canControl("2001002") == "No" && canControl("2001003") == "No");
+                    keypads.GridToggleRow(RowOf(keypads, "2001002"));
+                    keypads.DialogMenu.GetButton("btnAdd").Press();
+                    Pump(() => canControl("2001002") == "Yes");
+                    // A keypad another display controls is taken only once that is confirmed.
+                    keypads.GridToggleRow(RowOf(keypads, "2001003"));
+                    keypads.DialogMenu.GetButton("btnAdd").Press();
+                    _program.PressDialog("btnTop");
+                    Pump(() => canControl("2001003") == "Yes");
+                    // The level slider's Cancel puts the level back.
+                    keypads.GridToggleRow(RowOf(keypads, "2001001"));
+                    MultiButton sound = keypads.DialogMenu.GetButton("btnKeypadSoundLevel");
+                    string level = sound.AdditionalButtonText;
+                    sound.Press();
+                    Form slider = Application.OpenForms["SliderPopup"];
+                    ((TrackBar)slider.Controls["trkValue"]).Value = 8;
+                    Assert.Equal("8", sound.AdditionalButtonText);
+                    ((Button)slider.Controls["btnCancel"]).PerformClick();
+                    Assert.Equal(level, sound.AdditionalButtonText);
                     _program.PressDialog("btnReturn");
 
                     NavScrollingGridDialog modules = Open("NetworkModuleFirmware");
@@ -119,9 +143,15 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
                     modules.GridToggleRow(0);
                     Assert.Equal(ButtonState.Disabled, upgrade.State);
                     Directory.CreateDirectory(_drive);
-                    File.WriteAllText(Path.Combine(_drive, "RadarUpgrade.bin"), "2.2.0\n" + new string('x', 5000));
+                    string file = Path.Combine(_drive, "RadarUpgrade.bin");
+                    File.WriteAllText(file, "2.2.0\n" + new string('x', 5000));
                     modules.GridToggleRow(0);
                     modules.GridToggleRow(0);
+                    File.Move(file, file + ".away");
+                    upgrade.Press();
+                    Assert.Equal("No suitable upgrade file found", Message);
+                    _program.PressDialog("btnBottom");
+                    File.Move(file + ".away", file);
                     upgrade.Press();
                     Pump(() => _program.Top == modules && modules.GridRows().Length == 3 && Row(modules, "127.0.0.2")[2] == "2.2.0");
                     _program.PressDialog("btnReturn");

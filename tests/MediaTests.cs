@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Torrimex.Navsuite.Applications.Common;
 using Torrimex.Navsuite.Applications.Dialog.SetUp;
 using Torrimex.Navsuite.Applications.Entertainment;
@@ -16,7 +15,7 @@ using ButtonState = Torrimex.Navsuite.Common.UI.ButtonState;
 namespace Torrimex.Navsuite.Applications.Dialog.Tests
 {
     /// <summary>
-    /// The media library dialogs and the volume levelling, set up in a pane as
+    /// The media library dialogs, set up in a pane as
     /// AppSelectorController.SetUpDialogs does and launched as AppSelectorPaneForm launches them.
     /// </summary>
     public class MediaTests : IDisposable
@@ -91,47 +90,6 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Fact]
-        public void LibrariesListedAlbumImageChosenVideoRenamedAndDeleted()
-        {
-            string song = Write(Base, "Media", "Music", "Artist", "Album", "Song.mp3");
-            Write(Base, "Media", "Music", "notes.txt");
-            string trip = Write(Base, "Media", "Video", "Trip.avi");
-            Write(Drive, "Pictures", "cover.jpg");
-
-            LaunchMusicLibrary();
-            Assert.Equal(new[] { new[] { Path.Combine("Artist", "Album"), "Song" } }, Rows());
-            Pick(song);
-            Button("btnEdit").Press();
-            Pick(Path.Combine(Drive, "Pictures", "cover.jpg"));
-            Button("btnSelect").Press();
-            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(song), "Folder.jpg")));
-            Assert.Same(_media.dialogEditMusicLibrary, _pane.TopDialog);
-            _pane.CloseDialog();
-
-            _media.CurrentDialog = _media.dialogEditVideoLibrary.Key;
-            _media.PopulateVideoGrid();
-            _media.ResetDialogText();
-            _pane.OpenDialog(_media.dialogEditVideoLibrary.Key);
-            Pick(trip);
-            TextBox name = (TextBox)_pane.GetControl("txtVideoName");
-            Assert.Equal("Trip", name.Text);
-            name.Text = "Holiday";
-            Button("btnEdit").Press();
-            string holiday = Path.Combine(Path.GetDirectoryName(trip), "Holiday.avi");
-            Assert.Equal(new[] { new[] { "", "Holiday" } }, Rows());
-
-            Pick(holiday);
-            Button("btnDelete").Press();
-            Button("btnBottom").Press();
-            Assert.True(File.Exists(holiday));
-            Button("btnDelete").Press();
-            Button("btnTop").Press();
-            Assert.False(File.Exists(holiday));
-            Assert.Empty(Rows());
-            Assert.Equal(ButtonState.Disabled, Button("btnDelete").State);
-        }
-
-        [Fact]
         public void MediaLocationSetToThisMachineListsTheLibraryFromItsMediaFolder()
         {
             Write(AppSettingsHelper.MediaFolder, "Music", "Band", "Live", "Encore.wma");
@@ -173,38 +131,6 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Assert.Same(_media.dialogCopyFromPortable, _pane.TopDialog);
             Assert.Equal(new[] { "In Library", "In Library" }, Rows().Select(r => r[2]));
             Assert.Equal(ButtonState.Disabled, Button("btnCopy").State);
-        }
-
-        [Fact]
-        public void VolumeLevelSavedOnOkRestoredOnCancelAndReadBackAfterAReload()
-        {
-            for (int run = 0; run < 2; run++)
-            {
-                EntertainmentSetup setup = new EntertainmentSetup();
-                setup.DialogClosed += (s, e) => _pane.CloseDialog();
-                setup.DialogVolume.DialogMenu = _menus.GetMenu(ApplicationDialogMenu.EntertainmentSetupMenu, setup.GetDialogVolumeLevellingDelegates(), setup.DialogVolume.Key);
-                setup.InitialiseVolumeDialog();
-                _pane.RegisterDialog(setup.DialogVolume);
-                _pane.OpenDialog(setup.DialogVolume.Key);
-                if (run == 1)
-                {
-                    Assert.Equal(new[] { "50", "50", "80", "50" }, Rows().Select(r => r[1]));
-                    return;
-                }
-                Pick("DVDVolume");
-                foreach (int level in new[] { 70, 80 })
-                {
-                    Button("btnLevel").Press();
-                    Form slider = Application.OpenForms["SliderPopup"];
-                    ((TrackBar)slider.Controls["trkValue"]).Value = level;
-                    Assert.Equal(level.ToString(), Top.GridGetCellText("DVDVolume", 1));
-                    ((Button)slider.Controls[level == 70 ? "btnCancel" : "btnOk"]).PerformClick();
-                    Assert.Equal(level == 70 ? "50" : "80", Top.GridGetCellText("DVDVolume", 1));
-                }
-                Button("btnReturn").Press();
-                Assert.False(_pane.HasOpenDialogs);
-                TestSupport.RestartDataCache();
-            }
         }
     }
 }

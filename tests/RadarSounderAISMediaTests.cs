@@ -27,6 +27,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
     public class RadarSounderAISMediaTests : IDisposable
     {
         private static readonly string Media = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Media");
+        private static readonly string Drive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestDrives", "E");
         private readonly ShellHarness _program;
 
         public RadarSounderAISMediaTests()
@@ -41,7 +42,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             // The console's AIS module outlives the program made here.
             EventMediatorFacade.Publish(new AISRestoreLocalSettingsEventArgs());
             _program.Dispose();
-            foreach (string folder in new[] { AppSettingsHelper.RadarLogFileLocation, Media })
+            foreach (string folder in new[] { AppSettingsHelper.RadarLogFileLocation, Media, Drive })
             {
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
             }
@@ -68,12 +69,11 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Type("RadarParkingAngle", "90");
             ShellHarness.Pick(_program.Leaf<NavListBox>("RadarPowerOnAction"), "Remain Off");
             Press("RadarInfo");
-            Assert.Equal(SharedModuleManager.RadarHandler.OperationTime.ToString(), Grid.GridGetCellText(0, 1));
+            Assert.Equal("1250", Grid.GridGetCellText(0, 1));
 
             TestSupport.RestartDataCache();
             Assert.Equal(12.5, GlobalProperties.Instance.RadarAntennaHeight.InFeet, 6);
-            // The parking angle is applied only while the network is available (Mono always says it is).
-            Assert.Equal(NetworkAvailabilityHandler.Instance.IsNetworkAvailable ? 90 : 0, GlobalProperties.Instance.RadarOpenArrayParkingAngle.InDeg, 6);
+            Assert.Equal(90, GlobalProperties.Instance.RadarOpenArrayParkingAngle.InDeg, 6);
             Assert.Equal(PowerOnAction.RemainOff, GlobalProperties.Instance.RadarPowerOnAction);
         }
 
@@ -191,7 +191,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Fact]
-        public void VolumeLevelStored_MusicListed_VideoRenamedWithItsNameBoxInSight()
+        public void VolumeLevelStored_MusicListedWithItsAlbumImageChosen_VideoRenamedWithItsNameBoxInSightAndDeleted()
         {
             Press("EntertainmentVolumeLevelling");
             Pick("DVDVolume");
@@ -202,12 +202,20 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             _program.PressDialog("btnReturn");
 
             string trip = Path.Combine(Media, "Video", "Trip.avi");
-            Directory.CreateDirectory(Path.Combine(Media, "Music", "Album"));
-            Directory.CreateDirectory(Path.GetDirectoryName(trip));
-            File.WriteAllText(Path.Combine(Media, "Music", "Album", "Song.mp3"), "");
-            File.WriteAllText(trip, "");
+            string song = Path.Combine(Media, "Music", "Album", "Song.mp3");
+            string cover = Path.Combine(Drive, "Pictures", "cover.jpg");
+            foreach (string file in new[] { trip, song, cover })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, "");
+            }
             Press("EntertainmentMusicLibrary");
             Assert.Equal(new[] { "Song" }, Column(1));
+            Pick(song);
+            Button("btnEdit").Press();
+            Pick(cover);
+            Button("btnSelect").Press();
+            Assert.True(File.Exists(Path.Combine(Media, "Music", "Album", "Folder.jpg")));
             _program.PressDialog("btnReturn");
 
             Press("EntertainmentVideoLibrary");
@@ -217,6 +225,14 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             name.Text = "Holiday";
             Button("btnEdit").Press();
             Assert.Equal(new[] { "Holiday" }, Column(1));
+            string holiday = Path.Combine(Media, "Video", "Holiday.avi");
+            Pick(holiday);
+            Button("btnDelete").Press();
+            _program.PressDialog("btnBottom");
+            Assert.True(File.Exists(holiday));
+            Button("btnDelete").Press();
+            _program.PressDialog("btnTop");
+            Assert.False(File.Exists(holiday));
 
             TestSupport.RestartDataCache();
             EntertainmentSettingsData data = (EntertainmentSettingsData)DataCache.Instance.GetDataSet(typeof(EntertainmentSettingsData));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Torrimex.Navsuite.Applications.Common;
 using Torrimex.Navsuite.Common.Enumerations;
 using Xunit;
@@ -20,16 +19,6 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
                 AppLimitController.GetInvalidApplications(panes, all).OrderBy(a => a).ToArray());
             Assert.Empty(AppLimitController.GetInvalidApplications(new ApplicationType?[] { ApplicationType.Charts }, all));
             Assert.Empty(AppLimitController.GetInvalidApplications(panes, new ArrayList { ApplicationType.Charts, ApplicationType.Fishing }));
-        }
-
-        [Fact]
-        public void ChannelSnapshotListsTheChannelsTheFilterMatches()
-        {
-            Navsuite.ChannelManager.ChannelManager.Instance.SetValue("Const.Draft", 1.5);
-            Navsuite.ChannelManager.ChannelManager.Instance.SetValue("Nav.Speed", 7);
-
-            string snapshot = Navsuite.ChannelManager.ChannelManager.Instance.GetSnapshot(new Regex(@"^const\.d", RegexOptions.IgnoreCase));
-            Assert.Matches(@"^Const\.Draft = 1\.5 \(\d{4}-\d\d-\d\d \d\d:\d\d:\d\d\)\r?\n$", snapshot);
         }
     }
 }

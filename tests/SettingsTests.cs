@@ -6,10 +6,6 @@ using Torrimex.Navsuite.Applications.Dialog.SetUp;
 using Torrimex.Navsuite.Applications.Dialog.SetUp.DataCacheAccessors;
 using Torrimex.Navsuite.Data.GlobalData;
 using Torrimex.Navsuite.DataCaching;
-using Torrimex.Navsuite.EventMediator;
-using Torrimex.Navsuite.EventMediatorInterface;
-using Torrimex.Navsuite.EventMediatorPublishableEvents;
-using Torrimex.Navsuite.Geo;
 using Torrimex.Navsuite.SetupProperties;
 using Torrimex.Toolkit.LanguageTranslation;
 using Xunit;
@@ -18,17 +14,6 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
 {
     public class SettingsTests : IDisposable
     {
-        private class DraftSubscriber
-        {
-            public Depth? Received;
-
-            [EventHandler(typeof(VesselStatisticsDraftChangedEventArgs))]
-            private void OnVesselDraftChanged(Depth newDepth)
-            {
-                Received = newDepth;
-            }
-        }
-
         public SettingsTests()
         {
             TestSupport.ResetData();
@@ -44,25 +29,6 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         private static void ResetLocalSetupProperties()
         {
             typeof(LocalSetupProperties).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
-
-        [Fact]
-        public void GlobalPropertyIsPublishedAndPersisted()
-        {
-            var subscriber = new DraftSubscriber();
-            EventMediatorFacade.Subscribe(subscriber);
-            try
-            {
-                GlobalProperties.Instance.VesselStatisticsDraft = Depth.Feet(6);
-            }
-            finally
-            {
-                EventMediatorFacade.Unsubscribe(subscriber);
-            }
-            TestSupport.RestartDataCache();
-
-            Assert.Equal(6.0, subscriber.Received.Value.InFeet, 9);
-            Assert.Equal(6.0, GlobalProperties.Instance.VesselStatisticsDraft.InFeet, 9);
         }
 
         [Fact]

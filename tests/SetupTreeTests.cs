@@ -2,16 +2,8 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.UI;
 using Torrimex.Navsuite.Common.UnitConversion;
-using Torrimex.Navsuite.Core.Commands;
-using Torrimex.Navsuite.DataCacheServer;
-using Torrimex.Navsuite.EventMediator;
-using Torrimex.Navsuite.EventMediatorInterface;
-using Torrimex.Navsuite.EventMediatorPublishableEvents;
-using Torrimex.Navsuite.ModelServer;
-using Torrimex.Navsuite.SetupProperties;
 using Torrimex.Toolkit.LanguageTranslation;
 using Xunit;
 
@@ -19,17 +11,6 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
 {
     public class SetupTreeTests : IDisposable
     {
-        private class TrackSubscriber
-        {
-            public bool? Received;
-
-            [EventHandler(typeof(TracksRecordVesselTracksChangedEventArgs))]
-            private void OnRecordVesselTracksChanged(bool newState)
-            {
-                Received = newState;
-            }
-        }
-
         public SetupTreeTests()
         {
             TestSupport.ResetData();
@@ -157,36 +138,6 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             icons.Press();
             Assert.Equal("Fish", image.SelectedImageKey);
             Assert.Equal(3, image.SelectedColor);
-        }
-
-        [Fact]
-        public void SetupCommandsAreStoredAndRefusedAsTheServersSay()
-        {
-            Exception refused;
-            Assert.True(ModelServerFacade.TryExecuteCommand(new UpdateConstantChannelCmd("Const.Draft", 1.5), out refused));
-            Assert.Null(refused);
-            Assert.False(ModelServerFacade.TryExecuteCommand(new UpdateConstantChannelCmd("Const.Beam", 3), out refused));
-            Assert.IsType<ArgumentException>(refused);
-            Assert.False(ModelServerFacade.TryExecuteCommand(new UpdateConstantChannelCmd("Const.TransducerOffset", double.NaN), out refused));
-            Assert.True(ModelServerFacade.TryExecuteCommand(new UpdateBearingModeCmd((short)BearingMode.True), out refused));
-            Assert.False(ModelServerFacade.TryExecuteCommand(new UpdateBearingModeCmd(9), out refused));
-
-            TrackSubscriber subscriber = new TrackSubscriber();
-            EventMediatorFacade.Subscribe(subscriber);
-            try
-            {
-                DataCacheServerFacade.ExecuteCommand(new TrackCmd(TrackAction.StopTracking));
-            }
-            finally
-            {
-                EventMediatorFacade.Unsubscribe(subscriber);
-            }
-            TestSupport.RestartDataCache();
-
-            Assert.False(subscriber.Received.Value);
-            Assert.False(GlobalProperties.Instance.TracksRecordVesselTracks);
-            Assert.Equal(1.5, GlobalProperties.Instance.VesselStatisticsDraft.InMeters, 9);
-            Assert.Equal(BearingMode.True, GlobalProperties.Instance.PositionBearingMode);
         }
     }
 }

@@ -28,10 +28,21 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         private static readonly string Drive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestDrives", "E");
         private static readonly string German = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Strings.Deutsch.txt");
         private readonly ShellHarness _program = new ShellHarness();
-        private readonly int _restarts = AppRestarter.Instance.RequestCount;
+        private int _restarts;
+
+        public SystemBranchesTests()
+        {
+            AppRestarter.Instance.RestartRequested += CountRestart;
+        }
+
+        private void CountRestart(object sender, RestartRequestedEventArgs e)
+        {
+            _restarts++;
+        }
 
         public void Dispose()
         {
+            AppRestarter.Instance.RestartRequested -= CountRestart;
             _program.Dispose();
             foreach (Form form in Application.OpenForms.OfType<RestoreBackupForm>().ToArray())
             {
@@ -140,7 +151,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             _program.PressDialog("btnTop");
 
             Assert.Equal("Sprache", LT.Get("Language"));
-            Assert.Equal(_restarts + 1, AppRestarter.Instance.RequestCount);
+            Assert.Equal(1, _restarts);
             Restart();
             Assert.Equal("Deutsch", LocalSetupProperties.Instance.SystemLanguage);
         }
@@ -155,10 +166,11 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             ShellHarness.Pick(_program.Leaf<NavListBox>("DateFormat"), "DD/MM/YY");
             Press(_program, "SystemTimeZone");
             Assert.Equal("ChooseTimeZone", _program.Top.Key);
-            Assert.Equal(_restarts + 1, AppRestarter.Instance.RequestCount);
+            Assert.Equal(1, _restarts);
 
             Restart();
-            Assert.NotNull(LocalSetupProperties.Instance);
+            // The program's start reads the local settings: the separator stored is taken.
+            LT.SetLanguage(LocalSetupProperties.Instance.SystemLanguage);
             Assert.Equal(",", LT.DecimalSeparator);
             Assert.Equal("12L", NauticalFormatProvider.Instance.GetUnitInfo("TimeLocal").CurrentUnit);
             Assert.Equal("12U", NauticalFormatProvider.Instance.GetUnitInfo("UTC").CurrentUnit);
@@ -174,7 +186,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Press(_program, "SynchroniseTime");
             Assert.Equal("The system time is correct.", Message(_program));
             _program.PressDialog("btnBottom");
-            Assert.Equal(_restarts, AppRestarter.Instance.RequestCount);
+            Assert.Equal(0, _restarts);
 
             Press(_program, "RestartSoftware");
             _program.PressDialog("btnTop");
@@ -182,7 +194,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Press(_program, "SynchroniseTime");
             _program.PressDialog("btnTop");
             Assert.Equal(0, NSDateTime.Instance.UtcError);
-            Assert.Equal(_restarts + 2, AppRestarter.Instance.RequestCount);
+            Assert.Equal(2, _restarts);
             NSDateTime.Instance.SetReferenceTime(DateTime.UtcNow);
             NSDateTime.Instance.Sync();
         }
@@ -265,9 +277,11 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
                     Assert.True(program.Leaf<NavCheckBox>("SystemKeyboardBeeps").Checked);
                     Assert.Equal("60", program.Leaf<NavNumericBox>("SystemKeypadBacklightLevel").Content);
 
+                    int restarts = 0;
+                    AppRestarter.Instance.RestartRequested += (sender, e) => restarts++;
                     ShellHarness.Pick(program.Leaf<NavListBox>("ScreenResolution"), "800x600");
                     program.PressDialog("btnTop");
-                    Assert.Equal(1, AppRestarter.Instance.RequestCount);
+                    Assert.Equal(1, restarts);
                 }
             });
         }

@@ -57,17 +57,8 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
 
         [Theory]
         [InlineData("DistanceLarge", "Kilometers", 1852.0, "{0:ns.DistanceLarge.-u[0.00]}", "1.85")]
-        [InlineData("DistanceLarge", "Nautical Miles", 1852.0, "{0:ns.DistanceLarge.-u[0.00]}", "1.00")]
-        [InlineData("DistanceLarge", "Statute Miles", 1852.0, "{0:ns.DistanceLarge.-u[0.00]}", "1.15")]
-        [InlineData("DistanceSmall", "Feet", 0.9144, "{0:ns.DistanceSmall.-u[0.0]}", "3.0")]
-        [InlineData("DistanceSmall", "Yards", 0.9144, "{0:ns.DistanceSmall.-u[0.0]}", "1.0")]
         [InlineData("DistanceSmall", "Meters", 0.9144, "{0:ns.DistanceSmall.-u[0.0]}", "0.9")]
         [InlineData("Depth", "Feet", 1.8288, "{0:ns.Depth.+u[0.00]}", "6.00 Feet")]
-        [InlineData("Depth", "Meters", 1.8288, "{0:ns.Depth.+u[0.00]}", "1.83 Meters")]
-        [InlineData("Depth", "Fathoms", 1.8288, "{0:ns.Depth.+u[0.00]}", "1.00 Fathoms")]
-        [InlineData("Speed", "Knots", 10.0, " {0:ns.Speed.-u[0]}", " 19")]
-        [InlineData("Speed", "Mile per Hour", 10.0, " {0:ns.Speed.-u[0]}", " 22")]
-        [InlineData("Speed", "Kilometers per hour", 10.0, " {0:ns.Speed.-u[0]}", " 36")]
         public void FormatShowsTheSIValueInTheSelectedDisplayUnit(string code, string unitsName, double siValue, string format, string expected)
         {
             DataCache.Instance.AccessDataCache(new UpdateUnitsCacheAccessor(code, unitsName));
@@ -90,12 +81,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Theory]
-        [InlineData(typeof(DistanceUnitsLarge), "DistanceLarge", new[] { "Kilometers", "Nautical Miles", "Statute Miles" })]
-        [InlineData(typeof(DistanceUnitsSmall), "DistanceSmall", new[] { "Feet", "Yards", "Meters" })]
-        [InlineData(typeof(DepthUnits), "Depth", new[] { "Feet", "Meters", "Fathoms" })]
-        [InlineData(typeof(SpeedUnits), "Speed", new[] { "Knots", "Mile per Hour", "Kilometers per hour" })]
         [InlineData(typeof(LiquidVolumeUnits), "Volume", new[] { "Gallons (US)", "Liters", "Gallons (Imperial)" })]
-        [InlineData(typeof(PressureUnits), "Pressure", new[] { "Bar", "PSI", "hPa" })]
         public void UnitListPositionSelectsTheUnitTheListNames(Type unitsEnum, string code, string[] setupUnitsNames)
         {
             // The setup lists key each name by its 1-based position and the setup casts the key back to

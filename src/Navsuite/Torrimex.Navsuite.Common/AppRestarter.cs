@@ -25,17 +25,11 @@ namespace Torrimex.Navsuite.Common
         public event EventHandler<RestartRequestedEventArgs> RestartRequested;
 
         /// <summary>
-        /// How many restarts were requested in this process.
-        /// </summary>
-        public int RequestCount { get; private set; }
-
-        /// <summary>
         /// Asks for the program to be started again and this one ended.
         /// </summary>
         /// <param name="force">End this program even if its windows do not close.</param>
         public void RequestApplicationRestart(bool force)
         {
-            RequestCount++;
             if (RestartRequested != null)
             {
                 RestartRequested(this, new RestartRequestedEventArgs(force));

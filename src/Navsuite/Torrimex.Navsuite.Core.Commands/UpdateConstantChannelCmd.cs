@@ -1,22 +1,16 @@
 using System;
 using System.Collections.Generic;
 using Torrimex.Navsuite.CommandQueue;
-using Torrimex.Navsuite.Geo;
-using Torrimex.Navsuite.SetupProperties;
 
 namespace Torrimex.Navsuite.Core.Commands
 {
     /// <summary>
     /// Model server command: sets a constant data channel, a vessel dimension (in meters) the model uses.
-    /// Each constant is kept in its setting, whose change is published, and in its channel.
+    /// The setting that keeps the constant is stored by the caller once the command has succeeded.
     /// </summary>
     public class UpdateConstantChannelCmd : ICommand
     {
-        private static readonly Dictionary<string, Action<Depth>> Constants = new Dictionary<string, Action<Depth>>
-        {
-            { "Const.TransducerOffset", depth => GlobalProperties.Instance.SounderKeelOffset = depth },
-            { "Const.Draft", depth => GlobalProperties.Instance.VesselStatisticsDraft = depth }
-        };
+        private static readonly HashSet<string> Constants = new HashSet<string> { "Const.TransducerOffset", "Const.Draft" };
 
         private readonly string _channelName;
         private readonly double _value;
@@ -30,12 +24,11 @@ namespace Torrimex.Navsuite.Core.Commands
         }
 
         /// <summary>
-        /// Sets the constant; refuses an unknown channel and a value that is no depth.
+        /// Sets the constant channel; refuses an unknown channel and a value that is no depth.
         /// </summary>
         public void Execute()
         {
-            Action<Depth> setConstant;
-            if (_channelName == null || !Constants.TryGetValue(_channelName, out setConstant))
+            if (_channelName == null || !Constants.Contains(_channelName))
             {
                 throw new ArgumentException("No constant channel " + _channelName, "channelName");
             }
@@ -43,7 +36,6 @@ namespace Torrimex.Navsuite.Core.Commands
             {
                 throw new ArgumentOutOfRangeException("value", _value, "Not a depth: " + _channelName);
             }
-            setConstant(Depth.Meters(_value));
             Torrimex.Navsuite.ChannelManager.ChannelManager.Instance.SetValue(_channelName, _value);
         }
     }
