@@ -1,8 +1,10 @@
 // Stand-in for the Welmelio Pegasus SDK: the USB I/O computer that is this display's gateway to the
-// SimNet (NMEA 2000) bus. It answers from SimNetBus.txt (its identity, versions and the devices sending
-// data on the bus); the device instance it is given is kept in memory.
+// SimNet (NMEA 2000) bus. It answers from SimNetBus.txt (its identity, versions, the devices sending
+// data on the bus and the time of the position source); the device instance it is given is kept in memory.
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 
 namespace Welmelio.Pegasus
 {
@@ -34,6 +36,12 @@ namespace Welmelio.Pegasus
     }
 
     /// <summary>
+    /// A time received from the bus.
+    /// </summary>
+    /// <param name="utc">The time, UTC.</param>
+    public delegate void PegasusTimeHandler(DateTime utc);
+
+    /// <summary>
     /// Error of the USB I/O computer.
     /// </summary>
     public class PegasusException : Exception
@@ -49,11 +57,33 @@ namespace Welmelio.Pegasus
     public class PegasusInterface
     {
         private static readonly PegasusInterface _instance = new PegasusInterface();
+        private const int TimeIntervalMs = 1000;
+
         private readonly string[] _node = SimNetBus.Node;
+        private readonly Timer _timer;
 
         private PegasusInterface()
         {
             DeviceInstance = byte.Parse(_node[2]);
+            _timer = new Timer(state => ReportPositionTime(), null, 0, TimeIntervalMs);
+        }
+
+        /// <summary>
+        /// Raised every second with the time the position source (the GPS) sends: this machine's clock
+        /// plus the seconds of the "time" line; not raised where the bus has no such line.
+        /// </summary>
+        public event PegasusTimeHandler PositionTimeReceived;
+
+        private void ReportPositionTime()
+        {
+            PegasusTimeHandler received = PositionTimeReceived;
+            foreach (string[] time in SimNetBus.Lines("time"))
+            {
+                if (received != null)
+                {
+                    received(DateTime.UtcNow.AddSeconds(double.Parse(time[0], CultureInfo.InvariantCulture)));
+                }
+            }
         }
 
         public static PegasusInterface Instance

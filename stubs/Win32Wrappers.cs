@@ -1,9 +1,14 @@
 // Stand-ins for Torrimex's wrappers of Windows calls: SystemName (kernel32 SetComputerName),
-// ShutdownHelper (ExitWindowsEx restart), SystemAudio (the master volume) and WindowOperations (user32
-// SetWindowPos). None changes this machine: a name is only checked, the volume is kept in memory, a
-// window placement is accepted, and a restart of the machine ends this program instead.
+// ShutdownHelper (ExitWindowsEx restart), SystemAudio (the master volume), WindowOperations (user32
+// SetWindowPos) and SystemClock (kernel32 GetSystemTime, SetSystemTime). None changes this machine: a
+// name is only checked, the volume is kept in memory, a window placement is accepted, the clock is this
+// machine's plus a correction kept in SystemClock.txt beside the program, and a restart of the machine
+// ends this program instead.
 
 using System;
+using System.Globalization;
+using System.IO;
+using Torrimex.Navsuite.Stubs;
 using System.Windows.Forms;
 
 namespace Torrimex.Navsuite.Common
@@ -50,6 +55,33 @@ namespace Torrimex.Navsuite.Common
         /// The master volume, in percent.
         /// </summary>
         public static float VolumePercent { get; set; } = 50f;
+    }
+
+    /// <summary>
+    /// The computer's clock (stand-in: this machine's clock plus a correction that outlasts a restart).
+    /// </summary>
+    public static class SystemClock
+    {
+        private const string StateFile = "SystemClock.txt";
+
+        private static TimeSpan _correction = TimeSpan.Parse(StandInFile.Value(StateFile, "Correction") ?? "0", CultureInfo.InvariantCulture);
+
+        /// <summary>
+        /// The clock's time, UTC.
+        /// </summary>
+        public static DateTime UtcNow
+        {
+            get { return DateTime.UtcNow + _correction; }
+        }
+
+        /// <summary>
+        /// Sets the clock (UTC).
+        /// </summary>
+        public static void SetUtc(DateTime utc)
+        {
+            _correction = utc - DateTime.UtcNow;
+            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, StateFile), "Correction\t" + _correction.ToString("c", CultureInfo.InvariantCulture));
+        }
     }
 
     /// <summary>

@@ -225,7 +225,10 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         public void NetworkDiagnosticsAndMasterShown_NmeaOutputConfiguredOnlyOnTheMaster()
         {
             _program.OpenSystemSetup();
-            Assert.Equal(Environment.MachineName, Row(Open("Network Diagnostics"), "Machine Name:")[1]);
+            NavScrollingGridDialog network = Open("Network Diagnostics");
+            Assert.Equal(Environment.MachineName, Row(network, "Machine Name:")[1]);
+            // The card the setting names (here the loopback card)
+            Assert.Equal(new[] { "lo", "127.0.0.1", "255.0.0.0" }, new[] { "lo", "IP Address:", "Subnet:" }.Select(row => Row(network, row)[row == "lo" ? 0 : 1]));
             _program.PressDialog("btnBottom");
             NavScrollingGridDialog nmea = Open("InstallationConfigureNMEA");
             Assert.Equal("Configure NMEA output", nmea.DialogTitle);

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Torrimex.Navsuite.Applications.Dialog.SetUp;
@@ -13,6 +14,7 @@ using Torrimex.Navsuite.Data.NavigationData;
 using Torrimex.Navsuite.DatabaseServer;
 using Torrimex.Navsuite.DataCaching;
 using Torrimex.Navsuite.HardwareServiceInterface;
+using Torrimex.Navsuite.Logging;
 using Torrimex.Navsuite.SetupProperties;
 using Torrimex.Toolkit.LanguageTranslation;
 using Xunit;
@@ -178,25 +180,68 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Fact]
-        public void RestartAndTimeSynchronisationRestartOnlyWhenConfirmedOrNeeded()
+        public void RestartOnlyWhenConfirmed_TheTimeCorrectWhenThePositionSourceAgrees()
         {
             _program.OpenSystemSetup();
             Press(_program, "RestartSoftware");
             _program.PressDialog("btnBottom");
-            Press(_program, "SynchroniseTime");
-            Assert.Equal("The system time is correct.", Message(_program));
-            _program.PressDialog("btnBottom");
             Assert.Equal(0, _restarts);
-
             Press(_program, "RestartSoftware");
             _program.PressDialog("btnTop");
-            NSDateTime.Instance.SetReferenceTime(DateTime.UtcNow.AddMinutes(5));
+            Assert.Equal(1, _restarts);
             Press(_program, "SynchroniseTime");
-            _program.PressDialog("btnTop");
-            Assert.Equal(0, NSDateTime.Instance.UtcError);
-            Assert.Equal(2, _restarts);
-            NSDateTime.Instance.SetReferenceTime(DateTime.UtcNow);
-            NSDateTime.Instance.Sync();
+            Assert.Equal("The system time is correct.", Message(_program));
+        }
+
+        [Fact]
+        public void TimeSynchronisedToThePositionSourceOnlyWhenConfirmed_TheDisplaysClockKeepsItThroughTheRestart()
+        {
+            string bus = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SimNetBus.txt");
+            string shipped = File.ReadAllText(bus);
+            DateTime written = File.GetLastWriteTimeUtc(bus);
+            File.WriteAllText(bus, shipped.Replace("time\t0", "time\t90"));
+            try
+            {
+                InProgram("Product=CyvofenPC", () =>
+                {
+                    using (ShellHarness program = new ShellHarness())
+                    {
+                        int restarts = 0;
+                        AppRestarter.Instance.RestartRequested += (sender, e) => restarts++;
+                        for (Stopwatch watch = Stopwatch.StartNew(); NSDateTime.Instance.UtcError != 90 && watch.ElapsedMilliseconds < 5000;)
+                        {
+                            Thread.Sleep(100);
+                        }
+                        program.OpenSystemSetup();
+                        Press(program, "SynchroniseTime");
+                        program.PressDialog("btnBottom");
+                        Assert.Equal(90, NSDateTime.Instance.UtcError);
+                        Assert.Equal(0, restarts);
+                        Press(program, "SynchroniseTime");
+                        program.PressDialog("btnTop");
+                        Assert.Equal(1, restarts);
+                        Assert.Equal(90, (NSDateTime.Instance.UtcNow - DateTime.UtcNow).TotalSeconds, 0);
+                    }
+                });
+                InProgram("Product=CyvofenPC", () =>
+                {
+                    using (ShellHarness program = new ShellHarness())
+                    {
+                        Assert.Equal(90, (NSDateTime.Instance.UtcNow - DateTime.UtcNow).TotalSeconds, 0);
+                        // A time from the position source (sent every second).
+                        Thread.Sleep(1500);
+                        program.OpenSystemSetup();
+                        Press(program, "SynchroniseTime");
+                        Assert.Equal("The system time is correct.", Message(program));
+                    }
+                });
+            }
+            finally
+            {
+                File.WriteAllText(bus, shipped);
+                File.SetLastWriteTimeUtc(bus, written);
+                File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemClock.txt"));
+            }
         }
 
         [Fact]
@@ -214,22 +259,35 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Fact]
-        public void ChannelDiagnosticsTraceAndReportTheSnapshot_AndTheFailedCopyToADriveCanBeLeft()
+        public void ChannelDiagnosticsReportTheSnapshot_AndCopyTheDataSetsAndTheTraceToTheDrive()
         {
-            Navsuite.ChannelManager.ChannelManager.Instance.SetValue("Const.Draft", 1.5);
-            Directory.CreateDirectory(Drive);
-            StringWriter trace = new StringWriter();
-            Trace.Listeners.Add(new TextWriterTraceListener(trace, "test"));
-            _program.OpenSystemSetup();
-            Press(_program, "DataChannelDiagnostics");
-            Trace.Listeners.Remove("test");
+            // As the program's start: the trace is written to the data folder.
+            string trace = Path.Combine(DataCache.Instance.DataFolder, "Trace");
+            TraceLogFilter.WriteToFolder(trace);
+            TraceListener listener = Trace.Listeners[trace];
+            try
+            {
+                Navsuite.ChannelManager.ChannelManager.Instance.SetValue("Const.Draft", 1.5);
+                GlobalProperties.Instance.SystemDateFormat = "dd/MM/yy";
+                LocalSetupProperties.Instance.SystemLanguage = "English-US";
+                Directory.CreateDirectory(Drive);
+                _program.OpenSystemSetup();
+                Press(_program, "DataChannelDiagnostics");
 
-            Assert.Equal("Copying diagnostic files, please wait", Message(_program));
-            Assert.Single(Directory.GetDirectories(Drive, "DiagnosticFileSave*"));
-            _program.PressDialog("btnBottom");
-            Assert.StartsWith("Const.Draft = 1.5", Message(_program));
-            Assert.Contains("Const.Draft = 1.5", trace.ToString());
-            Assert.Contains("Error saving trace files", trace.ToString());
+                Assert.Equal("File copy complete", Message(_program));
+                string copy = Directory.GetDirectories(Drive, "DiagnosticFileSave*").Single();
+                Assert.Contains("dd/MM/yy", File.ReadAllText(Path.Combine(copy, "GlobalData", "GlobalSettingsData.xml")));
+                Assert.True(File.Exists(Path.Combine(copy, "LocalData", "NavsuiteLocalSettings.xml")));
+                Assert.Contains("Const.Draft = 1.5", File.ReadAllText(Path.Combine(copy, "Trace", "Trace.log")));
+                _program.PressDialog("btnBottom");
+                _program.PressDialog("btnBottom");
+                Assert.StartsWith("Const.Draft = 1.5", Message(_program));
+            }
+            finally
+            {
+                Trace.Listeners.Remove(listener);
+                listener.Close();
+            }
         }
 
         [Fact]

@@ -25,9 +25,16 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         public static void ResetData()
         {
             string folder = DataCache.Instance.DataFolder;
-            if (Directory.Exists(folder))
+            // A module running on another thread (the AIS module) may make a data set's folder meanwhile.
+            for (int attempt = 1; Directory.Exists(folder); attempt++)
             {
-                Directory.Delete(folder, true);
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (IOException) when (attempt < 5)
+                {
+                }
             }
             RestartDataCache();
         }

@@ -1,9 +1,12 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.DateTimeProvider;
+using Torrimex.Navsuite.DataCaching;
+using Torrimex.Navsuite.Logging;
 using Torrimex.Navsuite.Applications.Dialog.SetUp;
 using Torrimex.Navsuite.SetupProperties;
 using Torrimex.Toolkit.ExceptionManagement;
@@ -24,12 +27,15 @@ namespace Torrimex.Navsuite.Applications.Dialog
             // lacks) is published, as the shell does, and the program goes on.
             Application.ThreadException += (sender, e) => ExceptionManager.Publish(e.Exception);
             SingletonApplicationContext.Initialise();
+            TraceLogFilter.WriteToFolder(Path.Combine(DataCache.Instance.DataFolder, "Trace"));
             LT.SetLanguage(LocalSetupProperties.Instance.SystemLanguage);
             AppRestarter.Instance.RestartRequested += (sender, e) => Restart(e.Force);
+            // The program's clock takes the position source's time from the start on.
+            NSDateTime clock = NSDateTime.Instance;
             string timeZone = GlobalProperties.Instance.SystemTimeZone;
             if (!string.IsNullOrEmpty(timeZone))
             {
-                NSDateTime.Instance.SetSystemTimeZone(timeZone);
+                clock.SetSystemTimeZone(timeZone);
             }
             Application.AddMessageFilter(new ServiceKeys());
             Application.Run(new NavsuiteShellForm(new DialogApplication()));

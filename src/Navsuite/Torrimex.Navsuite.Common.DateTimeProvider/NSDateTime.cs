@@ -1,24 +1,25 @@
 using System;
 using System.Diagnostics;
+using Welmelio.Pegasus;
 
 namespace Torrimex.Navsuite.Common.DateTimeProvider
 {
     /// <summary>
-    /// The program's clock: the machine's clock corrected to the reference time of the navigation
-    /// sensors, and the program's time zone. Neither the machine's clock nor its zone is changed: the
-    /// correction and the zone are the program's own (the program's start sets the zone of its settings).
+    /// The program's clock: the display's clock, which is set to the reference time of the navigation
+    /// sensors (the position source's time on the SimNet bus), and the program's time zone (the program's
+    /// start sets the zone of its settings).
     /// </summary>
     public class NSDateTime
     {
         private static readonly object _instanceLock = new object();
         private static NSDateTime _instance;
 
-        private TimeSpan _correction;
         private DateTime? _referenceUtc;
         private readonly Stopwatch _sinceReference = new Stopwatch();
 
         private NSDateTime()
         {
+            PegasusInterface.Instance.PositionTimeReceived += SetReferenceTime;
         }
 
         /// <summary>
@@ -40,7 +41,7 @@ namespace Torrimex.Navsuite.Common.DateTimeProvider
         /// </summary>
         public DateTime UtcNow
         {
-            get { return DateTime.UtcNow + _correction; }
+            get { return SystemClock.UtcNow; }
         }
 
         /// <summary>
@@ -66,11 +67,11 @@ namespace Torrimex.Navsuite.Common.DateTimeProvider
         }
 
         /// <summary>
-        /// Sets the program's clock to the reference time.
+        /// Sets the display's clock to the reference time.
         /// </summary>
         public void Sync()
         {
-            _correction += TimeSpan.FromSeconds(UtcError);
+            SystemClock.SetUtc(UtcNow.AddSeconds(UtcError));
         }
 
         /// <summary>

@@ -183,6 +183,15 @@ namespace Torrimex.Navsuite.Common
         }
 
         /// <summary>
+        /// Name of the network card that Network Diagnostics reports (setting "NetworkDiagnosticsCard");
+        /// not set: "Local Area Connection", the card's name on the display.
+        /// </summary>
+        public static string NetworkDiagnosticsCard
+        {
+            get { return Get("NetworkDiagnosticsCard", "Local Area Connection"); }
+        }
+
+        /// <summary>
         /// Machine name of the master node this display follows (setting "MasterNode"); not set: the
         /// display is its own master.
         /// </summary>

@@ -7,9 +7,9 @@ using Torrimex.Navsuite.Common;
 namespace Torrimex.Navsuite.DataCaching
 {
     /// <summary>
-    /// Process-wide cache of the typed data sets. Each data set persists as &lt;TypeName&gt;.xml in the
-    /// folder named by the "DataFolder" setting; until it is first saved it is read from the defaults
-    /// shipped in Data/Defaults.
+    /// Process-wide cache of the typed data sets. Each data set persists as &lt;Kind&gt;/&lt;TypeName&gt;.xml in the
+    /// folder named by the "DataFolder" setting, its kind being the last part of its namespace (GlobalData,
+    /// LocalData, NavigationData); until it is first saved it is read from the defaults shipped in Data/Defaults.
     /// </summary>
     public class DataCache
     {
@@ -79,8 +79,9 @@ namespace Torrimex.Navsuite.DataCaching
             {
                 object result = accessor.AccessCache(dataSet);
                 dataSet.AcceptChanges();
-                Directory.CreateDirectory(_dataFolder);
-                dataSet.WriteXml(GetPath(dataSet.GetType()));
+                string path = GetPath(dataSet.GetType());
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                dataSet.WriteXml(path);
                 return result;
             }
         }
@@ -101,6 +102,7 @@ namespace Torrimex.Navsuite.DataCaching
         private void Read(DataSet dataSet)
         {
             string path = GetPath(dataSet.GetType());
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             if (!File.Exists(path))
             {
                 path = Path.Combine(AppSettingsHelper.ShippedDataFolder, "Defaults", dataSet.GetType().Name + ".xml");
@@ -117,7 +119,8 @@ namespace Torrimex.Navsuite.DataCaching
         /// </summary>
         internal string GetPath(Type dataSetType)
         {
-            return Path.Combine(_dataFolder, dataSetType.Name + ".xml");
+            string dataNamespace = dataSetType.Namespace;
+            return Path.Combine(_dataFolder, dataNamespace.Substring(dataNamespace.LastIndexOf('.') + 1), dataSetType.Name + ".xml");
         }
 
         private static Type FindType(string typeName)

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 
 namespace Torrimex.Navsuite.Logging
 {
@@ -22,6 +23,16 @@ namespace Torrimex.Navsuite.Logging
         public TraceLogFilter(string name, TraceLevel defaultLevel)
         {
             _switch = new TraceSwitch(name, name, defaultLevel.ToString());
+        }
+
+        /// <summary>
+        /// Writes the trace log to the file Trace.log of a folder too (the folder made where missing).
+        /// </summary>
+        public static void WriteToFolder(string folder)
+        {
+            Directory.CreateDirectory(folder);
+            Trace.Listeners.Add(new TextWriterTraceListener(Path.Combine(folder, "Trace.log"), folder));
+            Trace.AutoFlush = true;
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace Torrimex.Navsuite.MSIMetaData
 {
     /// <summary>
     /// Which installer may go over the running software, whose version the environment variable
-    /// RUNTIMEOEMREV holds (e.g. "v2.1.30"). An image installer (NSImage.msi) puts the whole software
+    /// RUNTIMEOEMREV holds (e.g. "2.1.30"). An image installer (NSImage.msi) puts the whole software
     /// on afresh: any version not older than the running one. An upgrade installer (NSUpgrade.msi) changes
     /// the software of its own major version only: one of the running major version, not older than the
     /// running one. Where the running version is not known, either may go over it.

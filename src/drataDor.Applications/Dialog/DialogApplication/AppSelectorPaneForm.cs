@@ -1636,7 +1636,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             
             foreach (System.Net.NetworkInformation.NetworkInterface nic in allNics)
             {
-                if (nic.Name == "Local Area Connection")
+                if (nic.Name == AppSettingsHelper.NetworkDiagnosticsCard)
                 {
                     netDiagnostics.Add(FormatStringForMessage(nic.Name, nic.OperationalStatus.ToString()));
 
@@ -2725,15 +2725,15 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     string sourceLocation;
                     string destinationLocation;
 
-                    sourceLocation = @"D:\NSData\GlobalData";
+                    sourceLocation = Path.Combine(DataCache.Instance.DataFolder, "GlobalData");
                     destinationLocation = Path.Combine(directoryInfo.FullName, "GlobalData");
                     FileSystemHelper.CopyDirectory(sourceLocation, destinationLocation, new string[] { "*.*" }, OverwriteScenarios.OverwriteIfSourceIsNewer);
 
-                    sourceLocation = @"D:\NSData\LocalData";
+                    sourceLocation = Path.Combine(DataCache.Instance.DataFolder, "LocalData");
                     destinationLocation = Path.Combine(directoryInfo.FullName, "LocalData");
                     FileSystemHelper.CopyDirectory(sourceLocation, destinationLocation, new string[] { "*.*" }, OverwriteScenarios.OverwriteIfSourceIsNewer);
 
-                    sourceLocation = @"D:\NSData\Trace";
+                    sourceLocation = Path.Combine(DataCache.Instance.DataFolder, "Trace");
                     destinationLocation = Path.Combine(directoryInfo.FullName, "Trace");
                     FileSystemHelper.CopyDirectory(sourceLocation, destinationLocation, new string[] { "*.*" }, OverwriteScenarios.OverwriteIfSourceIsNewer);
 
