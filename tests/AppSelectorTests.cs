@@ -88,6 +88,20 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Assert.False(_program.Pane.HasOpenDialogs);
             Assert.True(_program.Key(NavsuiteShellForm.PaneKey));
             Assert.True(_program.Application.PageSelectorPane.Visible);
+
+            // In every opening, after the scroll buttons (clicked, they take the keyboard focus) move the highlight.
+            _program.Key(NavsuiteShellForm.PaneKey);
+            for (int opening = 0; opening < 2; opening++)
+            {
+                dialog = _program.OpenSystemSetup();
+                ShellHarness.Click(TestSupport.Find<System.Windows.Forms.Button>(dialog).Single(b => b.Name == "PageDown"));
+                ShellHarness.Click(TestSupport.Find<System.Windows.Forms.Button>(dialog).Single(b => b.Name == "Bottom"));
+                Assert.True(_program.Key(Keys.Escape));
+                Assert.False(_program.Pane.HasOpenDialogs);
+                Assert.True(_program.Key(NavsuiteShellForm.PaneKey));
+                Assert.True(_program.Key(NavsuiteShellForm.PaneKey));
+                Assert.True(_program.Pane.Visible);
+            }
         }
 
         [Fact]

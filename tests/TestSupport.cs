@@ -161,6 +161,19 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             return false;
         }
 
+        /// <summary>
+        /// Clicks a control with the mouse, as the message loop gives it: a selectable control takes the
+        /// keyboard focus.
+        /// </summary>
+        public static void Click(Control control)
+        {
+            foreach (int message in new[] { 0x0201, 0x0202 })
+            {
+                object[] arguments = { Message.Create(control.Handle, message, (System.IntPtr)(message == 0x0201 ? 1 : 0), (System.IntPtr)((5 << 16) | 5)) };
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, arguments);
+            }
+        }
+
         public void Dispose()
         {
             Shell.Dispose();

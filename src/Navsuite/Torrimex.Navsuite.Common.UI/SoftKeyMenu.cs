@@ -16,6 +16,8 @@ namespace Torrimex.Navsuite.Common.UI
         public SoftKeyMenu()
         {
             Dock = DockStyle.Fill;
+            // The pane keeps the keyboard focus it is given: a menu holding it would take the keys with it when replaced.
+            SetStyle(ControlStyles.Selectable, false);
         }
 
         public SoftKeyMenuPanel CurrentPanel
