@@ -55,6 +55,11 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Assert.Equal(ButtonState.Active, radar.State);
             radar.Press();
             Assert.Equal("Application: Radar (CurrentPane)", _program.Request);
+            // A page beside whose other panes the camera is allowed again
+            _program.Key(NavsuiteShellForm.PaneKey);
+            TestSupport.Find<MultiButton>(_program.Application.PageSelectorPane).First(b => b.Name == "Page02").Press();
+            _program.Key(NavsuiteShellForm.PaneKey);
+            Assert.Equal(ButtonState.Active, camera.State);
 
             _program.PressMenu("btnFullPane");
             Assert.Equal(ButtonState.Active, camera.State);

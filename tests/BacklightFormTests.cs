@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Torrimex.Navsuite.HardwareServiceInterface;
@@ -10,7 +12,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
 {
     /// <summary>
     /// The backlight form as the host's keys drive it, with the levels kept by the simulation
-    /// (DebugBacklight on: the simulation starts at 23% and 44%, read back as 21%, step 4, and 44%, step 9)
+    /// (DebugBacklight on: the simulation starts at 23%, step 5, and 44%, step 9)
     /// and by the CIP stand-in (it starts at 100%, step 20).
     /// </summary>
     public class BacklightFormTests
@@ -31,7 +33,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Theory]
-        [InlineData(true, 4)]
+        [InlineData(true, 5)]
         [InlineData(false, 20)]
         public void BacklightKeyShowsFirstDisplay_AndUpStopsAtTopStep(bool debugBacklight, int firstStep)
         {
@@ -49,7 +51,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Theory]
-        [InlineData(true, 4)]
+        [InlineData(true, 5)]
         [InlineData(false, 20)]
         public void EscapeRestoresSavedStep_ThenCloses(bool debugBacklight, int firstStep)
         {
@@ -69,7 +71,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         }
 
         [Theory]
-        [InlineData(true, 4, 9)]
+        [InlineData(true, 5, 9)]
         [InlineData(false, 20, 20)]
         public void BacklightKeyCyclesToSecondDisplayThenCloses_AndNextOpeningShowsLevelsSet(bool debugBacklight, int firstStep, int secondStep)
         {
@@ -88,6 +90,16 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
                 Assert.Equal("Backlight Two " + (secondStep - 1), unit.Keys.Shown);
                 unit.Keys.Press(Keys.Enter);
                 Assert.Equal("closed", unit.Keys.Shown);
+            }
+        }
+
+        [Fact]
+        public void BarIsDrawnOverThePanelWhateverPartOfItIsRepainted()
+        {
+            using (var unit = new DisplayUnit(false))
+            {
+                unit.Keys.Press(Backlight);
+                Assert.Equal(unit.Keys.MarkerAfterRepaint(new Rectangle(0, 0, 200, 40)), unit.Keys.MarkerAfterRepaint(new Rectangle(100, 0, 10, 40)));
             }
         }
 
@@ -142,6 +154,20 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
                 {
                     BacklightForm form = Application.OpenForms.OfType<BacklightForm>().SingleOrDefault();
                     return form == null ? "closed" : form.Controls["_lblTitle"].Text + " " + form.Controls["_lblScaleValue"].Text;
+                }
+            }
+
+            /// <summary>Where the level's marker is drawn when a part of the bar is repainted.</summary>
+            public int MarkerAfterRepaint(Rectangle clip)
+            {
+                BacklightForm form = Application.OpenForms.OfType<BacklightForm>().Single();
+                Control bar = form.Controls["_pnlBar"];
+                using (Bitmap bitmap = new Bitmap(bar.Width, bar.Height))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.Black);
+                    typeof(BacklightForm).GetMethod("panel1_Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { bar, new PaintEventArgs(g, clip) });
+                    return Enumerable.Range(0, bitmap.Width).First(x => bitmap.GetPixel(x, 0).ToArgb() == Color.White.ToArgb());
                 }
             }
 

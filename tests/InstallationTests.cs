@@ -114,6 +114,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
                 using (new NetworkModuleStandIn(NetworkModuleStandIn.DefaultModulesFile))
                 {
                     _program.OpenSystemSetup();
+                    Assert.Equal("Configure", _program.Leaf<NavTreeButton>("KeypadControllerStatus").ButtonText);
                     NavScrollingGridDialog keypads = Open("KeypadControllerStatus");
                     Func<string, string> canControl = id => keypads.GridRows().Length == 3 ? Row(keypads, id)[2] : null;
                     Pump(() => canControl("2001001") == "Yes" && canControl("2001002") == "No" && canControl("2001003") == "No");
@@ -203,9 +204,8 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
                 writer.Write(subject);
                 ((MemoryStream)writer.BaseStream).WriteTo(stream);
             }
-            // The display's D: drive, where the installer is copied to (under Mono a folder "D:\" of the working folder)
+            // The display's D: drive, where the installer is copied to (under Mono a folder "D:\" of the working folder), its folder made by the first upgrade
             string copy = Path.Combine("D:\\", "NSUpgrade", "NSUpgrade.msi");
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
             try
             {
                 leaf.Press();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Torrimex.Navsuite.Common.Enumerations;
@@ -66,6 +67,10 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Assert.Equal("Fishing Grounds", PageDataController.Instance.GetPageTitle("Page05"));
             Assert.Equal("Charts,Fishing", PageDataController.Instance.GetAllSettingsForPage("Page05")["Apps"]);
             Assert.Equal("Fishing Grounds", PageButton("Page05").Text);
+
+            // A page not stored yet
+            PageDataController.Instance.SavePage("Page19", null, "Anchorage", false, new List<ApplicationType?> { ApplicationType.Charts }, new List<string> { string.Empty });
+            Assert.Equal("Anchorage", PageDataController.Instance.GetPageTitle("Page19"));
         }
 
         [Fact]

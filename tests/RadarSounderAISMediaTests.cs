@@ -199,6 +199,15 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
             Form slider = Application.OpenForms["SliderPopup"];
             ((TrackBar)slider.Controls["trkValue"]).Value = 70;
             ((System.Windows.Forms.Button)slider.Controls["btnOk"]).PerformClick();
+            // A slider closed by its title bar's close box does not close by itself later, saving its level.
+            Button("btnLevel").Press();
+            slider = Application.OpenForms["SliderPopup"];
+            ((TrackBar)slider.Controls["trkValue"]).Value = 30;
+            slider.Close();
+            for (Stopwatch watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < 10500; System.Threading.Thread.Sleep(20))
+            {
+                Application.DoEvents();
+            }
             _program.PressDialog("btnReturn");
 
             string trip = Path.Combine(Media, "Video", "Trip.avi");

@@ -148,7 +148,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
         void panel1_Paint(object sender, PaintEventArgs e)
         {
             Graphics g = e.Graphics;
-            var r = e.ClipRectangle;
+            var r = _pnlBar.ClientRectangle;
 
             Rectangle fill = r;
             fill.Inflate(-5, -5); // Reduce

@@ -443,7 +443,14 @@ namespace Torrimex.Navsuite.Applications.Dialog
         {
             base.RefreshTheme();
 
+            Image drawnBackground = pnlBackground.BackgroundImage;
             pnlBackground.BackgroundImage = _currentTheme.GetImage("DialogBkgDefault");
+            if (_backgroundImageMaster != null)
+            {
+                // the previous refresh's master, and the background drawn from it on the product that draws one
+                _backgroundImageMaster.Dispose();
+                if (AppSettingsHelper.Product == ProductCode.Lornevia) drawnBackground.Dispose();
+            }
             _backgroundImageMaster = (Image)pnlBackground.BackgroundImage.Clone();
             
             _frameFont = _currentTheme.GetFont("BtnTextFontMainDefault");

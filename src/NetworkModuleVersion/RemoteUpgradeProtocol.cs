@@ -96,7 +96,14 @@ namespace Torrimex.Navsuite.Applications.Dialog.NetworkModuleVersion
 			{
 				byte [] receiveBytes = new byte [1000];
 
-				receiveBytes = udpClient.Receive(ref iep);
+				try
+				{
+					receiveBytes = udpClient.Receive(ref iep);
+				}
+				catch (SocketException)
+				{
+					continue;
+				}
 				if(listenThreadRunning)
 				{
 					ProcessReceivedData(receiveBytes,iep);
@@ -124,8 +131,9 @@ namespace Torrimex.Navsuite.Applications.Dialog.NetworkModuleVersion
 					if(args.Length >= 2) cdea.osVersion = args[1];
 					if(args.Length >= 3) cdea.upgraderVersion = args[2];
 					if(args.Length >= 4) cdea.platform = args[3];
-					if(clientDetectedHandlers!=null)
-						clientDetectedHandlers(this,cdea);
+					ClientDetectedHandler handlers = clientDetectedHandlers;
+					if(handlers!=null)
+						handlers(this,cdea);
 					break;
 				}
 

@@ -317,8 +317,9 @@ namespace Torrimex.Navsuite.Applications.Entertainment
             {
                 return;
             }
-            string target = Path.Combine(Path.GetDirectoryName(file), name + Path.GetExtension(file));
-            if (name.Length == 0 || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || File.Exists(target))
+            bool valid = name.Length > 0 && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
+            string target = valid ? Path.Combine(Path.GetDirectoryName(file), name + Path.GetExtension(file)) : null;
+            if (!valid || File.Exists(target))
             {
                 Message(LT.Get("Invalid name entered"), "Rename", null, "Return", null);
             }
@@ -463,8 +464,24 @@ namespace Torrimex.Navsuite.Applications.Entertainment
         private static IEnumerable<string> Files(string root, string[] types)
         {
             return Directory.Exists(root)
-                ? Directory.GetFiles(root, "*", SearchOption.AllDirectories).Where(f => types.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f)
+                ? ReadableFiles(root).Where(f => types.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f)
                 : Enumerable.Empty<string>();
+        }
+
+        /// <summary>
+        /// The files of a folder and its sub-folders, leaving out the folders that may not be read (such as a
+        /// drive's System Volume Information).
+        /// </summary>
+        private static IEnumerable<string> ReadableFiles(string folder)
+        {
+            try
+            {
+                return Directory.GetFiles(folder).Concat(Directory.GetDirectories(folder).SelectMany(ReadableFiles)).ToArray();
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return Enumerable.Empty<string>();
+            }
         }
 
         /// <summary>

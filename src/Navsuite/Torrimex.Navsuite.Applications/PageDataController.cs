@@ -95,6 +95,7 @@ namespace Torrimex.Navsuite.Applications
                 if (row == null)
                 {
                     row = pages.NewRow();
+                    row[0] = _values[0];
                     row["DisplayType"] = DisplayType.Weed.ToString();
                     pages.Rows.Add(row);
                 }

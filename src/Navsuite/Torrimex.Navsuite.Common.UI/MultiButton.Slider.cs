@@ -97,6 +97,7 @@ namespace Torrimex.Navsuite.Common.UI
             _isSlider = true;
             _sliderMinimum = minimum;
             _sliderMaximum = maximum;
+            SliderValue = _sliderValue;
         }
 
         /// <summary>
@@ -204,6 +205,13 @@ namespace Torrimex.Navsuite.Common.UI
                 _autoClose.Interval = SliderAutoCloseMilliseconds;
                 _autoClose.Tick += delegate { CloseWith(_button.SliderAutoClosed); };
                 _autoClose.Start();
+            }
+
+            protected override void OnFormClosed(FormClosedEventArgs e)
+            {
+                // However the slider is closed (also by its title bar's close box), it closes no more by itself.
+                _autoClose.Dispose();
+                base.OnFormClosed(e);
             }
 
             private void RestartAutoClose()

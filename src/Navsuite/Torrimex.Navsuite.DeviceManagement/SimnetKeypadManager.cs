@@ -97,21 +97,35 @@ namespace Torrimex.Navsuite.DeviceManagement
         }
 
         /// <summary>
-        /// Beep level of the selected keypad.
+        /// Beep level of the selected keypad; 0, and not set, while none on the bus is selected.
         /// </summary>
         public sbyte KeypadSoundLevel
         {
-            get { return FindKeypadBySerialID(_selectedKeypadId).SoundLevel; }
-            set { FindKeypadBySerialID(_selectedKeypadId).SoundLevel = value; }
+            get { return FindKeypadBySerialID(_selectedKeypadId)?.SoundLevel ?? 0; }
+            set
+            {
+                IOP30Device keypad = FindKeypadBySerialID(_selectedKeypadId);
+                if (keypad != null)
+                {
+                    keypad.SoundLevel = value;
+                }
+            }
         }
 
         /// <summary>
-        /// Backlight level of the selected keypad.
+        /// Backlight level of the selected keypad; 0, and not set, while none on the bus is selected.
         /// </summary>
         public sbyte KeypadLightLevel
         {
-            get { return FindKeypadBySerialID(_selectedKeypadId).LightLevel; }
-            set { FindKeypadBySerialID(_selectedKeypadId).LightLevel = value; }
+            get { return FindKeypadBySerialID(_selectedKeypadId)?.LightLevel ?? 0; }
+            set
+            {
+                IOP30Device keypad = FindKeypadBySerialID(_selectedKeypadId);
+                if (keypad != null)
+                {
+                    keypad.LightLevel = value;
+                }
+            }
         }
 
         /// <summary>
@@ -127,7 +141,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// </summary>
         public void IdentifyKeypad(string serialId)
         {
-            FindKeypadBySerialID(serialId).Identify();
+            FindKeypadBySerialID(serialId)?.Identify();
         }
 
         /// <summary>
@@ -135,7 +149,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// </summary>
         public void ClaimKeypad(string serialId)
         {
-            FindKeypadBySerialID(serialId).Claim(PegasusInterface.Instance.Nmea2000UniqueId);
+            FindKeypadBySerialID(serialId)?.Claim(PegasusInterface.Instance.Nmea2000UniqueId);
         }
         #endregion
 

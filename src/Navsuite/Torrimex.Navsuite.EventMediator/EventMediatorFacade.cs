@@ -101,7 +101,10 @@ namespace Torrimex.Navsuite.EventMediator
             {
                 if (i == parameters.Length - 1 && parameters[i].IsDefined(typeof(ParamArrayAttribute), false))
                 {
-                    arguments[i] = values.Skip(i).ToArray();
+                    object[] rest = values.Skip(i).ToArray();
+                    Array typed = Array.CreateInstance(parameters[i].ParameterType.GetElementType(), rest.Length);
+                    Array.Copy(rest, typed, rest.Length);
+                    arguments[i] = typed;
                 }
                 else
                 {

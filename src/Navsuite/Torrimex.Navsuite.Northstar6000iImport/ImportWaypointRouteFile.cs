@@ -78,10 +78,12 @@ namespace Torrimex.Navsuite.Northstar6000iImport
                 WaypointRouteData data = (WaypointRouteData)dataSet;
                 int waypoints = 0;
                 int routes = 0;
+                // The waypoints first, so that a route may name the file's waypoints wherever they stand.
+                foreach (bool waypointLines in new[] { true, false })
                 for (int i = 1; i < _lines.Length; i++)
                 {
                     string[] fields = _lines[i].Split(',').Select(f => f.Trim()).ToArray();
-                    if (fields.Length == 1 && fields[0].Length == 0)
+                    if ((fields.Length == 1 && fields[0].Length == 0) || (fields[0] == "WPT") != waypointLines)
                     {
                         continue;
                     }

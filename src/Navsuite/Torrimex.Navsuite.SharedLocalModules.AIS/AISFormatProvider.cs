@@ -44,8 +44,8 @@ namespace Torrimex.Navsuite.SharedLocalModules.AIS
                 }
                 return Lines("Name", ship.Name, "MMSI", ship.Mmsi.ToString(), "Type", LT.Get(ship.ShipType.ToString()),
                     "Position", Position(ship.Latitude, ship.Longitude),
-                    "COG", Quantity("Bearing", 0, Angle.Deg(ship.CourseOverGround), "000"),
-                    "SOG", Quantity("Speed", 0, Speed.MetersPerSecond(ship.SpeedOverGround), "0.0"),
+                    "COG", Quantity("Bearing", ship.CourseOverGround, Angle.Deg(ship.CourseOverGround), "000"),
+                    "SOG", Quantity("Speed", ship.SpeedOverGround, Speed.MetersPerSecond(ship.SpeedOverGround), "0.0"),
                     "Range", range, "Bearing", bearing, "CPA", cpa, "TCPA", tcpa,
                     "Dangerous", LT.Get(ship.Dangerous ? "Yes" : "No"));
             }

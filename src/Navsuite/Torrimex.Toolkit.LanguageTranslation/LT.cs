@@ -108,7 +108,7 @@ namespace Torrimex.Toolkit.LanguageTranslation
                 foreach (string line in File.ReadAllLines(path))
                 {
                     int tab = line.IndexOf('\t');
-                    if (tab > 0)
+                    if (tab > 0 && tab < line.Length - 1)
                     {
                         texts[line.Substring(0, tab)] = line.Substring(tab + 1);
                     }

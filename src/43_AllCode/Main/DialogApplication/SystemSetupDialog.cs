@@ -660,7 +660,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
             if (nodes != null)
             {
                 ServerStatusTracking.NodeStatusRegisterEntry node = (ServerStatusTracking.NodeStatusRegisterEntry)nodes[System.Environment.MachineName];
-                isMasterNode = "(" + node.MasterNode + ")";
+                if (node != null)
+                {
+                    isMasterNode = "(" + node.MasterNode + ")";
+                }
             }
 
             controlsInstallation[ctrlIndex++] = CreateTreeButton(LT.Get("Change Master") + " " + isMasterNode, "InstallationChangeMaster", LT.Get("Change"), new EventHandler(ChangeMasterButtonClick));

@@ -146,7 +146,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             }
         }
 
-        protected void Pan(int increment, ref int dimension, int upperLimit)
+        protected void Pan(int increment, ref int dimension, int upperLimit, int panned = 0)
         {
 
             dimension += increment;
@@ -156,9 +156,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
             else if(dimension > upperLimit)
                 dimension = 0;
 
-            while(_buttonLayout[_tickKeyTargetColumn,_tickKeyTargetRow] == null || _buttonLayout[_tickKeyTargetColumn,_tickKeyTargetRow].State==Torrimex.Navsuite.Common.UI.ButtonState.Disabled ) 
+            // once the whole row or column has been panned through, it stays where it began
+            if(panned < upperLimit && (_buttonLayout[_tickKeyTargetColumn,_tickKeyTargetRow] == null || _buttonLayout[_tickKeyTargetColumn,_tickKeyTargetRow].State==Torrimex.Navsuite.Common.UI.ButtonState.Disabled)) 
             {
-                Pan(increment, ref dimension, upperLimit);
+                Pan(increment, ref dimension, upperLimit, panned + 1);
             }
         }
 

@@ -408,7 +408,8 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
                 if (_dirtyCount > DIRTY_COUNT_THRESHOLD)
                 {
                     _timerCheckDirty.Stop();
-                    throw new Exception("KeypadControllerSetup.PopulateDirtyCheck: Dirty Count Threshold exceeded.");
+                    _traceLogFilter.WriteLine(TraceLevel.Warning, "KeypadControllerSetup.PopulateDirtyCheck: Dirty Count Threshold exceeded.");
+                    this.PopulateKeypadControllerList();
                 }
                 return;
             }

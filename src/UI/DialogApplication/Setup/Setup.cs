@@ -471,11 +471,29 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 		}
 		public void LowestSatElevation_Changed(object sender, NavTextboxContentChangedArgs e)
 		{
-			GlobalProperties.Instance.PositionLowestSatElevation = Convert.ToInt32(e.NewContent);
+			NavTextBox navTextBox = (NavTextBox)sender;
+
+			try
+			{
+				GlobalProperties.Instance.PositionLowestSatElevation = Convert.ToInt32(e.NewContent);
+			}
+			catch
+			{
+				navTextBox.Content = GlobalProperties.Instance.PositionLowestSatElevation.ToString();
+			}
 		}
 		public void BeconFrequency_Changed(object sender, NavTextboxContentChangedArgs e)
 		{
-			GlobalProperties.Instance.PositionDGPSBeconFrequency = Convert.ToInt32(e.NewContent);
+			NavTextBox navTextBox = (NavTextBox)sender;
+
+			try
+			{
+				GlobalProperties.Instance.PositionDGPSBeconFrequency = Convert.ToInt32(e.NewContent);
+			}
+			catch
+			{
+				navTextBox.Content = GlobalProperties.Instance.PositionDGPSBeconFrequency.ToString();
+			}
 		}
 		public void BeconBaudRate_Changed(object sender, NavTextboxContentChangedArgs e)
 		{
@@ -739,15 +757,27 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 
 		public void AIS_MMSISelected(object sender, NavTextboxContentChangedArgs e)
 		{
-			GlobalProperties.Instance.AISMMSI = uint.Parse(e.NewContent);
+			uint mmsi;
+			if (uint.TryParse(e.NewContent, out mmsi))
+			{
+				GlobalProperties.Instance.AISMMSI = mmsi;
+			}
 		}
 		public void AIS_TCPALimitSelected(object sender, NavTextboxContentChangedArgs e)
 		{
-			GlobalProperties.Instance.AISTCPAMin = int.Parse(e.NewContent);
+			int minutes;
+			if (int.TryParse(e.NewContent, out minutes))
+			{
+				GlobalProperties.Instance.AISTCPAMin = minutes;
+			}
 		}
 		public void AIS_ProjectedTimeSelected(object sender, NavTextboxContentChangedArgs e)
 		{
-			SharedModuleManager.AISHandler.ProjectedTime = int.Parse(e.NewContent);
+			int minutes;
+			if (int.TryParse(e.NewContent, out minutes))
+			{
+				SharedModuleManager.AISHandler.ProjectedTime = minutes;
+			}
 		}
 		public void AIS_CPALimitSelected(object sender, NavTextboxContentChangedArgs e)
 		{
@@ -1483,7 +1513,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 				string bearingString = nautical_fmt.GetUnitInfo("Bearing").CurrentDisplayUnit;
 				switch (bearingString) { case "Rad": OpenArrayParkingAngle = Angle.Rad(decVal); break; default: OpenArrayParkingAngle = Angle.Deg(decVal); break; }
 
-				SharedModuleManager.RadarHandler.ParkPosition = Convert.ToInt32(OpenArrayParkingAngle.InDeg) * 10;
+				SharedModuleManager.RadarHandler.ParkPosition = Convert.ToInt32(OpenArrayParkingAngle.InDeg * 10);
 				GlobalProperties.Instance.RadarOpenArrayParkingAngle = OpenArrayParkingAngle;
 			}
 		}

@@ -747,6 +747,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     }
                 }
                 ApplicationType[] invalidApps = AppLimitController.GetInvalidApplications(paneApps.ToArray(), _buttonApplications.Keys);
+                foreach (MultiButton button in _buttonApplications.Values)
+                {
+                    button.State = ButtonState.Active;
+                }
                 if (invalidApps != null)
                 {
                     foreach (ApplicationType app in invalidApps)
@@ -1251,7 +1255,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                 return;
             }
             // check there is enough space
-            long freeSpace = RemovableDriveHelper.Instance.AvailableFreeSpace("E");
+            long freeSpace = RemovableDriveHelper.Instance.AvailableFreeSpace((string)_disks[0]);
             if (freeSpace < AppSettingsHelper.LowDiskSpace)
             {
                 ShowMessageReturn(LT.Get("_lowDisk"), LT.Get("Import"));
@@ -1466,6 +1470,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                         }
                     }
                 }
+                registryKey.Close();
             }
             // Hardware Service
             AddSoftwareVersionRow("HARDWARE SERVICE:", hardwareService);
@@ -1616,8 +1621,8 @@ namespace Torrimex.Navsuite.Applications.Dialog
 		/// </summary>
         private void ShowNetworkModuleUpgradeUI(object sender, EventArgs args)
         {
-            _remoteHardware.DoRefreshList();
-            OpenDialog(_remoteHardware.RemoteUpgradeDialog.Key);
+            remoteHardware.DoRefreshList();
+            OpenDialog(remoteHardware.RemoteUpgradeDialog.Key);
         }
         
         /// <summary>
@@ -1921,8 +1926,8 @@ namespace Torrimex.Navsuite.Applications.Dialog
         /// <param name="e">The routed event arguments.</param>
         private void LaunchConfigureNMEAOutput(object sender, EventArgs e)
         {
-            NavDialog dialog = _NmeaSetup.DialogConfigureNMEASettings;
-            _NmeaSetup.PopulateNMEASetupDialog();
+            NavDialog dialog = NmeaSetup.DialogConfigureNMEASettings;
+            NmeaSetup.PopulateNMEASetupDialog();
             this.OpenDialog(dialog.Key);
         }
 
@@ -1967,15 +1972,15 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
         private void LaunchTimeZone(object sender, EventArgs e)
         {
-            _timeZoneSetup.ResetGrid();
-            OpenDialog(_timeZoneSetup.DialogChooseTimeZone.Key);
+            timeZoneSetup.ResetGrid();
+            OpenDialog(timeZoneSetup.DialogChooseTimeZone.Key);
         }
 
         private void LaunchKeypadControllerStatus(object sender, EventArgs e)
         {
-            _keypadControllerSetup.ResetGrid();
-            _keypadControllerSetup.StartPopulateGridTimer();
-            OpenDialog(_keypadControllerSetup.DialogKeypadController.Key);
+            KeypadControllerSetup.ResetGrid();
+            KeypadControllerSetup.StartPopulateGridTimer();
+            OpenDialog(KeypadControllerSetup.DialogKeypadController.Key);
         }
 
         void DoAutomaticDataSourceSelection(object sender, EventArgs e)
@@ -2071,12 +2076,12 @@ namespace Torrimex.Navsuite.Applications.Dialog
         /// <param name="e">The routed event arguments.</param>
         private void LaunchChangeMediaStorageLocation(object sender, EventArgs e)
         {
-            _EditLibraryController.GetNetworkDevices();
+            editMediaController.GetNetworkDevices();
 
             // Remove existing active state.
-            _EditLibraryController.dialogSetMediaLocation.DialogMenu.GetButton("MainPanel", "btnSetLocation").State = ButtonState.Inactive;
+            editMediaController.dialogSetMediaLocation.DialogMenu.GetButton("MainPanel", "btnSetLocation").State = ButtonState.Inactive;
  
-            OpenDialog(this._EditLibraryController.dialogSetMediaLocation.Key);
+            OpenDialog(this.editMediaController.dialogSetMediaLocation.Key);
         }
 
         /// <summary>
@@ -2531,6 +2536,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                 {
                     File.SetAttributes(msiFullPath2, FileAttributes.Normal);
                 }
+                Directory.CreateDirectory(msiFullPath);
                 File.Copy(msiPath, msiFullPath2, true);
 
                 // now look for its cab file and copy it over.
@@ -2867,7 +2873,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
         {
             if (_activePane.InvokeRequired)
             {
-                _activePane.Invoke(new DelegateDisplayMessage(DisplayFailedToCopyCMapImage), string.Empty);
+                _activePane.Invoke(new DelegateDisplayMessage(DisplayFailedToCopyCMapImage), mg);
             }
             else
             {
@@ -2879,7 +2885,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
         {
             if (_activePane.InvokeRequired)
             {
-                _activePane.Invoke(new DelegateDisplayMessage(DisplayFailedToCopyCMapImage), DriveName);
+                _activePane.Invoke(new DelegateDisplayMessage(DisplayDriveAccessError), DriveName);
             }
             else
             {
@@ -3102,7 +3108,17 @@ namespace Torrimex.Navsuite.Applications.Dialog
         private void CopyCMapImageCompleted(IAsyncResult result)
         {
             DelegateAsyncCopyCMap theDelegate = result.AsyncState as DelegateAsyncCopyCMap;
-            theDelegate.EndInvoke(result);
+            try
+            {
+                theDelegate.EndInvoke(result);
+            }
+            catch (Exception ex)
+            {
+                ExceptionManager.Publish(ex);
+                StopProgressUpdateProcess();
+                DisplayFailedToCopyCMapImage(ex.Message);
+                return;
+            }
 
             // remove progress panel
             StopProgressUpdateProcess();

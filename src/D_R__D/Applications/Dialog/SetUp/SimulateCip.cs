@@ -24,7 +24,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
         internal byte GetScreenBacklightLevel()
         {
-            return (byte)(_Value - 2);
+            return _Value;
         }
 
         internal byte GetScreenBacklightLevelDigitalOnly()

@@ -618,6 +618,10 @@ namespace Torrimex.Navsuite.Applications.Dialog{
 		private void OnInstallationNMEABaudRateChanged(int newBaudRate)
 		{
 			NavListBox box = (NavListBox) GetControl("InstallationNMEABaudRate");
+			if (box == null)
+			{
+				return;
+			}
 			if (newBaudRate == 4800)
 			{
 				box.Content = 4800.ToString();

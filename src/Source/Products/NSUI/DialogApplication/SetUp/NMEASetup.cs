@@ -164,6 +164,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 					this.DialogConfigureNMEASettings.DialogMenu.GetButton("MainPanel", "btnSave").State = ButtonState.Disabled;
 
 					// select display on NMEA state
+					this.DialogConfigureNMEASettings.GridRowSelected -= _DialogConfigureNMEASettings_GridRowSelected;
 					this.DialogConfigureNMEASettings.GridRowSelected += _DialogConfigureNMEASettings_GridRowSelected; 
 				}
 				else

@@ -35,7 +35,10 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp.CMapImageUpdater
                 Watcher.EventArrived += new EventArrivedEventHandler(Watcher_EventArrived);
                 Watcher.Start();
             }
-            catch { }
+            catch (Exception exception)
+            {
+                ExceptionManager.Publish(exception);
+            }
         }
         #endregion
 

@@ -183,6 +183,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 			}
 			button.Name = name;
 			button.Title = title;
+			button.ButtonText = buttonText;
 			return button;
 		}
 
