@@ -1,604 +1,546 @@
 using System;
+using System.Drawing;
 using System.Collections;
+using System.Resources;
+using System.Diagnostics;
 using System.Windows.Forms;
 using Torrimex.Navsuite.Common.UI;
-using Torrimex.Navsuite.SetupProperties;
-using Torrimex.Toolkit.LanguageTranslation;
+using Torrimex.Navsuite.Common.UnitConversion;
+using Torrimex.Navsuite.Common;
+using Torrimex.Navsuite.UI;
 using Function = Torrimex.Navsuite.MenuController.Function;
+using Torrimex.Navsuite.DeviceManagement;
+using Torrimex.Toolkit.LanguageTranslation;
+using Torrimex.Toolkit.ExceptionManagement;
+using Torrimex.Navsuite.Logging;
+using Torrimex.Navsuite;
 
 namespace Torrimex.Navsuite.Applications.Dialog
 {
-    /// <summary>
-    /// The tree's leaf handlers: each hands the leaf's event on to the delegate at its position
-    /// (<see cref="Function"/>) in the list the dialog was given; a position without a delegate does nothing.
-    /// </summary>
-    public partial class SystemSetupDialog
-    {
-        private delegate void DataSourcesChangedDelegate(object sender, EventArgs e);
+	public partial class SystemSetupDialog : NavDialog
+	{
+        #region Constants definition
 
-        /// <summary>
-        /// A control of the tree, found by its name; null when the tree has none.
-        /// </summary>
-        public Control GetControl(string name)
+        public const int NUM_VISIBLE_ROWS = 12;
+
+        #endregion
+
+        private System.ComponentModel.Container components = null;
+
+		private Control[] _navigationControls;
+		private int _navigationControlsIndex = 0;
+
+		private NauticalFormatProvider fmt = NauticalFormatProvider.Instance;
+		private IUnitConversionInformation cInfoSmallDistance;
+		private IUnitConversionInformation cInfoLargeDistance;
+		private IUnitConversionInformation cInfoTemperature;
+		private IUnitConversionInformation cInfoSpeed;
+		private IUnitConversionInformation cInfoPressure;
+		private IUnitConversionInformation cInfoDepth;
+		private IUnitConversionInformation cInfoLiquidVolume;
+		private IUnitConversionInformation cInfoBearing;
+		private IUnitConversionInformation cInfoPosition;
+		private IUnitConversionInformation cInfoTimeFormat;
+
+		private NavTree _tree = new NavTree();
+		private NavScrollButtons _scroll = new NavScrollButtons();
+		private ArrayList _branches = new ArrayList();
+
+		private ArrayList _delegates;
+		private int _branchHeight = 0;
+
+		private Point _dialogLocation = Point.Empty;
+		public Point DialogLocation
+		{
+			set
+			{
+				_dialogLocation = value;
+			}
+			get
+			{
+				return _dialogLocation;
+			}
+		}
+
+		public int NumberVisibleRows
+		{
+			get
+			{
+				return NUM_VISIBLE_ROWS;
+			}
+		}
+
+		public int TreeBranches
+		{
+			get
+			{
+				return _tree.NumItemsVisible;
+			}
+		}
+
+		private Control[] _dataSourceListBoxes;
+		private int _indexListBoxCompass;
+		private int _indexListBoxWaterSpeed;
+		private int _indexListBoxPosition;
+		private int _indexListBoxWindApparent;
+		private int _indexListBoxWindCalculated;
+		private int _indexListBoxDepth;
+		private int _indexListBoxTemperature;
+		private int _indexListBoxEnvironment;
+		private int _indexListBoxDistanceLog;
+
+        private TraceLogFilter _traceLogFilterDataSources = TraceLoggingFilters.TraceLogFilters.SimNetDataSources;
+
+		public SystemSetupDialog(ArrayList delegates, Point dialogLocation, Theme currentTheme) : 
+			base("SystemSetup")
+		{
+			_currentTheme = currentTheme;
+			InitializeComponent();
+			DialogMenu = new SoftKeyMenu();
+			DialogMenu.AddPanel("MainPanel");
+
+            MultiButton btnReturn = new MultiButton(LT.Get("Return"));
+            btnReturn.Name = "btnReturn";
+            btnReturn.DomainData = "";
+            btnReturn.Visible = true;
+            btnReturn.State = Torrimex.Navsuite.Common.UI.ButtonState.ButtonDefault;
+            btnReturn.StateChanged += new MultiChangedEventHandler(btn_StateChanged);
+            btnReturn.IsReturn = true;
+            btnReturn.KeyNormalBackgroundImage = "RightMenuBtnDefaultActiveUp";
+            btnReturn.KeyMouseDownBackgroundImage = "RightMenuBtnDefaultActiveDown";
+            btnReturn.KeyMouseHoverBackgroundImage = "RightMenuBtnDefaultSelected";
+            btnReturn.KeyTextColorEnabled = "BtnTextColorDefaultActive";
+            btnReturn.KeyTextColorDisabled = "BtnTextColorDefaultInactive";
+            btnReturn.KeyFontMain = "BtnTextFontMainDefault";
+            btnReturn.HasManualLocation = true;
+            btnReturn.CurrentTheme = _currentTheme;
+            btnReturn.Location = _currentTheme.GetLocation(ThemeLocation.Menu);
+            btnReturn.Size = _currentTheme.GetSize(ThemeSize.Large);
+
+            DialogMenu.AddButton("MainPanel", btnReturn);
+
+            DialogMenu.CurrentTheme = _currentTheme;
+
+			//get the unit conversion information
+			cInfoSmallDistance = fmt.GetUnitInfo("DistanceSmall");
+			cInfoLargeDistance = fmt.GetUnitInfo("DistanceLarge");
+			cInfoTemperature = fmt.GetUnitInfo("Temperature");
+			cInfoSpeed = fmt.GetUnitInfo("Speed");
+			cInfoDepth = fmt.GetUnitInfo("Depth");
+			cInfoLiquidVolume = fmt.GetUnitInfo("Volume");
+			cInfoPressure = fmt.GetUnitInfo("Pressure");
+			cInfoBearing = fmt.GetUnitInfo("Bearing");
+			cInfoPosition = fmt.GetUnitInfo("Position");
+			cInfoTimeFormat = fmt.GetUnitInfo("TimeLocal");
+
+			_delegates = delegates;
+
+			_dialogLocation = dialogLocation;
+
+			SetUpTree();
+
+            EventMediator.EventMediatorFacade.Subscribe(this, true);
+
+            if (_dataSourceListBoxes != null) HookupDataSourceEvents();
+		}
+
+        #region Event Hookups
+
+        private void HookupDataSourceEvents()
         {
-            Control[] found = Controls.Find(name, true);
-            return found.Length > 0 ? found[0] : null;
+            SimnetKeypadManager _simNetKeypadMgr = SimnetKeypadManager.Instance;
+            _simNetKeypadMgr.DataSourcesChangedCompass += new EventHandler(dataSources_DataSourcesChangedCompass);
+            _simNetKeypadMgr.DataSourcesChangedWaterSpeed += new EventHandler(dataSources_DataSourcesChangedWaterSpeed);
+            _simNetKeypadMgr.DataSourcesChangedPosition += new EventHandler(dataSources_DataSourcesChangedPosition);
+            _simNetKeypadMgr.DataSourcesChangedWindApparent += new EventHandler(dataSources_DataSourcesChangedWindApparent);
+            _simNetKeypadMgr.DataSourcesChangedWindCalculated += new EventHandler(dataSources_DataSourcesChangedWindCalculated);
+            _simNetKeypadMgr.DataSourcesChangedDepth += new EventHandler(dataSources_DataSourcesChangedDepth);
+            _simNetKeypadMgr.DataSourcesChangedTemperature += new EventHandler(dataSources_DataSourcesChangedTemperature);
+            _simNetKeypadMgr.DataSourcesChangedEnvironment += new EventHandler(dataSources_DataSourcesChangedEnvironment);
+            _simNetKeypadMgr.DataSourcesChangedDistanceLog += new EventHandler(dataSources_DataSourcesChangedDistanceLog);
+
+            _simNetKeypadMgr.DataSourcesAutoSourceSelectionStarted += new EventHandler(dataSources_DatasourcesClearDialog);
+            _simNetKeypadMgr.DatasourcesAutoSourceSelectionCompleted += new EventHandler(dataSources_DatasourcesRefreshDialog);
+
+            _simNetKeypadMgr.DatasourcesLocalResetStarted += new EventHandler(dataSources_DatasourcesClearDialog);
         }
-
-        /// <summary>
-        /// Closes every open leaf editor without a change.
-        /// </summary>
-        private void CloseEditors()
+        private void dataSources_DatasourcesRefreshDialog(object sender, EventArgs e)
         {
-            foreach (NavTreeBranch branch in _branches)
+            RefreshAllNavListBoxes();
+        }
+        private void dataSources_DatasourcesClearDialog(object sender, EventArgs args)
+        {
+            ClearNavListContent();
+        }
+        private void dataSources_DataSourcesChangedDistanceLog(object sender, EventArgs args)
+        {
+            if ((this.Disposing == false) && (this.IsDisposed == false))
             {
-                foreach (Control leaf in branch.Controls)
-                {
-                    NavTreeLeaf editable = leaf as NavTreeLeaf;
-                    if (editable != null)
-                    {
-                        editable.CloseEditor();
-                    }
-                }
+                SingletonApplicationContext.Invoke(
+                    new DataSourcesChangedDelegate(this.dataSources_DataSourcesChangedDistanceLogOnGUI),
+                    true, new object[] { sender, args });
             }
         }
 
         /// <summary>
-        /// The list of the preferred time differences (TDs) of the Loran chain.
-        /// </summary>
-        private Control CreateTDsList()
+        /// An event for updating the Datasources Distance Log has occured
+        /// </summary>        
+        private void dataSources_DataSourcesChangedDistanceLogOnGUI(object sender, EventArgs e)
         {
-            string[,] tds = { { "2/3", "2/3" }, { "2/4", "2/4" }, { "3/4", "3/4" } };
-            return CreateListBox(LT.Get("Preferred TDs"), "Preferred TDs", tds, new NavListboxItemSelectedEventHandler(TDsValueChanged), GlobalProperties.Instance.NavigationTDs);
-        }
+            NavListBox nlbDisplay = (NavListBox)_dataSourceListBoxes[_indexListBoxDistanceLog];
+            nlbDisplay.ListKeyValues = SimnetKeypadManager.Instance.GetDataSourcesDistanceLog();
+            if (nlbDisplay.SelectionFormVisible)
+                nlbDisplay.UpdateSelectionForm();
 
-        private T Handler<T>(Function function) where T : class
+            string sDistanceLogSelected = SimnetKeypadManager.Instance.GetSelectedSourceDistanceLog();
+            string sDistanceLogAltText = SimnetKeypadManager.Instance.GetSelectedSourceTagDistanceLog();
+
+            SetNavListContent(nlbDisplay, sDistanceLogSelected, sDistanceLogAltText);
+        }
+        private void dataSources_DataSourcesChangedEnvironment(object sender, EventArgs args)
         {
-            return (int)function < _delegates.Count ? _delegates[(int)function] as T : null;
+            if ((this.Disposing == false) && (this.IsDisposed == false))
+            {
+                SingletonApplicationContext.Invoke(
+                    new DataSourcesChangedDelegate(this.dataSources_DataSourcesChangedEnvironmentOnGUI),
+                    true, new object[] { sender, args });
+            }
         }
 
         /// <summary>
-        /// The nine data-source lists share this handler: the list's name gives the source kind.
-        /// </summary>
-        private void DataSourceSelectedValueChanged(object sender, NavListboxItemSelectedArgs e)
+        /// An event for updating the Datasources Environment has occured
+        /// </summary>        
+        private void dataSources_DataSourcesChangedEnvironmentOnGUI(object sender, EventArgs e)
         {
-            Function function = (Function)Enum.Parse(typeof(Function), "DataSource" + ((Control)sender).Name);
-            Handler<NavListboxItemSelectedEventHandler>(function)?.Invoke(sender, e);
-        }
-
-        private void ExitClick(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.Quit)?.Invoke(sender, e);
-        }
-
-        private void MinimiseClick(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.Minimise)?.Invoke(sender, e);
-        }
-
-        private void DistanceUnitsLargeListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.DistanceLarge)?.Invoke(sender, e);
-        }
-
-        private void DistanceUnitsSmallListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.DistanceSmall)?.Invoke(sender, e);
-        }
-
-        private void TemperatureUnitsListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.Temperature)?.Invoke(sender, e);
-        }
-
-        private void DepthUnitsListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.Depth)?.Invoke(sender, e);
-        }
-
-        private void SpeedUnitsListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.Speed)?.Invoke(sender, e);
-        }
-
-        private void LiquidVolumeUnitsListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.LiquidVolume)?.Invoke(sender, e);
-        }
-
-        private void PressureUnitsListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.BarometricPressure)?.Invoke(sender, e);
-        }
-
-        private void AutomaticSourceSelectionNoConfirmationClick(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.AutomaticDataSourceSelection)?.Invoke(sender, e);
-        }
-
-        private void LocalResetDataSources(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.LocalResetDataSources)?.Invoke(sender, e);
-        }
-
-        private void AskGlobalResetDataSources(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.GlobalResetDataSources)?.Invoke(sender, e);
-        }
-
-        private void NavigationBearingModeListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.Bearing)?.Invoke(sender, e);
-        }
-
-        private void NavigationAutopilotModeListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.Autopilot)?.Invoke(sender, e);
-        }
-
-        private void NavigationPositionFormatListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.PositionFormat)?.Invoke(sender, e);
-        }
-
-        private void NavigationPredictorChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.PredictorLength)?.Invoke(sender, e);
-        }
-
-        private void NavigationLookAheadDistanceChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.LookAheadDistance)?.Invoke(sender, e);
-        }
-
-        private void NavigationCenterCircleToUpdateChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.CircleDistance)?.Invoke(sender, e);
-        }
-
-        private void NavigationAngleDelayChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.AngleDelay)?.Invoke(sender, e);
-        }
-
-        private void NavigationWaypointArrivalDistanceChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.WaypointArrivalDistance)?.Invoke(sender, e);
-        }
-
-        private void NavigationEndOfRouteListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.EndOfRoute)?.Invoke(sender, e);
-        }
-
-        private void NavigationPhantomLoranStateChanged(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.PhantomLoran)?.Invoke(sender, e);
-        }
-
-        private void NavigationGRIChanged(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.GRIScreen)?.Invoke(sender, e);
-        }
-
-        private void TDsValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.TDs)?.Invoke(sender, e);
-        }
-
-        private void ChartingChartManager_Click(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.CMapLicenses)?.Invoke(sender, e);
-        }
-
-        private void ViewChartDiagnostics_Click(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.ChartDiagnostics)?.Invoke(sender, e);
-        }
-
-        private void DefaultEventMarkImageChanged(object sender, ImageSelectedEventArgs e)
-        {
-            Handler<ImageSelectedDelegate>(Function.DefaultEventSymbol)?.Invoke(sender, e);
-        }
-
-        private void DefaultWaypointImageChanged(object sender, ImageSelectedEventArgs e)
-        {
-            Handler<ImageSelectedDelegate>(Function.DefaultWaypointSymbol)?.Invoke(sender, e);
-        }
-
-        private void ChartingHighlightDangerStateChanged(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.GuardZoneHighlightDangers)?.Invoke(sender, e);
-        }
-
-        private void ChartingGuardZoneAngleListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.GuardZoneAngularWidth)?.Invoke(sender, e);
-        }
-
-        private void ChartingPredictionTimeChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.GuardZonePredictionTime)?.Invoke(sender, e);
-        }
-
-        private void ChartingDeepContourChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.ChartDeepContour)?.Invoke(sender, e);
-        }
-
-        private void TracksRecordVesselTracksStateChanged(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.RecordVesselTracks)?.Invoke(sender, e);
-        }
-
-        private void TracksCrossTrackDistanceChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.CrossTrackChange)?.Invoke(sender, e);
-        }
-
-        private void TracksDistanceTrackPointChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.DistanceToCreateTrackPoint)?.Invoke(sender, e);
-        }
-
-        private void TracksMaxTrackPointsChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.MaximumTrackPoints)?.Invoke(sender, e);
-        }
-
-        private void RadarAntennaHeightChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.AntennaHeight)?.Invoke(sender, e);
-        }
-
-        private void RadarParkingAngleChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.RadarOpenArrayParking)?.Invoke(sender, e);
-        }
-
-        private void RadarPowerOnActionListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.PowerOnAction)?.Invoke(sender, e);
-        }
-
-        private void DisplayRadarInformation_Click(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.RadarInformation)?.Invoke(sender, e);
-        }
+            NavListBox nlbDisplay = (NavListBox)_dataSourceListBoxes[_indexListBoxEnvironment];
+            nlbDisplay.ListKeyValues = SimnetKeypadManager.Instance.GetDataSourcesEnvironment();
+            if (nlbDisplay.SelectionFormVisible)
+                nlbDisplay.UpdateSelectionForm();
 
-        private void SounderTransducerDepthChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.KeelOffset)?.Invoke(sender, e);
-        }
-
-        private void SounderTemperatureOffsetChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.WaterTemperatureOffset)?.Invoke(sender, e);
-        }
-
-        private void SounderTemperatureAveragingChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.WaterTemperatureFilter)?.Invoke(sender, e);
-        }
-
-        private void SounderSpeedOffsetChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.SounderSpeedOffset)?.Invoke(sender, e);
-        }
-
-        private void SounderSpeedFilterChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.SounderSpeedFilter)?.Invoke(sender, e);
-        }
-
-        private void EnableAISStateChanged(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.AISEnabled)?.Invoke(sender, e);
-        }
-
-        private void DangerousVesselAlarmStateChanged(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.AISDangerousVesselAlarm)?.Invoke(sender, e);
-        }
-
-        private void LostVesselAlarmStateChanged(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.AISLostVesselAlarm)?.Invoke(sender, e);
-        }
-
-        private void ProximityAlarmStateChanged(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.AISProximityAlarm)?.Invoke(sender, e);
-        }
-
-        private void ShowDangerousOnlyStateChanged(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.AISShowDangerousOnly)?.Invoke(sender, e);
-        }
-
-        private void EnableAISSimulationStateChanged(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.AISSimulateEnabled)?.Invoke(sender, e);
-        }
-
-        private void OwnAISMmsiNumberSelectedNoConfirm(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.AISOwnVesselMMSI)?.Invoke(sender, e);
-        }
-
-        private void ProximityRadiusSelected(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.AISProximityRadius)?.Invoke(sender, e);
-        }
-
-        private void TCPALimitSelected(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.AISTCPALimit)?.Invoke(sender, e);
-        }
-
-        private void CPALimitSelected(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.AISCPALimit)?.Invoke(sender, e);
-        }
-
-        private void AISList_Click(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.AISList)?.Invoke(sender, e);
-        }
-
-        private void AISSafetyMsgs_Click(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.AISMessageList)?.Invoke(sender, e);
-        }
-
-        private void ShowOnlyTheseAISVesselTypes_Click(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.AISFilterByType)?.Invoke(sender, e);
-        }
-
-        private void FilterByDistanceSelected(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.AISFilterByDistance)?.Invoke(sender, e);
-        }
-
-        private void FilterBySpeedSelected(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.AISFilterBySpeed)?.Invoke(sender, e);
-        }
-
-        private void ProjectedCourseSelected(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.AISProjectedCourse)?.Invoke(sender, e);
-        }
+            string sEnvironmentSelected = SimnetKeypadManager.Instance.GetSelectedSourceEnvironment();
+            string sEnvironmentAltText = SimnetKeypadManager.Instance.GetSelectedSourceTagEnvironment();
 
-        private void ProjectedTimeSelected(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.AISProjectedTime)?.Invoke(sender, e);
+            SetNavListContent(nlbDisplay, sEnvironmentSelected, sEnvironmentAltText);
         }
-
-        private void RangeRingsSelected(object sender, NavListboxItemSelectedArgs e)
+        private void dataSources_DataSourcesChangedTemperature(object sender, EventArgs args)
         {
-            Handler<NavListboxItemSelectedEventHandler>(Function.AISRangeRings)?.Invoke(sender, e);
+            if ((this.Disposing == false) && (this.IsDisposed == false))
+            {
+                SingletonApplicationContext.Invoke(
+                    new DataSourcesChangedDelegate(this.dataSources_DataSourcesChangedTemperatureOnGUI),
+                    true, new object[] { sender, args });
+            }
         }
 
-        private void IconScreenPersistenceSelected(object sender, NavListboxItemSelectedArgs e)
+        /// <summary>
+        /// An event for updating the Datasources Temperature has occured
+        /// </summary>        
+        private void dataSources_DataSourcesChangedTemperatureOnGUI(object sender, EventArgs e)
         {
-            Handler<NavListboxItemSelectedEventHandler>(Function.AISIconPersistence)?.Invoke(sender, e);
-        }
+            NavListBox nlbDisplay = (NavListBox)_dataSourceListBoxes[_indexListBoxTemperature];
+            nlbDisplay.ListKeyValues = SimnetKeypadManager.Instance.GetDataSourcesTemperature();
+            if (nlbDisplay.SelectionFormVisible)
+                nlbDisplay.UpdateSelectionForm();
 
-        private void AISResetToDefaults(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.AISRestoreToFactoryDefaults)?.Invoke(sender, e);
-        }
+            string sTemperatureSelected = SimnetKeypadManager.Instance.GetSelectedSourceTemperature();
+            string sTemperatureAltText = SimnetKeypadManager.Instance.GetSelectedSourceTagTemperature();
 
-        private void AudioVolumeButtonClick(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.ApplicationVolumeLeveling)?.Invoke(sender, e);
+            SetNavListContent(nlbDisplay, sTemperatureSelected, sTemperatureAltText);
         }
-
-        private void MusicLibraryButtonClick(object sender, EventArgs e)
+        private void dataSources_DataSourcesChangedDepth(object sender, EventArgs args)
         {
-            Handler<EventHandler>(Function.MusicLibrary)?.Invoke(sender, e);
+            if ((this.Disposing == false) && (this.IsDisposed == false))
+            {
+                SingletonApplicationContext.Invoke(
+                    new DataSourcesChangedDelegate(this.dataSources_DataSourcesChangedDepthOnGUI),
+                    true, new object[] { sender, args });
+            }
         }
 
-        private void VideoLibraryButtonClick(object sender, EventArgs e)
+        /// <summary>
+        /// An event for updating the Datasources Depth has occured
+        /// </summary>        
+        private void dataSources_DataSourcesChangedDepthOnGUI(object sender, EventArgs e)
         {
-            Handler<EventHandler>(Function.VideoLibrary)?.Invoke(sender, e);
-        }
+            NavListBox nlbDisplay = (NavListBox)_dataSourceListBoxes[_indexListBoxDepth];
+            nlbDisplay.ListKeyValues = SimnetKeypadManager.Instance.GetDataSourcesDepth();
+            if (nlbDisplay.SelectionFormVisible)
+                nlbDisplay.UpdateSelectionForm();
 
-        private void KeypadControllerStatus_Click(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.KeypadControllerStatus)?.Invoke(sender, e);
-        }
+            string sDepthSelected = SimnetKeypadManager.Instance.GetSelectedSourceDepth();
+            string sDepthAltText = SimnetKeypadManager.Instance.GetSelectedSourceTagDepth();
 
-        private void InstallationSoftwareVersionClick(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.SoftwareVersion)?.Invoke(sender, e);
+            SetNavListContent(nlbDisplay, sDepthSelected, sDepthAltText);
         }
-
-        private void NetworkModuleFirmwareVersionsClick(object sender, EventArgs e)
+        private void dataSources_DataSourcesChangedWindCalculated(object sender, EventArgs args)
         {
-            Handler<EventHandler>(Function.NetworkModuleUpgrade)?.Invoke(sender, e);
+            if ((this.Disposing == false) && (this.IsDisposed == false))
+            {
+                SingletonApplicationContext.Invoke(
+                    new DataSourcesChangedDelegate(this.dataSources_DataSourcesChangedWindCalculatedOnGUI),
+                    true, new object[] { sender, args });
+            }
         }
 
-        private void ViewNetworkConnectionDiagnostics_Click(object sender, EventArgs e)
+        /// <summary>
+        /// An event for updating the Datasources Wind Calculated has occured
+        /// </summary>        
+        private void dataSources_DataSourcesChangedWindCalculatedOnGUI(object sender, EventArgs e)
         {
-            Handler<EventHandler>(Function.NetworkDiagnostics)?.Invoke(sender, e);
-        }
+            NavListBox nlbDisplay = (NavListBox)_dataSourceListBoxes[_indexListBoxWindCalculated];
+            nlbDisplay.ListKeyValues = SimnetKeypadManager.Instance.GetDataSourcesWindCalculated();
+            if (nlbDisplay.SelectionFormVisible)
+                nlbDisplay.UpdateSelectionForm();
 
-        private void InstallationConfigureNMEAButtonClick(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.NMEAOutput)?.Invoke(sender, e);
-        }
+            string sWindCalculatedSelected = SimnetKeypadManager.Instance.GetSelectedSourceWindCalculated();
+            string sWindCalculatedAltText = SimnetKeypadManager.Instance.GetSelectedSourceTagWindCalculated();
 
-        private void NMEABaudRateValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.NMEABaudRate)?.Invoke(sender, e);
+            SetNavListContent(nlbDisplay, sWindCalculatedSelected, sWindCalculatedAltText);
         }
-
-        private void ChangeMasterButtonClick(object sender, EventArgs e)
+        private void dataSources_DataSourcesChangedWindApparent(object sender, EventArgs args)
         {
-            Handler<EventHandler>(Function.ChangeMaster)?.Invoke(sender, e);
+            if ((this.Disposing == false) && (this.IsDisposed == false))
+            {
+                SingletonApplicationContext.Invoke(
+                    new DataSourcesChangedDelegate(this.dataSources_DataSourcesChangedWindApparentOnGUI),
+                    true, new object[] { sender, args });
+            }
         }
 
-        private void ChangeMediaButtonClick(object sender, EventArgs e)
+        /// <summary>
+        /// An event for updating the Datasources Wind Apparent has occured
+        /// </summary>        
+        private void dataSources_DataSourcesChangedWindApparentOnGUI(object sender, EventArgs e)
         {
-            Handler<EventHandler>(Function.ChangeMediaStorageLocation)?.Invoke(sender, e);
-        }
+            NavListBox nlbDisplay = (NavListBox)_dataSourceListBoxes[_indexListBoxWindApparent];
+            nlbDisplay.ListKeyValues = SimnetKeypadManager.Instance.GetDataSourcesWindApparent();
+            if (nlbDisplay.SelectionFormVisible)
+                nlbDisplay.UpdateSelectionForm();
 
-        private void InstallationDisplayControlBar(object sender, NavCheckBoxStateChangedArgs e)
-        {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.InstallationDisplayControlBar)?.Invoke(sender, e);
-        }
+            string sWindApparentSelected = SimnetKeypadManager.Instance.GetSelectedSourceWindApparent();
+            string sWindApparentAltText = SimnetKeypadManager.Instance.GetSelectedSourceTagWindApparent();
 
-        private void UpgradeDisplaySoftware(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.UpgradeSoftware)?.Invoke(sender, e);
+            SetNavListContent(nlbDisplay, sWindApparentSelected, sWindApparentAltText);
         }
-
-        private void HeadingPriorityListboxValueChanged(object sender, NavListboxItemSelectedArgs e)
+        private void dataSources_DataSourcesChangedPosition(object sender, EventArgs args)
         {
-            Handler<NavListboxItemSelectedEventHandler>(Function.HeadingPriority)?.Invoke(sender, e);
+            if ((this.Disposing == false) && (this.IsDisposed == false))
+            {
+                SingletonApplicationContext.Invoke(
+                    new DataSourcesChangedDelegate(this.dataSources_DataSourcesChangedPositionOnGUI),
+                    true, new object[] { sender, args });
+            }
         }
 
-        private void SimNetDeviceInstanceIDChanged(object sender, NavTextboxContentChangedArgs e)
+        /// <summary>
+        /// An event for updating the Datasources Position has occured
+        /// </summary>        
+        private void dataSources_DataSourcesChangedPositionOnGUI(object sender, EventArgs e)
         {
-            Handler<NavTextboxContentChangedEventHandler>(Function.SimNetDeviceInstanceID)?.Invoke(sender, e);
-        }
+            NavListBox nlbDisplay = (NavListBox)_dataSourceListBoxes[_indexListBoxPosition];
+            nlbDisplay.ListKeyValues = SimnetKeypadManager.Instance.GetDataSourcesPosition();
+            if (nlbDisplay.SelectionFormVisible)
+                nlbDisplay.UpdateSelectionForm();
 
-        private void VesselCruisingSpeedChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.CruisingSpeed)?.Invoke(sender, e);
-        }
+            string sPositionSelected = SimnetKeypadManager.Instance.GetSelectedSourcePosition();
+            string sPositionAltText = SimnetKeypadManager.Instance.GetSelectedSourceTagPosition();
 
-        private void VesselDraftChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.VesselDraft)?.Invoke(sender, e);
+            SetNavListContent(nlbDisplay, sPositionSelected, sPositionAltText);
         }
-
-        private void VesselSafeDepthChanged(object sender, NavTextboxContentChangedArgs e)
+        private void dataSources_DataSourcesChangedWaterSpeed(object sender, EventArgs args)
         {
-            Handler<NavTextboxContentChangedEventHandler>(Function.ChartSafetyContour)?.Invoke(sender, e);
+            if ((this.Disposing == false) && (this.IsDisposed == false))
+            {
+                SingletonApplicationContext.Invoke(
+                    new DataSourcesChangedDelegate(this.dataSources_DataSourcesChangedWaterSpeedOnGUI),
+                    true, new object[] { sender, args });
+            }
         }
 
-        private void DeviceNameChanged(object sender, NavTextboxContentChangedArgs e)
+        /// <summary>
+        /// An event for updating the Datasources Water Speed has occured
+        /// </summary>        
+        private void dataSources_DataSourcesChangedWaterSpeedOnGUI(object sender, EventArgs e)
         {
-            Handler<NavTextboxContentChangedEventHandler>(Function.SystemDeviceName)?.Invoke(sender, e);
-        }
+            NavListBox nlbDisplay = (NavListBox)_dataSourceListBoxes[_indexListBoxWaterSpeed];
+            nlbDisplay.ListKeyValues = SimnetKeypadManager.Instance.GetDataSourcesWaterSpeed();
+            if (nlbDisplay.SelectionFormVisible)
+                nlbDisplay.UpdateSelectionForm();
 
-        private void UseSmallValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.ScreenResolution)?.Invoke(sender, e);
-        }
+            string sWaterSpeedSelected = SimnetKeypadManager.Instance.GetSelectedSourceWaterSpeed();
+            string sWaterSpeedAltText = SimnetKeypadManager.Instance.GetSelectedSourceTagWaterSpeed();
 
-        private void LanguageValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.Language)?.Invoke(sender, e);
+            SetNavListContent(nlbDisplay, sWaterSpeedSelected, sWaterSpeedAltText);
         }
-
-        private void DecSepValueChanged(object sender, NavListboxItemSelectedArgs e)
+        private void dataSources_DataSourcesChangedCompass(object sender, EventArgs args)
         {
-            Handler<NavListboxItemSelectedEventHandler>(Function.DecimalSeparator)?.Invoke(sender, e);
+            if ((this.Disposing == false) && (this.IsDisposed == false))
+            {
+                SingletonApplicationContext.Invoke(
+                    new DataSourcesChangedDelegate(this.dataSources_DataSourcesChangedCompassOnGUI),
+                    true, new object[] { sender, args });
+            }
         }
 
-        private void SystemTimeZoneClick(object sender, EventArgs e)
+        /// <summary>
+        /// An event for updating the Datasources Compass has occured
+        /// </summary>        
+        private void dataSources_DataSourcesChangedCompassOnGUI(object sender, EventArgs e)
         {
-            Handler<EventHandler>(Function.TimeZone)?.Invoke(sender, e);
-        }
+            NavListBox nlbDisplay = (NavListBox)_dataSourceListBoxes[_indexListBoxCompass];
+            nlbDisplay.ListKeyValues = SimnetKeypadManager.Instance.GetDataSourcesCompass();
+            if (nlbDisplay.SelectionFormVisible)
+                nlbDisplay.UpdateSelectionForm();
 
-        private void TimeFormatValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.TimeFormat)?.Invoke(sender, e);
-        }
+            string sCompassSelected = SimnetKeypadManager.Instance.GetSelectedSourceCompass();
+            string sCompassAltText = SimnetKeypadManager.Instance.GetSelectedSourceTagCompass();
 
-        private void DateFormatValueChanged(object sender, NavListboxItemSelectedArgs e)
-        {
-            Handler<NavListboxItemSelectedEventHandler>(Function.SystemDateFormat)?.Invoke(sender, e);
+            SetNavListContent(nlbDisplay, sCompassSelected, sCompassAltText);
         }
+
+        #endregion
+
+        private void SetNavListContent(NavListBox prNavListBox, string prSelectedValue, string prAlternateText)
+        {
+            int iNumberOfItems = prNavListBox.ListKeyValues.GetLength(0);
+            string sCompassSelectedText = string.Empty;
+
+            string[,] caKeyValueVariable = prNavListBox.ListKeyValues;
+
+            for (int iRecord = 0; iRecord < iNumberOfItems; iRecord++)
+            {
+                if (prSelectedValue == caKeyValueVariable[iRecord, 0])
+                {
+                    sCompassSelectedText = caKeyValueVariable[iRecord, 1];
+                    break; //found correct key
+                }
+            }
+
+            prNavListBox.Content = SetSelectedText(sCompassSelectedText, prAlternateText);
+        }
 
-        private void KeyboardBeepsValueChanged(object sender, NavCheckBoxStateChangedArgs e)
+        private string SetSelectedText(string prCurrentSelectedText, string prAlternateText)
         {
-            Handler<NavCheckBoxStateChangedEventHandler>(Function.KeypadBeeps)?.Invoke(sender, e);
-        }
+            string result = prCurrentSelectedText;
 
-        private void KeypadBacklightLevelChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.KeypadBacklightLevel)?.Invoke(sender, e);
+            if (result == string.Empty ||
+                result == SimnetKeypadManager.TEXT_NO_DATA_SOURCES)
+            {
+                if (prAlternateText == string.Empty ||
+                    prAlternateText == SimnetKeypadManager.TEXT_NO_DATA_SOURCES)
+                {
+                    result = SimnetKeypadManager.TEXT_NO_DATA_SOURCES;
+                }
+                else
+                {
+                    result = prAlternateText + " " + LT.Get("Not available");
+                }
+            }
+
+            return result;
         }
 
-        private void CalibrateScreenValueChanged(object sender, EventArgs e)
+        private void RefreshAllNavListBoxes()
         {
-            Handler<EventHandler>(Function.CalibrateTouchScreen)?.Invoke(sender, e);
-        }
+            try
+            {
+                SimnetKeypadManager _simNetKeypadMgr = SimnetKeypadManager.Instance;
+                // Compass
+                RefreshSingleNavListBox((NavListBox)_dataSourceListBoxes[_indexListBoxCompass],
+                    _simNetKeypadMgr.GetDataSourcesCompass(),
+                    _simNetKeypadMgr.GetSelectedSourceCompass(),
+                    _simNetKeypadMgr.GetSelectedSourceTagCompass());
 
-        private void DisplayOneBacklightLevelChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.DisplayOneBacklightLevel)?.Invoke(sender, e);
-        }
+                // WaterSpeed
+                RefreshSingleNavListBox((NavListBox)_dataSourceListBoxes[_indexListBoxWaterSpeed],
+                    _simNetKeypadMgr.GetDataSourcesWaterSpeed(),
+                    _simNetKeypadMgr.GetSelectedSourceWaterSpeed(),
+                    _simNetKeypadMgr.GetSelectedSourceTagWaterSpeed());
 
-        private void DisplayTwoBacklightLevelChanged(object sender, NavTextboxContentChangedArgs e)
-        {
-            Handler<NavTextboxContentChangedEventHandler>(Function.DisplayTwoBacklightLevel)?.Invoke(sender, e);
-        }
+                // Position
+                RefreshSingleNavListBox((NavListBox)_dataSourceListBoxes[_indexListBoxPosition],
+                    _simNetKeypadMgr.GetDataSourcesPosition(),
+                    _simNetKeypadMgr.GetSelectedSourcePosition(),
+                    _simNetKeypadMgr.GetSelectedSourceTagPosition());
 
-        private void RestartSoftware_Click(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.RestartSoftware)?.Invoke(sender, e);
-        }
+                // Wind Apparent
+                RefreshSingleNavListBox((NavListBox)_dataSourceListBoxes[_indexListBoxWindApparent],
+                    _simNetKeypadMgr.GetDataSourcesWindApparent(),
+                    _simNetKeypadMgr.GetSelectedSourceWindApparent(),
+                    _simNetKeypadMgr.GetSelectedSourceTagWindApparent());
 
-        private void SynchronizeTimeCommandClick(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.SynchroniseSystemTime)?.Invoke(sender, e);
-        }
+                // Wind Calculated
+                RefreshSingleNavListBox((NavListBox)_dataSourceListBoxes[_indexListBoxWindCalculated],
+                    _simNetKeypadMgr.GetDataSourcesWindCalculated(),
+                    _simNetKeypadMgr.GetSelectedSourceWindCalculated(),
+                    _simNetKeypadMgr.GetSelectedSourceTagWindCalculated());
 
-        private void DataChannelDiagnosticsClick(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.ChannelDiagnostics)?.Invoke(sender, e);
-        }
+                // Depth
+                RefreshSingleNavListBox((NavListBox)_dataSourceListBoxes[_indexListBoxDepth],
+                    _simNetKeypadMgr.GetDataSourcesDepth(),
+                    _simNetKeypadMgr.GetSelectedSourceDepth(),
+                    _simNetKeypadMgr.GetSelectedSourceTagDepth());
 
-        private void ImportFromOtherCyvofenClick(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.ImportData6000i)?.Invoke(sender, e);
-        }
+                // Temperature
+                RefreshSingleNavListBox((NavListBox)_dataSourceListBoxes[_indexListBoxTemperature],
+                    _simNetKeypadMgr.GetDataSourcesTemperature(),
+                    _simNetKeypadMgr.GetSelectedSourceTemperature(),
+                    _simNetKeypadMgr.GetSelectedSourceTagTemperature());
 
-        private void OnSystemRestoreNavigationDataCmd(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.RestoreNavigationData)?.Invoke(sender, e);
-        }
+                // Environment
+                RefreshSingleNavListBox((NavListBox)_dataSourceListBoxes[_indexListBoxEnvironment],
+                    _simNetKeypadMgr.GetDataSourcesEnvironment(),
+                    _simNetKeypadMgr.GetSelectedSourceEnvironment(),
+                    _simNetKeypadMgr.GetSelectedSourceTagEnvironment());
 
-        private void OnSystemRestoreSettingsCmd(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.RestoreLocalSettings)?.Invoke(sender, e);
+                // DistanceLog
+                RefreshSingleNavListBox((NavListBox)_dataSourceListBoxes[_indexListBoxDistanceLog],
+                    _simNetKeypadMgr.GetDataSourcesDistanceLog(),
+                    _simNetKeypadMgr.GetSelectedSourceDistanceLog(),
+                    _simNetKeypadMgr.GetSelectedSourceTagDistanceLog());
+            }
+            catch (Exception exp)
+            {
+                _traceLogFilterDataSources.WriteLine(TraceLevel.Error, exp.Message);
+            }
         }
 
-        private void OnSystemRestoreGlobalSettingsCmd(object sender, EventArgs e)
+        private void RefreshSingleNavListBox(NavListBox prNavListBox,
+            string[,] prListKeyValues,
+            string prSelectedValue,
+            string prAlternateText)
         {
-            Handler<EventHandler>(Function.RestoreGlobalSettings)?.Invoke(sender, e);
-        }
 
-        private void OnSystemRestoreNavigationDataFactoryDefaultsCmd(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.RestoreNavigationDataFactoryDefaults)?.Invoke(sender, e);
-        }
+            prNavListBox.ListKeyValues = prListKeyValues;
+            
+            if (prNavListBox.SelectionFormVisible)
+                prNavListBox.UpdateSelectionForm();
 
-        private void OnSystemRestoreLocalSettingsFactoryDefaultsCmd(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.RestoreLocalDataFactoryDefaults)?.Invoke(sender, e);
+            SetNavListContent(prNavListBox, prSelectedValue, prAlternateText);
         }
 
-        private void OnSystemRestoreGlobalSettingsFactoryDefaultsCmd(object sender, EventArgs e)
+        private void ClearNavListContent()
         {
-            Handler<EventHandler>(Function.RestoreGlobalDataFactoryDefaults)?.Invoke(sender, e);
-        }
+            string localSourceId = "7777";
+            string translatedText = LT.Get(SimnetKeypadManager.TEXT_NO_DATA_SOURCES);
 
-        private void ChartingCMapDVDImage_Click(object sender, EventArgs e)
-        {
-            Handler<EventHandler>(Function.CMapDVDImage)?.Invoke(sender, e);
+            foreach (Control control in _dataSourceListBoxes)
+            {
+                if (control is NavListBox)
+                {
+                    NavListBox navListBox = (NavListBox)control;
+                    string[,] navListContent = {
+                        {localSourceId, translatedText}
+                    };
+                    navListBox.ListKeyValues = navListContent;
+                    navListBox.Content = translatedText;
+                }
+            }
         }
 
-        private void RadarDeleteLogFile_Click(object sender, EventArgs e)
+        private void btn_StateChanged(object sender, MultiChangedEventArgs e)
         {
-            Handler<EventHandler>(Function.RadarDeleteLogFile)?.Invoke(sender, e);
+            DialogManager.CloseDialog();
         }
-    }
+	}
 }
