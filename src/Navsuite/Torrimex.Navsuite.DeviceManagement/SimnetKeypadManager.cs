@@ -159,7 +159,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>Tag of the selected Compass source.</summary>
         public string GetSelectedSourceCompass() { return GetSelectedSource("Compass"); }
         /// <summary>Name of the selected Compass source.</summary>
-        public string GetSelectedSourceTagCompass() { return GetSelectedSourceTag("Compass"); }
+        public string GetSelectedSourceTagCompass() { return GetSelectedSourceName("Compass"); }
         /// <summary>Selects the Compass source with a tag.</summary>
         public void SetSelectedSourceCompass(string value) { SetSelectedSource("Compass", value); }
 
@@ -168,7 +168,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>Tag of the selected WaterSpeed source.</summary>
         public string GetSelectedSourceWaterSpeed() { return GetSelectedSource("WaterSpeed"); }
         /// <summary>Name of the selected WaterSpeed source.</summary>
-        public string GetSelectedSourceTagWaterSpeed() { return GetSelectedSourceTag("WaterSpeed"); }
+        public string GetSelectedSourceTagWaterSpeed() { return GetSelectedSourceName("WaterSpeed"); }
         /// <summary>Selects the WaterSpeed source with a tag.</summary>
         public void SetSelectedSourceWaterSpeed(string value) { SetSelectedSource("WaterSpeed", value); }
 
@@ -177,7 +177,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>Tag of the selected Position source.</summary>
         public string GetSelectedSourcePosition() { return GetSelectedSource("Position"); }
         /// <summary>Name of the selected Position source.</summary>
-        public string GetSelectedSourceTagPosition() { return GetSelectedSourceTag("Position"); }
+        public string GetSelectedSourceTagPosition() { return GetSelectedSourceName("Position"); }
         /// <summary>Selects the Position source with a tag.</summary>
         public void SetSelectedSourcePosition(string value) { SetSelectedSource("Position", value); }
 
@@ -186,7 +186,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>Tag of the selected WindApparent source.</summary>
         public string GetSelectedSourceWindApparent() { return GetSelectedSource("WindApparent"); }
         /// <summary>Name of the selected WindApparent source.</summary>
-        public string GetSelectedSourceTagWindApparent() { return GetSelectedSourceTag("WindApparent"); }
+        public string GetSelectedSourceTagWindApparent() { return GetSelectedSourceName("WindApparent"); }
         /// <summary>Selects the WindApparent source with a tag.</summary>
         public void SetSelectedSourceWindApparent(string value) { SetSelectedSource("WindApparent", value); }
 
@@ -195,7 +195,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>Tag of the selected WindCalculated source.</summary>
         public string GetSelectedSourceWindCalculated() { return GetSelectedSource("WindCalculated"); }
         /// <summary>Name of the selected WindCalculated source.</summary>
-        public string GetSelectedSourceTagWindCalculated() { return GetSelectedSourceTag("WindCalculated"); }
+        public string GetSelectedSourceTagWindCalculated() { return GetSelectedSourceName("WindCalculated"); }
         /// <summary>Selects the WindCalculated source with a tag.</summary>
         public void SetSelectedSourceWindCalculated(string value) { SetSelectedSource("WindCalculated", value); }
 
@@ -204,7 +204,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>Tag of the selected Depth source.</summary>
         public string GetSelectedSourceDepth() { return GetSelectedSource("Depth"); }
         /// <summary>Name of the selected Depth source.</summary>
-        public string GetSelectedSourceTagDepth() { return GetSelectedSourceTag("Depth"); }
+        public string GetSelectedSourceTagDepth() { return GetSelectedSourceName("Depth"); }
         /// <summary>Selects the Depth source with a tag.</summary>
         public void SetSelectedSourceDepth(string value) { SetSelectedSource("Depth", value); }
 
@@ -213,7 +213,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>Tag of the selected Temperature source.</summary>
         public string GetSelectedSourceTemperature() { return GetSelectedSource("Temperature"); }
         /// <summary>Name of the selected Temperature source.</summary>
-        public string GetSelectedSourceTagTemperature() { return GetSelectedSourceTag("Temperature"); }
+        public string GetSelectedSourceTagTemperature() { return GetSelectedSourceName("Temperature"); }
         /// <summary>Selects the Temperature source with a tag.</summary>
         public void SetSelectedSourceTemperature(string value) { SetSelectedSource("Temperature", value); }
 
@@ -222,7 +222,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>Tag of the selected Environment source.</summary>
         public string GetSelectedSourceEnvironment() { return GetSelectedSource("Environment"); }
         /// <summary>Name of the selected Environment source.</summary>
-        public string GetSelectedSourceTagEnvironment() { return GetSelectedSourceTag("Environment"); }
+        public string GetSelectedSourceTagEnvironment() { return GetSelectedSourceName("Environment"); }
         /// <summary>Selects the Environment source with a tag.</summary>
         public void SetSelectedSourceEnvironment(string value) { SetSelectedSource("Environment", value); }
 
@@ -231,7 +231,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>Tag of the selected DistanceLog source.</summary>
         public string GetSelectedSourceDistanceLog() { return GetSelectedSource("DistanceLog"); }
         /// <summary>Name of the selected DistanceLog source.</summary>
-        public string GetSelectedSourceTagDistanceLog() { return GetSelectedSourceTag("DistanceLog"); }
+        public string GetSelectedSourceTagDistanceLog() { return GetSelectedSourceName("DistanceLog"); }
         /// <summary>Selects the DistanceLog source with a tag.</summary>
         public void SetSelectedSourceDistanceLog(string value) { SetSelectedSource("DistanceLog", value); }
 
@@ -323,7 +323,7 @@ namespace Torrimex.Navsuite.DeviceManagement
         /// <summary>
         /// Name of the source selected for a kind, also when it no longer sends; empty when none is selected.
         /// </summary>
-        private string GetSelectedSourceTag(string kind)
+        private string GetSelectedSourceName(string kind)
         {
             PegasusDataSource source;
             return _selected.TryGetValue(kind, out source) ? source.Name : string.Empty;
