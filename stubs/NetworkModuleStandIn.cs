@@ -13,6 +13,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Torrimex.Navsuite.NetworkModuleUpgrader;
 
 namespace Torrimex.Navsuite.Stubs
 {
@@ -21,10 +22,7 @@ namespace Torrimex.Navsuite.Stubs
     /// </summary>
     public class NetworkModuleStandIn : IDisposable
     {
-        private const int TargetPort = 49500;
-
         private readonly UdpClient _listener;
-        private const int UpgradePort = 49501;
 
         private readonly List<Module> _modules = new List<Module>();
         private readonly Thread _thread;
@@ -43,7 +41,7 @@ namespace Torrimex.Navsuite.Stubs
                 }
                 _modules.Add(new Module(line.Split('\t')));
             }
-            _listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, TargetPort));
+            _listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, RemoteUpgCore.DiscoveryPort));
             _thread = new Thread(Listen) { IsBackground = true, Name = "NetworkModuleStandIn" };
             _thread.Start();
         }
@@ -110,7 +108,7 @@ namespace Torrimex.Navsuite.Stubs
                 _fields = fields;
                 IPAddress address = IPAddress.Parse(fields[0]);
                 _udp = new UdpClient(new IPEndPoint(address, 0));
-                _upgrades = new TcpListener(address, UpgradePort);
+                _upgrades = new TcpListener(address, RemoteUpgCore.UpgradePort);
                 _upgrades.Start();
                 new Thread(TakeUpgrades) { IsBackground = true, Name = "NetworkModuleUpgrade" }.Start();
             }
@@ -191,7 +189,7 @@ namespace Torrimex.Navsuite.Stubs
         {
             using (new NetworkModuleStandIn(args.Length > 0 ? args[0] : DefaultModulesFile))
             {
-                Console.WriteLine("Network modules answering on 127.0.0.1:{0} (Ctrl+C stops)", TargetPort);
+                Console.WriteLine("Network modules answering on 127.0.0.1:{0} (Ctrl+C stops)", RemoteUpgCore.DiscoveryPort);
                 Thread.Sleep(Timeout.Infinite);
             }
         }
