@@ -95,15 +95,15 @@ namespace Torrimex.Navsuite.Stubs
             }
         }
 
-        private void Report(string[] f, string line)
+        private void Report(string[] fields, string line)
         {
-            if (f[0] == "MSG" && f.Length > 2 && _messagesReported.Add(line) && SafetyMessageReported != null)
+            if (fields[0] == "MSG" && fields.Length > 2 && _messagesReported.Add(line) && SafetyMessageReported != null)
             {
-                SafetyMessageReported(uint.Parse(f[1]), f[2]);
+                SafetyMessageReported(uint.Parse(fields[1]), fields[2]);
             }
-            else if ((f[0] == "VDO" || f[0] == "VDM") && f.Length > 7 && VesselReported != null)
+            else if ((fields[0] == "VDO" || fields[0] == "VDM") && fields.Length > 7 && VesselReported != null)
             {
-                VesselReported(f[0] == "VDO", uint.Parse(f[1]), f[2], int.Parse(f[3]), Number(f[4]), Number(f[5]), Number(f[6]), Number(f[7]));
+                VesselReported(fields[0] == "VDO", uint.Parse(fields[1]), fields[2], int.Parse(fields[3]), Number(fields[4]), Number(fields[5]), Number(fields[6]), Number(fields[7]));
             }
         }
 
