@@ -13,10 +13,7 @@ namespace Torrimex.Navsuite.Common.UI
         Released,
         UpShort
     }
-}
 
-namespace Torrimex.Navsuite.Common.UI
-{
     /// <summary>
     /// Part of a MultiButton its text is drawn in.
     /// </summary>
