@@ -181,7 +181,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 
         void DoUpgrade(object sender, MultiChangedEventArgs e)
         {
-            string[] aSelectedRowCodes = (string[])_RemoteUpgradeDialog.GridSelectedRowCodes();
+            string[] aSelectedRowCodes = _RemoteUpgradeDialog.GridSelectedRowCodes();
 
             if (aSelectedRowCodes != null && aSelectedRowCodes.Length > 0)
             {
@@ -269,7 +269,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
         private bool CheckValidUpgradeFileFound()
         {
             bool validFileFound = false;
-            string[] aSelectedRowCodes = (string[])_RemoteUpgradeDialog.GridSelectedRowCodes();
+            string[] aSelectedRowCodes = _RemoteUpgradeDialog.GridSelectedRowCodes();
 
             if (aSelectedRowCodes != null && aSelectedRowCodes.Length > 0)
             {

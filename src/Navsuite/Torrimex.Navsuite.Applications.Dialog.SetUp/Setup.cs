@@ -958,7 +958,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 					string contentText = String.Format(new AISFormatProvider(), "{0:aislong}", ship);
 
 					PlainTextBrowser text = new PlainTextBrowser();
-					_dialogAISDetails.SetAppControl((System.Windows.Forms.Control)text);
+					_dialogAISDetails.SetAppControl(text);
 					text.SetText(contentText);
 
 					// populate details and show dialog
@@ -1010,7 +1010,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 					string contentText = String.Format(new AISFormatProvider(), "{0:aislong}", msg);
 
 					PlainTextBrowser text = new PlainTextBrowser();
-					_dialogAISMsgDetails.SetAppControl((System.Windows.Forms.Control)text);
+					_dialogAISMsgDetails.SetAppControl(text);
 					text.SetText(contentText);
 
 					// populate details and show dialog

@@ -30,10 +30,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
 			switch (e.Button)
 			{
 			case NavScrollButton.Top:		branchOffset = 0; break;
-			case NavScrollButton.PageUp:	branchOffset = (int) Math.Min((int)0, branchOffset + _branchHeight * NUM_VISIBLE_ROWS);		break;
-			case NavScrollButton.Up:		branchOffset = (int) Math.Min((int)0, branchOffset + _branchHeight);		break;
-			case NavScrollButton.Down:		branchOffset = (int) Math.Max(branchOffsetExtreme, branchOffset - _branchHeight);		break;
-			case NavScrollButton.PageDown:	branchOffset = (int) Math.Max(branchOffsetExtreme, branchOffset - _branchHeight * NUM_VISIBLE_ROWS);	break;
+			case NavScrollButton.PageUp:	branchOffset = Math.Min(0, branchOffset + _branchHeight * NUM_VISIBLE_ROWS);		break;
+			case NavScrollButton.Up:		branchOffset = Math.Min(0, branchOffset + _branchHeight);		break;
+			case NavScrollButton.Down:		branchOffset = Math.Max(branchOffsetExtreme, branchOffset - _branchHeight);		break;
+			case NavScrollButton.PageDown:	branchOffset = Math.Max(branchOffsetExtreme, branchOffset - _branchHeight * NUM_VISIBLE_ROWS);	break;
 			case NavScrollButton.Bottom:	branchOffset = branchOffsetExtreme; break;
 			}
 			_backPanel.Top = branchOffset;

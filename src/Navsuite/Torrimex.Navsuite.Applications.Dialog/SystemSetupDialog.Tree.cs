@@ -34,8 +34,8 @@ namespace Torrimex.Navsuite.Applications.Dialog
             NavTreeBranch branchDevelop = new NavTreeBranch();
             branchDevelop.Title = "(Development)";
             controlList.Clear();
-            controlList.Add((Control) CreateTreeButton("Exit Navsuite", "Exit", "Exit", new EventHandler(ExitClick)));
-            controlList.Add((Control)CreateTreeButton("Minimise Navsuite", "Minimise", "Minimise", new EventHandler(MinimiseClick)));
+            controlList.Add(CreateTreeButton("Exit Navsuite", "Exit", "Exit", new EventHandler(ExitClick)));
+            controlList.Add(CreateTreeButton("Minimise Navsuite", "Minimise", "Minimise", new EventHandler(MinimiseClick)));
             branchDevelop.SetLeaves(controlList.ToArray());
 
 
@@ -362,21 +362,21 @@ namespace Torrimex.Navsuite.Applications.Dialog
                 case "Kilometers":
                     _trackDistanceMaxValue = 20;
                     _trackDistanceInc = 0.02M;
-                    _distanceValue = ((double)_tracksDistanceValue.InKM).ToString("0.00", LT.NumberFmt);
+                    _distanceValue = _tracksDistanceValue.InKM.ToString("0.00", LT.NumberFmt);
                     _distanceFormat = "(0" + LT.DecimalSeparator + "02-20 " + LT.Get(cInfoLargeDistance.CurrentDisplayUnit) + ")";
                     break;
 
                 case "Miles":
                     _trackDistanceMaxValue = 10;
                     _trackDistanceInc = 0.01M;
-                    _distanceValue = ((double)_tracksDistanceValue.InSM).ToString("0.00", LT.NumberFmt);
+                    _distanceValue = _tracksDistanceValue.InSM.ToString("0.00", LT.NumberFmt);
                     _distanceFormat = "(0" + LT.DecimalSeparator + "01-10 " + LT.Get(cInfoLargeDistance.CurrentDisplayUnit) + ")";
                     break;
 
                 default:
                     _trackDistanceMaxValue = 10;
                     _trackDistanceInc = 0.01M;
-                    _distanceValue = ((double)_tracksDistanceValue.InNM).ToString("0.00", LT.NumberFmt);
+                    _distanceValue = _tracksDistanceValue.InNM.ToString("0.00", LT.NumberFmt);
                     _distanceFormat = "(0" + LT.DecimalSeparator + "01-10 " + LT.Get(cInfoLargeDistance.CurrentDisplayUnit) + ")";
                     break;
 

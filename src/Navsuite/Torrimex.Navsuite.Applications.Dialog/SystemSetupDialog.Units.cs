@@ -564,7 +564,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             NavNumericBox posAngle = (NavNumericBox)this.GetControl("ManualVariation");
             if (posAngle != null)
             {
-                ((NavTextBoxBase)posAngle).Content = newAngle.InDeg.ToString("0.0", LT.NumberFmt);
+                posAngle.Content = newAngle.InDeg.ToString("0.0", LT.NumberFmt);
             }
         }
 
@@ -574,7 +574,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             NavNumericBox posAngle = (NavNumericBox)this.GetControl("NavigationPredictorLength");
             if (posAngle != null)
             {
-                ((NavTextBoxBase)posAngle).Content = newLength.ToString();
+                posAngle.Content = newLength.ToString();
             }
         }
 
