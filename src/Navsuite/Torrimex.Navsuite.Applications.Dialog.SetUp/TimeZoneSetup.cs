@@ -161,15 +161,15 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 			var timezones = TimeZoneInformation.EnumZones();
 			foreach (var timezone in timezones)
 			{
-				var bias = new decimal(0);
+				var bias = 0m;
 				if (timezone.Bias != 0)
 				{
-					bias = timezone.Bias/new decimal(60);
+					bias = timezone.Bias/60m;
 				}
 				var cellText =
 					new[]
 						{
-							timezone.Name, "GMT " + (bias == new decimal(0) ? string.Empty : (bias > new decimal(0) ? "+" : string.Empty) + Math.Round(bias, 1))
+							timezone.Name, "GMT " + (bias == 0m ? string.Empty : (bias > 0m ? "+" : string.Empty) + Math.Round(bias, 1))
 						};
 				DialogChooseTimeZone.GridAddRow(timezone.Name, cellText);
 			}

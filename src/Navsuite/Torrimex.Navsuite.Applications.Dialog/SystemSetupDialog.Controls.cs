@@ -382,81 +382,81 @@ namespace Torrimex.Navsuite.Applications.Dialog
                 case DistanceUnitsLarge.Kilometers:
 					{
 						navMax = 2;
-						navMin = new decimal(2,0,0,false,2); 
+						navMin = 0.02M; 
 						navVal = navProp.InKM;
 						navText = "(0"+LT.DecimalSeparator+"02-2 " + localUnits +")";
 
 						tracksMax = 20;
-						tracksMin = new decimal(2,0,0,false,2); 
+						tracksMin = 0.02M; 
 						tracksVal = tracksProp.InKM;
 						tracksText = "(0"+LT.DecimalSeparator+"02-20 " + localUnits +")";
 						
 						aisProxMax = 55;
-						aisProxMin = new decimal(2,0,0,false,2); 
+						aisProxMin = 0.02M; 
 						aisProxRadVal = aisProxRadProp.InKM;
 						aisProxMaxText = "(0"+LT.DecimalSeparator+"02-55 " + localUnits +")";
 
 						aisCPALimitMax = 9;
-						aisCPALimitMin = new decimal(2, 0, 0, false, 2);
+						aisCPALimitMin = 0.02M;
 						aisCPALimitVal = aisCPALimitProp.InKM;
 						aisCPALimitText = "(0" + LT.DecimalSeparator + "02-9 " + localUnits + ")";
 
 						aisFilterMax = 555;
-						aisFilterMin = new decimal(2, 0, 0, false, 2);
+						aisFilterMin = 0.02M;
 						aisFilteringVal = Distance.Meters(currentAIS.FilterDistanceMax).InKM;
                         aisFilterByDistText = "(0" + LT.DecimalSeparator + "02-555 " + localUnits + ")"; 
 					} break;
 				case DistanceUnitsLarge.Miles:
 					{
-						navMin = new decimal(1,0,0,false,2); 
+						navMin = 0.01M; 
 						navMax = 1;
 						navVal = navProp.InSM;
 						navText = "(0"+LT.DecimalSeparator+"01-1 " + localUnits +")";
 
 						tracksMax = 10;
-						tracksMin = new decimal(1,0,0,false,2); 
+						tracksMin = 0.01M; 
 						tracksVal = tracksProp.InSM;
 						tracksText = "(0"+LT.DecimalSeparator+"01-10 " + localUnits +")";
 						
 						aisProxMax = 35;
-						aisProxMin = new decimal(1,0,0,false,2); 
+						aisProxMin = 0.01M; 
 						aisProxRadVal = aisProxRadProp.InSM;
 						aisProxMaxText = "(0"+LT.DecimalSeparator+"01-35 " + localUnits +")";
 
 						aisCPALimitMax = 6;
-						aisCPALimitMin = new decimal(1, 0, 0, false, 2);
+						aisCPALimitMin = 0.01M;
 						aisCPALimitVal = aisCPALimitProp.InSM;
 						aisCPALimitText = "(0" + LT.DecimalSeparator + "01-6 " + localUnits + ")";
 
 						aisFilterMax = 345;
-						aisFilterMin = new decimal(1, 0, 0, false, 2);
+						aisFilterMin = 0.01M;
 						aisFilteringVal = Distance.Meters(currentAIS.FilterDistanceMax).InSM;
                         aisFilterByDistText = "(0" + LT.DecimalSeparator + "01-345 " + localUnits + ")"; 
 					} break;
 				default:
 					{
-						navMin = new decimal(1,0,0,false,2); 
+						navMin = 0.01M; 
 						navMax = 1;
 						navVal = navProp.InNM;
 						navText = "(0"+LT.DecimalSeparator+"01-1 " + localUnits +")";
 
 						tracksMax = 10;
-						tracksMin = new decimal(1,0,0,false,2); 
+						tracksMin = 0.01M; 
 						tracksVal = tracksProp.InNM;
 						tracksText = "(0"+LT.DecimalSeparator+"01-10 " + localUnits +")";
 						
 						aisProxMax = 30;
-						aisProxMin = new decimal(1,0,0,false,2); 
+						aisProxMin = 0.01M; 
 						aisProxRadVal = aisProxRadProp.InNM;
 						aisProxMaxText = "(0"+LT.DecimalSeparator+"01-30 " + localUnits +")";
 
 						aisCPALimitMax = 5;
-						aisCPALimitMin = new decimal(1, 0, 0, false, 2);
+						aisCPALimitMin = 0.01M;
 						aisCPALimitVal = aisCPALimitProp.InNM;
 						aisCPALimitText = "(0" + LT.DecimalSeparator + "01-5 " + localUnits + ")";
 
 						aisFilterMax = 300;
-						aisFilterMin = new decimal(1, 0, 0, false, 2);
+						aisFilterMin = 0.01M;
 						aisFilteringVal = Distance.Meters(currentAIS.FilterDistanceMax).InNM;
                         aisFilterByDistText = "(0" + LT.DecimalSeparator + "01-300 " + localUnits + ")"; 
 					} break;
