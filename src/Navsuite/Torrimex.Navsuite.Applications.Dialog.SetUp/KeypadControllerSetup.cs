@@ -70,7 +70,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 
             _timerCheckDirty = new System.Windows.Forms.Timer();
             _timerCheckDirty.Tick += new EventHandler(this.PopulateDirtyCheck);
-            _timerCheckDirty.Interval = 50;
+            _timerCheckDirty.Interval = INTERVAL_DIRTY;
         }
 
         #endregion
@@ -236,7 +236,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
             }
             DialogKeypadController.GridDeleteAllRows();
 
-            string[] rowContents = new string[3];
+            string[] rowContents = new string[NUMBER_OF_GRID_COLUMNS];
 
             _keypads = _keypadManager.GetOP30s();
 

@@ -805,7 +805,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             }
             else
             {
-                controlsSystem = new Control[12];
+                controlsSystem = new Control[NUM_VISIBLE_ROWS];
                 hasControlBar = false;
             }
 
