@@ -438,8 +438,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 
         private bool SliderStillActive(ValueChangedEventArgs e)
         {
-            bool result = e.TimeStamp < _SliderCancelTime;
-            return result;
+            return e.TimeStamp < _SliderCancelTime;
         }
 
         #endregion

@@ -1505,12 +1505,11 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 		}
 		public void RadarOpenArrayParking_Changed(object sender, NavTextboxContentChangedArgs e)
 		{
-			NauticalFormatProvider nautical_fmt = NauticalFormatProvider.Instance;
 			double decVal = 0.0;
 			if (double.TryParse(e.NewContent, System.Globalization.NumberStyles.Float, LT.NumberFmt, out decVal))
 			{
 				Angle OpenArrayParkingAngle;
-				string bearingString = nautical_fmt.GetUnitInfo("Bearing").CurrentDisplayUnit;
+				string bearingString = _Fmt.GetUnitInfo("Bearing").CurrentDisplayUnit;
 				switch (bearingString) { case "Rad": OpenArrayParkingAngle = Angle.Rad(decVal); break; default: OpenArrayParkingAngle = Angle.Deg(decVal); break; }
 
 				SharedModuleManager.RadarHandler.ParkPosition = Convert.ToInt32(OpenArrayParkingAngle.InDeg * 10);
