@@ -311,13 +311,13 @@ namespace Torrimex.Navsuite.Applications.Dialog
 		{
 			base.DialogMenu.CurrentTheme = _currentTheme;
 			_scroll.CurrentTheme = _currentTheme;
-			foreach (Control tree in _tree.Controls)
+			foreach (Control branch in _tree.Controls)
 			{
-				if (tree.GetType() == typeof(NavTreeBranch))
+				if (branch.GetType() == typeof(NavTreeBranch))
 				{
-					foreach (Control branch in tree.Controls)
+					foreach (Control leaf in branch.Controls)
 					{
-						IHasTheme theme = branch as IHasTheme;
+						IHasTheme theme = leaf as IHasTheme;
                         if (theme != null)
 						{
 							theme.CurrentTheme = _currentTheme;
@@ -350,7 +350,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 			string navigationWaypointArrivalDistanceLargeVal;
 			string tracksDistanceTrackPointVal;
 			string aisProxRadiusVal;
-			string aisCPALimitVal1;
+			string aisCPALimitDistanceVal;
 			string aisFilterByDistanceVal;
 
 			decimal navMax;
@@ -465,7 +465,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 			navigationWaypointArrivalDistanceLargeVal = navVal.ToString("0.00", LT.NumberFmt);
 			tracksDistanceTrackPointVal = tracksVal.ToString("0.00", LT.NumberFmt);
 			aisProxRadiusVal = aisProxRadVal.ToString("0.00", LT.NumberFmt);
-			aisCPALimitVal1 = aisCPALimitVal.ToString("0.00", LT.NumberFmt);
+			aisCPALimitDistanceVal = aisCPALimitVal.ToString("0.00", LT.NumberFmt);
 			aisFilterByDistanceVal = aisFilteringVal.ToString("0.00", LT.NumberFmt);// Filter by range (distance)
 		
 			if (listboxUnitsDistanceLarge != null)
@@ -480,7 +480,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 			}
 			if (numboxAISCPALimit != null)
 			{
-				numboxAISCPALimit.Content = aisCPALimitVal1;
+				numboxAISCPALimit.Content = aisCPALimitDistanceVal;
 				numboxAISCPALimit.Title = LT.Get("CPA limit") + ' ' + aisCPALimitText;
 				numboxAISCPALimit.SetLimits(aisCPALimitMin, aisCPALimitMax);
 			}

@@ -638,11 +638,11 @@ namespace Torrimex.Navsuite.Applications.Dialog
             branchInstallation.Title = LT.Get("Installation");
             bool keypadAttached = KeypadHelper.KeypadAttached;
             ctrlIndex = 0;
-            int siIndex = 10;
-            if (keypadAttached) siIndex++;
-            if (AppSettingsHelper.Product == ProductCode.CyvofenPC) siIndex++;
+            int installationControlCount = 10;
+            if (keypadAttached) installationControlCount++;
+            if (AppSettingsHelper.Product == ProductCode.CyvofenPC) installationControlCount++;
 
-            Control[] controlsInstallation = new Control[siIndex];
+            Control[] controlsInstallation = new Control[installationControlCount];
             if (AppSettingsHelper.Product == ProductCode.CyvofenPC) controlsInstallation[ctrlIndex++] = CreateTreeButton(LT.Get("Manage Keypad Controllers"), "KeypadControllerStatus", LT.Get("Configure"), new EventHandler(KeypadControllerStatus_Click));
 
             controlsInstallation[ctrlIndex++] = CreateTreeButton(LT.Get("Software Version Information"), "InstallationSoftwareVersion", LT.Get("View"), new EventHandler(InstallationSoftwareVersionClick));
@@ -728,29 +728,29 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             Depth _vesselStatisticsDraft = GlobalProperties.Instance.VesselStatisticsDraft;
             Depth _vesselStatisticsSafeDepth = GlobalProperties.Instance.ChartingSafetyContour;
-            double dps, spd;
+            double draft, safeDepth;
             switch (cInfoDepth.CurrentDisplayUnit)
             {
                 case "Feet":
-                    dps = _vesselStatisticsDraft.InFeet;
-                    spd = _vesselStatisticsSafeDepth.InFeet;
+                    draft = _vesselStatisticsDraft.InFeet;
+                    safeDepth = _vesselStatisticsSafeDepth.InFeet;
                     break;
                 case "Meters":
-                    dps = _vesselStatisticsDraft.InMeters;
-                    spd = _vesselStatisticsSafeDepth.InMeters;
+                    draft = _vesselStatisticsDraft.InMeters;
+                    safeDepth = _vesselStatisticsSafeDepth.InMeters;
                     break;
                 case "Fathoms":
-                    dps = _vesselStatisticsDraft.InFathoms;
-                    spd = _vesselStatisticsSafeDepth.InFathoms;
+                    draft = _vesselStatisticsDraft.InFathoms;
+                    safeDepth = _vesselStatisticsSafeDepth.InFathoms;
                     break;
                 default:
-                    dps = _vesselStatisticsDraft.InFeet;
-                    spd = _vesselStatisticsSafeDepth.InFeet;
+                    draft = _vesselStatisticsDraft.InFeet;
+                    safeDepth = _vesselStatisticsSafeDepth.InFeet;
                     break;
             }
 
-            String _vesselStatisticsDraftValue = dps.ToString("0.00", LT.NumberFmt);
-            String _vesselStatisticsSafeDepthValue = spd.ToString("0.00", LT.NumberFmt);
+            String _vesselStatisticsDraftValue = draft.ToString("0.00", LT.NumberFmt);
+            String _vesselStatisticsSafeDepthValue = safeDepth.ToString("0.00", LT.NumberFmt);
 
             controlsVesselStatistics[ctrlIndex++] = CreateNumericBox(LT.Get("Draft") + " (" + LT.Get(cInfoDepth.CurrentDisplayUnit) + ")", "VesselDraft", _vesselStatisticsDraftValue, 99, 0,2, new NavTextboxContentChangedEventHandler(VesselDraftChanged));
             controlsVesselStatistics[ctrlIndex++] = CreateNumericBox(LT.Get("Safe Depth (Draft + a safety margin)") + " (" + LT.Get(cInfoDepth.CurrentDisplayUnit) + ")", "VesselSafeDepth", _vesselStatisticsSafeDepthValue, 99, 0,2, new NavTextboxContentChangedEventHandler(VesselSafeDepthChanged));

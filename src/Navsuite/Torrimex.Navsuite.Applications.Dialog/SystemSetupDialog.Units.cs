@@ -102,7 +102,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             }
 
             string simSpeed = speedValue.ToString("0.00", LT.NumberFmt);
-            string simSpeedOffset = speedOffsetValue.ToString("0.00", LT.NumberFmt);
+            string sounderSpeedOffset = speedOffsetValue.ToString("0.00", LT.NumberFmt);
             string sounderSpeedFltr = sounderSpeedFilter.ToString("0.00", LT.NumberFmt);
             string cruisingSpeed = cruisingSpeedValue.ToString("0");
             string filterBySpeed = filterBySpeedValue.ToString("0");
@@ -119,7 +119,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             }
             if (sounderSpeedOffsetControl != null)
             {
-                sounderSpeedOffsetControl.Content = simSpeedOffset;
+                sounderSpeedOffsetControl.Content = sounderSpeedOffset;
                 sounderSpeedOffsetControl.Title = snrOffsetTitle;
             }
             if (sounderSpeedFilterControl != null)
@@ -527,16 +527,16 @@ namespace Torrimex.Navsuite.Applications.Dialog
         [EventHandler(typeof(InstallationHeadingPriorityChangedEventArgs))]
         private void OnHeadingPriorityChanged(Torrimex.Navsuite.Common.BearingMode newHeadingPriority)
         {
-            NavListBox posBearingMode = (NavListBox)this.GetControl("InstallationHeadingPriority");
-            if (posBearingMode != null)
+            NavListBox headingPriority = (NavListBox)this.GetControl("InstallationHeadingPriority");
+            if (headingPriority != null)
             {
                 if (newHeadingPriority == BearingMode.Magnetic)
                 {
-                    posBearingMode.Content = LT.Get("Magnetic");
+                    headingPriority.Content = LT.Get("Magnetic");
                 }
                 else
                 {
-                    posBearingMode.Content = LT.Get("True");
+                    headingPriority.Content = LT.Get("True");
                 }
             }
         }
@@ -571,10 +571,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
         [EventHandler(typeof(NavigationPredictorLengthChangedEventArgs))]
         private void OnNavigationPredictorLengthChanged(int newLength)
         {
-            NavNumericBox posAngle = (NavNumericBox)this.GetControl("NavigationPredictorLength");
-            if (posAngle != null)
+            NavNumericBox predictorLength = (NavNumericBox)this.GetControl("NavigationPredictorLength");
+            if (predictorLength != null)
             {
-                posAngle.Content = newLength.ToString();
+                predictorLength.Content = newLength.ToString();
             }
         }
 

@@ -403,7 +403,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
         private void SetNavListContent(NavListBox prNavListBox, string prSelectedValue, string prAlternateText)
         {
             int iNumberOfItems = prNavListBox.ListKeyValues.GetLength(0);
-            string sCompassSelectedText = string.Empty;
+            string sSelectedText = string.Empty;
 
             string[,] caKeyValueVariable = prNavListBox.ListKeyValues;
 
@@ -411,12 +411,12 @@ namespace Torrimex.Navsuite.Applications.Dialog
             {
                 if (prSelectedValue == caKeyValueVariable[iRecord, 0])
                 {
-                    sCompassSelectedText = caKeyValueVariable[iRecord, 1];
+                    sSelectedText = caKeyValueVariable[iRecord, 1];
                     break; //found correct key
                 }
             }
 
-            prNavListBox.Content = SetSelectedText(sCompassSelectedText, prAlternateText);
+            prNavListBox.Content = SetSelectedText(sSelectedText, prAlternateText);
         }
 
         private string SetSelectedText(string prCurrentSelectedText, string prAlternateText)
