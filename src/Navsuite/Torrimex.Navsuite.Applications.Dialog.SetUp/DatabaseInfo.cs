@@ -93,17 +93,17 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
             string[] strArrResult = fullPath.Split(_NameSeparator.ToCharArray());
 
             int cnt = strArrResult.Length;
-            int I = 0;//typical index of _IssueSeparator position in strArrResult
+            int issueIndex = 0;//typical index of _IssueSeparator position in strArrResult
 
             for (int i = 0; i < cnt; i++)
             {
                 if (strArrResult[i].Contains(_IssueSeparator))
                 {
-                    I = i;
+                    issueIndex = i;
                     break;
                 }
             }
-            string issueNumberString = ((I + 1) < cnt ? strArrResult[I + 1] : strArrResult[I]).Replace(System.IO.Path.DirectorySeparatorChar.ToString(), "");
+            string issueNumberString = ((issueIndex + 1) < cnt ? strArrResult[issueIndex + 1] : strArrResult[issueIndex]).Replace(System.IO.Path.DirectorySeparatorChar.ToString(), "");
             int issueNumberInteger;
             bool succeeded = int.TryParse(issueNumberString, out issueNumberInteger);
             if (!succeeded)
@@ -113,8 +113,8 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
             }
             this._IssueNumber = issueNumberInteger;
             this._VolumeName = fullPath.Substring(0, fullPath.IndexOf(Path.VolumeSeparatorChar) +1);
-            DirectoryInfo dirInfo1 = new DirectoryInfo(Path.GetDirectoryName(fullPath));
-            this._DBName = dirInfo1.Name.Substring(0, dirInfo1.Name.IndexOf(_IssueSeparator) - 1);
+            DirectoryInfo dirInfo = new DirectoryInfo(Path.GetDirectoryName(fullPath));
+            this._DBName = dirInfo.Name.Substring(0, dirInfo.Name.IndexOf(_IssueSeparator) - 1);
 
             _Error = DatabaseInfoErrorEnum.No_Error;
             return true;

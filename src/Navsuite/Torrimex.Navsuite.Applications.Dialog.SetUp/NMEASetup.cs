@@ -79,11 +79,11 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 		/// <returns></returns>
 		public ArrayList GetNMEASetupFileDelegates()
 		{
-			ArrayList AISDialogControls = new ArrayList();
-			AISDialogControls.Add(new MultiChangedEventHandler(ConfigureNMEASettingsReturn));
-			AISDialogControls.Add(new MultiChangedEventHandler(ConfigureNMEASettingsSave));
-            AISDialogControls.Add(new MultiChangedEventHandler(ConfigureNMEASettingOutput));
-			return AISDialogControls;
+			ArrayList delegates = new ArrayList();
+			delegates.Add(new MultiChangedEventHandler(ConfigureNMEASettingsReturn));
+			delegates.Add(new MultiChangedEventHandler(ConfigureNMEASettingsSave));
+            delegates.Add(new MultiChangedEventHandler(ConfigureNMEASettingOutput));
+			return delegates;
 		}
 
         public void InitialiseNMEASetupDialog()

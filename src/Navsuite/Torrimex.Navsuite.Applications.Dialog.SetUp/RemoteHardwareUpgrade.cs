@@ -360,15 +360,15 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 
             if (!existingDevice)
             {
-                string[] details1 = new string[5];
-                details1[0] = details.address;
-                details1[1] = details.platformType;
-                details1[2] = details.osVersion;
-                details1[3] = details.serialNum;
-                details1[4] = details.softwareVersion;
+                string[] cellTexts = new string[5];
+                cellTexts[0] = details.address;
+                cellTexts[1] = details.platformType;
+                cellTexts[2] = details.osVersion;
+                cellTexts[3] = details.serialNum;
+                cellTexts[4] = details.softwareVersion;
 
                 // New device - add to list
-                _RemoteUpgradeDialog.GridAddRow(details.address, details1);
+                _RemoteUpgradeDialog.GridAddRow(details.address, cellTexts);
             }
         }
 

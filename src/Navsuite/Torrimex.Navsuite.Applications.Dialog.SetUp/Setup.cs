@@ -315,14 +315,14 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 
 			if (unitsString != string.Empty)
 			{
-				string ParameterCodeFinal = "Speed";
+				string ParameterCode = "Speed";
 				try
 				{
-					ICacheAccessor cacheQuery = new UpdateUnitsCacheAccessor(ParameterCodeFinal, unitsString);
+					ICacheAccessor cacheQuery = new UpdateUnitsCacheAccessor(ParameterCode, unitsString);
 					var unitsColID = (Int32)DataCache.Instance.AccessDataCache(cacheQuery);
 
 					// Publish event so other applications can update their group members
-					EventMediatorFacade.Publish(new UnitFormatChangedEventArgs(ParameterCodeFinal, unitsColID));
+					EventMediatorFacade.Publish(new UnitFormatChangedEventArgs(ParameterCode, unitsColID));
 					EventMediatorFacade.Publish(new UnitsSpeedChangedEventArgs(speedCategory));
 				}
 				catch (Exception ex)
