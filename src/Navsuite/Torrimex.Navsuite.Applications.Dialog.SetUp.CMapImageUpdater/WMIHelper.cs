@@ -61,32 +61,32 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp.CMapImageUpdater
         /// Call this method when you want to get some information on whether a USB CD drive is available on the system.
         /// This method is very useful to check whether the update DVD has been inserted into the computer.
         /// </summary>
-        /// <param name="DriverName">If there is an available CD Rom drive, this string will hold its name on return from this method.
+        /// <param name="driveName">If there is an available CD Rom drive, this string will hold its name on return from this method.
         /// Otherwise, the string will be empty.</param>
         /// <param name="mediaLoaded">On return, whether media has been loaded on the drive.</param>
         /// <returns>One of the CDRomDriveAvailabilityEnum values representing whether a CD Rom is available.</returns>
-        public CDRomDriveAvailabilityEnum IsUSBCDROMDriveAvailable(out string DriverName, out bool mediaLoaded)
+        public CDRomDriveAvailabilityEnum IsUSBCDROMDriveAvailable(out string driveName, out bool mediaLoaded)
         {
             try
             {
-                using (ManagementObjectSearcher manageObject = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_CDROMDrive"))
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_CDROMDrive"))
                 {
-                    foreach (ManagementObject manageObject2 in manageObject.Get())
+                    foreach (ManagementObject drive in searcher.Get())
                     {
                         if (
-                            manageObject2["DeviceID"].ToString().Contains("USB") ||
-                            manageObject2["Name"].ToString().Contains("USB") ||
-                            manageObject2["Caption"].ToString().Contains("USB")
+                            drive["DeviceID"].ToString().Contains("USB") ||
+                            drive["Name"].ToString().Contains("USB") ||
+                            drive["Caption"].ToString().Contains("USB")
                             )
                         {
-                            DriverName = manageObject2["Drive"].ToString();
-                            mediaLoaded = Convert.ToBoolean(manageObject2["mediaLoaded"]);
-                            return (CDRomDriveAvailabilityEnum)Enum.Parse(typeof(CDRomDriveAvailabilityEnum), manageObject2["Availability"].ToString());
+                            driveName = drive["Drive"].ToString();
+                            mediaLoaded = Convert.ToBoolean(drive["mediaLoaded"]);
+                            return (CDRomDriveAvailabilityEnum)Enum.Parse(typeof(CDRomDriveAvailabilityEnum), drive["Availability"].ToString());
                         }
                     }
 
                     mediaLoaded = false;
-                    DriverName = string.Empty;
+                    driveName = string.Empty;
                     return CDRomDriveAvailabilityEnum.Not_Available;
                 }
             }
@@ -94,7 +94,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp.CMapImageUpdater
             {
                 ExceptionManager.Publish(exception);
                 mediaLoaded = false;
-                DriverName = string.Empty;
+                driveName = string.Empty;
                 return CDRomDriveAvailabilityEnum.Not_Available;
             }
         }
@@ -119,12 +119,12 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp.CMapImageUpdater
         {
             bool bWasRemoved = false;
             ManagementBaseObject inst = (ManagementBaseObject)e.NewEvent["TargetInstance"];
-            string ss = inst["Dependent"].ToString();
-            using (ManagementObject s = new ManagementObject(ss))
+            string dependent = inst["Dependent"].ToString();
+            using (ManagementObject device = new ManagementObject(dependent))
             {
                 try
                 {
-                    s.Get();
+                    device.Get();
                 }
                 catch (ManagementException)
                 {
@@ -134,13 +134,13 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp.CMapImageUpdater
                 }
                 if (!bWasRemoved)
                 {
-                    if (s.Properties.Count == 0)
+                    if (device.Properties.Count == 0)
                     {
                         bWasRemoved = true;
                         OnUSBDeviceRemoved();
                     }
                     else
-                        OnUSBDeviceAdded(this, s.Properties);
+                        OnUSBDeviceAdded(this, device.Properties);
                 }
             }
         }
