@@ -9,27 +9,27 @@ namespace Torrimex.Navsuite.Applications.Dialog
 {
     class SimulateCip
     {
-        private byte _Value;
-        private byte _ValueDO;
+        private byte _ScreenBacklightLevel;
+        private byte _ScreenBacklightLevelDigitalOnly;
 
         internal void SetScreenBacklightLevel(byte val)
         {
-            _Value = val;
+            _ScreenBacklightLevel = val;
         }
 
         internal void SetScreenBacklightLevelDigitalOnly(byte val)
         {
-            _ValueDO = val;
+            _ScreenBacklightLevelDigitalOnly = val;
         }
 
         internal byte GetScreenBacklightLevel()
         {
-            return _Value;
+            return _ScreenBacklightLevel;
         }
 
         internal byte GetScreenBacklightLevelDigitalOnly()
         {
-            return _ValueDO;
+            return _ScreenBacklightLevelDigitalOnly;
         }
     }
 }
