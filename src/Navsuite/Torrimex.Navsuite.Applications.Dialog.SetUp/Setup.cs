@@ -315,14 +315,14 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 
 			if (unitsString != string.Empty)
 			{
-				string ParameterCodeFinal = "Speed";
+				string ParameterCode = "Speed";
 				try
 				{
-					ICacheAccessor cacheQuery = new UpdateUnitsCacheAccessor(ParameterCodeFinal, unitsString);
+					ICacheAccessor cacheQuery = new UpdateUnitsCacheAccessor(ParameterCode, unitsString);
 					var unitsColID = (Int32)DataCache.Instance.AccessDataCache(cacheQuery);
 
 					// Publish event so other applications can update their group members
-					EventMediatorFacade.Publish(new UnitFormatChangedEventArgs(ParameterCodeFinal, unitsColID));
+					EventMediatorFacade.Publish(new UnitFormatChangedEventArgs(ParameterCode, unitsColID));
 					EventMediatorFacade.Publish(new UnitsSpeedChangedEventArgs(speedCategory));
 				}
 				catch (Exception ex)
@@ -958,7 +958,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 					string contentText = String.Format(new AISFormatProvider(), "{0:aislong}", ship);
 
 					PlainTextBrowser text = new PlainTextBrowser();
-					_dialogAISDetails.SetAppControl((System.Windows.Forms.Control)text);
+					_dialogAISDetails.SetAppControl(text);
 					text.SetText(contentText);
 
 					// populate details and show dialog
@@ -1010,7 +1010,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 					string contentText = String.Format(new AISFormatProvider(), "{0:aislong}", msg);
 
 					PlainTextBrowser text = new PlainTextBrowser();
-					_dialogAISMsgDetails.SetAppControl((System.Windows.Forms.Control)text);
+					_dialogAISMsgDetails.SetAppControl(text);
 					text.SetText(contentText);
 
 					// populate details and show dialog
@@ -1505,12 +1505,11 @@ namespace Torrimex.Navsuite.Applications.Dialog.SetUp
 		}
 		public void RadarOpenArrayParking_Changed(object sender, NavTextboxContentChangedArgs e)
 		{
-			NauticalFormatProvider nautical_fmt = NauticalFormatProvider.Instance;
 			double decVal = 0.0;
 			if (double.TryParse(e.NewContent, System.Globalization.NumberStyles.Float, LT.NumberFmt, out decVal))
 			{
 				Angle OpenArrayParkingAngle;
-				string bearingString = nautical_fmt.GetUnitInfo("Bearing").CurrentDisplayUnit;
+				string bearingString = _Fmt.GetUnitInfo("Bearing").CurrentDisplayUnit;
 				switch (bearingString) { case "Rad": OpenArrayParkingAngle = Angle.Rad(decVal); break; default: OpenArrayParkingAngle = Angle.Deg(decVal); break; }
 
 				SharedModuleManager.RadarHandler.ParkPosition = Convert.ToInt32(OpenArrayParkingAngle.InDeg * 10);

@@ -30,10 +30,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
 			switch (e.Button)
 			{
 			case NavScrollButton.Top:		branchOffset = 0; break;
-			case NavScrollButton.PageUp:	branchOffset = (int) Math.Min((int)0, branchOffset + _branchHeight * NUM_VISIBLE_ROWS);		break;
-			case NavScrollButton.Up:		branchOffset = (int) Math.Min((int)0, branchOffset + _branchHeight);		break;
-			case NavScrollButton.Down:		branchOffset = (int) Math.Max(branchOffsetExtreme, branchOffset - _branchHeight);		break;
-			case NavScrollButton.PageDown:	branchOffset = (int) Math.Max(branchOffsetExtreme, branchOffset - _branchHeight * NUM_VISIBLE_ROWS);	break;
+			case NavScrollButton.PageUp:	branchOffset = Math.Min(0, branchOffset + _branchHeight * NUM_VISIBLE_ROWS);		break;
+			case NavScrollButton.Up:		branchOffset = Math.Min(0, branchOffset + _branchHeight);		break;
+			case NavScrollButton.Down:		branchOffset = Math.Max(branchOffsetExtreme, branchOffset - _branchHeight);		break;
+			case NavScrollButton.PageDown:	branchOffset = Math.Max(branchOffsetExtreme, branchOffset - _branchHeight * NUM_VISIBLE_ROWS);	break;
 			case NavScrollButton.Bottom:	branchOffset = branchOffsetExtreme; break;
 			}
 			_backPanel.Top = branchOffset;
@@ -311,13 +311,13 @@ namespace Torrimex.Navsuite.Applications.Dialog
 		{
 			base.DialogMenu.CurrentTheme = _currentTheme;
 			_scroll.CurrentTheme = _currentTheme;
-			foreach (Control tree in _tree.Controls)
+			foreach (Control branch in _tree.Controls)
 			{
-				if (tree.GetType() == typeof(NavTreeBranch))
+				if (branch.GetType() == typeof(NavTreeBranch))
 				{
-					foreach (Control branch in tree.Controls)
+					foreach (Control leaf in branch.Controls)
 					{
-						IHasTheme theme = branch as IHasTheme;
+						IHasTheme theme = leaf as IHasTheme;
                         if (theme != null)
 						{
 							theme.CurrentTheme = _currentTheme;
@@ -350,7 +350,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 			string navigationWaypointArrivalDistanceLargeVal;
 			string tracksDistanceTrackPointVal;
 			string aisProxRadiusVal;
-			string aisCPALimitVal1;
+			string aisCPALimitDistanceVal;
 			string aisFilterByDistanceVal;
 
 			decimal navMax;
@@ -382,81 +382,81 @@ namespace Torrimex.Navsuite.Applications.Dialog
                 case DistanceUnitsLarge.Kilometers:
 					{
 						navMax = 2;
-						navMin = new decimal(2,0,0,false,2); 
+						navMin = 0.02M; 
 						navVal = navProp.InKM;
 						navText = "(0"+LT.DecimalSeparator+"02-2 " + localUnits +")";
 
 						tracksMax = 20;
-						tracksMin = new decimal(2,0,0,false,2); 
+						tracksMin = 0.02M; 
 						tracksVal = tracksProp.InKM;
 						tracksText = "(0"+LT.DecimalSeparator+"02-20 " + localUnits +")";
 						
 						aisProxMax = 55;
-						aisProxMin = new decimal(2,0,0,false,2); 
+						aisProxMin = 0.02M; 
 						aisProxRadVal = aisProxRadProp.InKM;
 						aisProxMaxText = "(0"+LT.DecimalSeparator+"02-55 " + localUnits +")";
 
 						aisCPALimitMax = 9;
-						aisCPALimitMin = new decimal(2, 0, 0, false, 2);
+						aisCPALimitMin = 0.02M;
 						aisCPALimitVal = aisCPALimitProp.InKM;
 						aisCPALimitText = "(0" + LT.DecimalSeparator + "02-9 " + localUnits + ")";
 
 						aisFilterMax = 555;
-						aisFilterMin = new decimal(2, 0, 0, false, 2);
+						aisFilterMin = 0.02M;
 						aisFilteringVal = Distance.Meters(currentAIS.FilterDistanceMax).InKM;
                         aisFilterByDistText = "(0" + LT.DecimalSeparator + "02-555 " + localUnits + ")"; 
 					} break;
 				case DistanceUnitsLarge.Miles:
 					{
-						navMin = new decimal(1,0,0,false,2); 
+						navMin = 0.01M; 
 						navMax = 1;
 						navVal = navProp.InSM;
 						navText = "(0"+LT.DecimalSeparator+"01-1 " + localUnits +")";
 
 						tracksMax = 10;
-						tracksMin = new decimal(1,0,0,false,2); 
+						tracksMin = 0.01M; 
 						tracksVal = tracksProp.InSM;
 						tracksText = "(0"+LT.DecimalSeparator+"01-10 " + localUnits +")";
 						
 						aisProxMax = 35;
-						aisProxMin = new decimal(1,0,0,false,2); 
+						aisProxMin = 0.01M; 
 						aisProxRadVal = aisProxRadProp.InSM;
 						aisProxMaxText = "(0"+LT.DecimalSeparator+"01-35 " + localUnits +")";
 
 						aisCPALimitMax = 6;
-						aisCPALimitMin = new decimal(1, 0, 0, false, 2);
+						aisCPALimitMin = 0.01M;
 						aisCPALimitVal = aisCPALimitProp.InSM;
 						aisCPALimitText = "(0" + LT.DecimalSeparator + "01-6 " + localUnits + ")";
 
 						aisFilterMax = 345;
-						aisFilterMin = new decimal(1, 0, 0, false, 2);
+						aisFilterMin = 0.01M;
 						aisFilteringVal = Distance.Meters(currentAIS.FilterDistanceMax).InSM;
                         aisFilterByDistText = "(0" + LT.DecimalSeparator + "01-345 " + localUnits + ")"; 
 					} break;
 				default:
 					{
-						navMin = new decimal(1,0,0,false,2); 
+						navMin = 0.01M; 
 						navMax = 1;
 						navVal = navProp.InNM;
 						navText = "(0"+LT.DecimalSeparator+"01-1 " + localUnits +")";
 
 						tracksMax = 10;
-						tracksMin = new decimal(1,0,0,false,2); 
+						tracksMin = 0.01M; 
 						tracksVal = tracksProp.InNM;
 						tracksText = "(0"+LT.DecimalSeparator+"01-10 " + localUnits +")";
 						
 						aisProxMax = 30;
-						aisProxMin = new decimal(1,0,0,false,2); 
+						aisProxMin = 0.01M; 
 						aisProxRadVal = aisProxRadProp.InNM;
 						aisProxMaxText = "(0"+LT.DecimalSeparator+"01-30 " + localUnits +")";
 
 						aisCPALimitMax = 5;
-						aisCPALimitMin = new decimal(1, 0, 0, false, 2);
+						aisCPALimitMin = 0.01M;
 						aisCPALimitVal = aisCPALimitProp.InNM;
 						aisCPALimitText = "(0" + LT.DecimalSeparator + "01-5 " + localUnits + ")";
 
 						aisFilterMax = 300;
-						aisFilterMin = new decimal(1, 0, 0, false, 2);
+						aisFilterMin = 0.01M;
 						aisFilteringVal = Distance.Meters(currentAIS.FilterDistanceMax).InNM;
                         aisFilterByDistText = "(0" + LT.DecimalSeparator + "01-300 " + localUnits + ")"; 
 					} break;
@@ -465,7 +465,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 			navigationWaypointArrivalDistanceLargeVal = navVal.ToString("0.00", LT.NumberFmt);
 			tracksDistanceTrackPointVal = tracksVal.ToString("0.00", LT.NumberFmt);
 			aisProxRadiusVal = aisProxRadVal.ToString("0.00", LT.NumberFmt);
-			aisCPALimitVal1 = aisCPALimitVal.ToString("0.00", LT.NumberFmt);
+			aisCPALimitDistanceVal = aisCPALimitVal.ToString("0.00", LT.NumberFmt);
 			aisFilterByDistanceVal = aisFilteringVal.ToString("0.00", LT.NumberFmt);// Filter by range (distance)
 		
 			if (listboxUnitsDistanceLarge != null)
@@ -480,7 +480,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 			}
 			if (numboxAISCPALimit != null)
 			{
-				numboxAISCPALimit.Content = aisCPALimitVal1;
+				numboxAISCPALimit.Content = aisCPALimitDistanceVal;
 				numboxAISCPALimit.Title = LT.Get("CPA limit") + ' ' + aisCPALimitText;
 				numboxAISCPALimit.SetLimits(aisCPALimitMin, aisCPALimitMax);
 			}

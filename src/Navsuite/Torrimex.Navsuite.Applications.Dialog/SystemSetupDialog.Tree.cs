@@ -34,8 +34,8 @@ namespace Torrimex.Navsuite.Applications.Dialog
             NavTreeBranch branchDevelop = new NavTreeBranch();
             branchDevelop.Title = "(Development)";
             controlList.Clear();
-            controlList.Add((Control) CreateTreeButton("Exit Navsuite", "Exit", "Exit", new EventHandler(ExitClick)));
-            controlList.Add((Control)CreateTreeButton("Minimise Navsuite", "Minimise", "Minimise", new EventHandler(MinimiseClick)));
+            controlList.Add(CreateTreeButton("Exit Navsuite", "Exit", "Exit", new EventHandler(ExitClick)));
+            controlList.Add(CreateTreeButton("Minimise Navsuite", "Minimise", "Minimise", new EventHandler(MinimiseClick)));
             branchDevelop.SetLeaves(controlList.ToArray());
 
 
@@ -362,21 +362,21 @@ namespace Torrimex.Navsuite.Applications.Dialog
                 case "Kilometers":
                     _trackDistanceMaxValue = 20;
                     _trackDistanceInc = 0.02M;
-                    _distanceValue = ((double)_tracksDistanceValue.InKM).ToString("0.00", LT.NumberFmt);
+                    _distanceValue = _tracksDistanceValue.InKM.ToString("0.00", LT.NumberFmt);
                     _distanceFormat = "(0" + LT.DecimalSeparator + "02-20 " + LT.Get(cInfoLargeDistance.CurrentDisplayUnit) + ")";
                     break;
 
                 case "Miles":
                     _trackDistanceMaxValue = 10;
                     _trackDistanceInc = 0.01M;
-                    _distanceValue = ((double)_tracksDistanceValue.InSM).ToString("0.00", LT.NumberFmt);
+                    _distanceValue = _tracksDistanceValue.InSM.ToString("0.00", LT.NumberFmt);
                     _distanceFormat = "(0" + LT.DecimalSeparator + "01-10 " + LT.Get(cInfoLargeDistance.CurrentDisplayUnit) + ")";
                     break;
 
                 default:
                     _trackDistanceMaxValue = 10;
                     _trackDistanceInc = 0.01M;
-                    _distanceValue = ((double)_tracksDistanceValue.InNM).ToString("0.00", LT.NumberFmt);
+                    _distanceValue = _tracksDistanceValue.InNM.ToString("0.00", LT.NumberFmt);
                     _distanceFormat = "(0" + LT.DecimalSeparator + "01-10 " + LT.Get(cInfoLargeDistance.CurrentDisplayUnit) + ")";
                     break;
 
@@ -638,11 +638,11 @@ namespace Torrimex.Navsuite.Applications.Dialog
             branchInstallation.Title = LT.Get("Installation");
             bool keypadAttached = KeypadHelper.KeypadAttached;
             ctrlIndex = 0;
-            int siIndex = 10;
-            if (keypadAttached) siIndex++;
-            if (AppSettingsHelper.Product == ProductCode.CyvofenPC) siIndex++;
+            int installationControlCount = 10;
+            if (keypadAttached) installationControlCount++;
+            if (AppSettingsHelper.Product == ProductCode.CyvofenPC) installationControlCount++;
 
-            Control[] controlsInstallation = new Control[siIndex];
+            Control[] controlsInstallation = new Control[installationControlCount];
             if (AppSettingsHelper.Product == ProductCode.CyvofenPC) controlsInstallation[ctrlIndex++] = CreateTreeButton(LT.Get("Manage Keypad Controllers"), "KeypadControllerStatus", LT.Get("Configure"), new EventHandler(KeypadControllerStatus_Click));
 
             controlsInstallation[ctrlIndex++] = CreateTreeButton(LT.Get("Software Version Information"), "InstallationSoftwareVersion", LT.Get("View"), new EventHandler(InstallationSoftwareVersionClick));
@@ -728,29 +728,29 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             Depth _vesselStatisticsDraft = GlobalProperties.Instance.VesselStatisticsDraft;
             Depth _vesselStatisticsSafeDepth = GlobalProperties.Instance.ChartingSafetyContour;
-            double dps, spd;
+            double draft, safeDepth;
             switch (cInfoDepth.CurrentDisplayUnit)
             {
                 case "Feet":
-                    dps = _vesselStatisticsDraft.InFeet;
-                    spd = _vesselStatisticsSafeDepth.InFeet;
+                    draft = _vesselStatisticsDraft.InFeet;
+                    safeDepth = _vesselStatisticsSafeDepth.InFeet;
                     break;
                 case "Meters":
-                    dps = _vesselStatisticsDraft.InMeters;
-                    spd = _vesselStatisticsSafeDepth.InMeters;
+                    draft = _vesselStatisticsDraft.InMeters;
+                    safeDepth = _vesselStatisticsSafeDepth.InMeters;
                     break;
                 case "Fathoms":
-                    dps = _vesselStatisticsDraft.InFathoms;
-                    spd = _vesselStatisticsSafeDepth.InFathoms;
+                    draft = _vesselStatisticsDraft.InFathoms;
+                    safeDepth = _vesselStatisticsSafeDepth.InFathoms;
                     break;
                 default:
-                    dps = _vesselStatisticsDraft.InFeet;
-                    spd = _vesselStatisticsSafeDepth.InFeet;
+                    draft = _vesselStatisticsDraft.InFeet;
+                    safeDepth = _vesselStatisticsSafeDepth.InFeet;
                     break;
             }
 
-            String _vesselStatisticsDraftValue = dps.ToString("0.00", LT.NumberFmt);
-            String _vesselStatisticsSafeDepthValue = spd.ToString("0.00", LT.NumberFmt);
+            String _vesselStatisticsDraftValue = draft.ToString("0.00", LT.NumberFmt);
+            String _vesselStatisticsSafeDepthValue = safeDepth.ToString("0.00", LT.NumberFmt);
 
             controlsVesselStatistics[ctrlIndex++] = CreateNumericBox(LT.Get("Draft") + " (" + LT.Get(cInfoDepth.CurrentDisplayUnit) + ")", "VesselDraft", _vesselStatisticsDraftValue, 99, 0,2, new NavTextboxContentChangedEventHandler(VesselDraftChanged));
             controlsVesselStatistics[ctrlIndex++] = CreateNumericBox(LT.Get("Safe Depth (Draft + a safety margin)") + " (" + LT.Get(cInfoDepth.CurrentDisplayUnit) + ")", "VesselSafeDepth", _vesselStatisticsSafeDepthValue, 99, 0,2, new NavTextboxContentChangedEventHandler(VesselSafeDepthChanged));
@@ -805,7 +805,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             }
             else
             {
-                controlsSystem = new Control[12];
+                controlsSystem = new Control[NUM_VISIBLE_ROWS];
                 hasControlBar = false;
             }
 
