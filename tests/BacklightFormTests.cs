@@ -166,7 +166,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
                 using (Graphics g = Graphics.FromImage(bitmap))
                 {
                     g.Clear(Color.Black);
-                    typeof(BacklightForm).GetMethod("panel1_Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { bar, new PaintEventArgs(g, clip) });
+                    typeof(BacklightForm).GetMethod("_pnlBar_Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { bar, new PaintEventArgs(g, clip) });
                     return Enumerable.Range(0, bitmap.Width).First(x => bitmap.GetPixel(x, 0).ToArgb() == Color.White.ToArgb());
                 }
             }

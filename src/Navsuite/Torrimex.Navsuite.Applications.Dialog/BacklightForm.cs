@@ -145,7 +145,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             ScaleValue = _SavedIndex + 1;
         }
 
-        void panel1_Paint(object sender, PaintEventArgs e)
+        void _pnlBar_Paint(object sender, PaintEventArgs e)
         {
             Graphics g = e.Graphics;
             var r = _pnlBar.ClientRectangle;
@@ -290,7 +290,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             this._pnlBar.Name = "_pnlBar";
             this._pnlBar.Size = new System.Drawing.Size(200, 40);
             this._pnlBar.TabIndex = 2;
-            this._pnlBar.Paint += new System.Windows.Forms.PaintEventHandler(this.panel1_Paint);
+            this._pnlBar.Paint += new System.Windows.Forms.PaintEventHandler(this._pnlBar_Paint);
             // 
             // _lblScaleValue
             // 
