@@ -562,10 +562,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
         {
             _applicationButtonSize = new Size((int)(pnlButtons.Width * 0.25f), (int)(pnlButtons.Height * 0.1f));
             Point buttonMenuOrigin = new Point((int)(pnlButtons.Width * 0.0625f), (int)(pnlButtons.Height * 0.05f));
-            int vertSpacing = (int)(pnlButtons.Width * 0.0625f);
+            int horizSpacing = (int)(pnlButtons.Width * 0.0625f);
             _applicationButtonVerticalSpacing = (int)(pnlButtons.Height * 0.03f);
-            Size buttons2ImageSize = new Size((int)(_applicationButtonSize.Height * 0.8f), (int)(_applicationButtonSize.Height * 0.8f));
-            Point buttons2ImageTopLeft = new Point((int)(_applicationButtonSize.Height * 0.1f), (int)(_applicationButtonSize.Height * 0.1f));
+            Size buttonImageSize = new Size((int)(_applicationButtonSize.Height * 0.8f), (int)(_applicationButtonSize.Height * 0.8f));
+            Point buttonImageTopLeft = new Point((int)(_applicationButtonSize.Height * 0.1f), (int)(_applicationButtonSize.Height * 0.1f));
             float menuTextProportion = 0.7f;
 
             int mrow = 0, mcol = 0;
@@ -579,10 +579,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     _buttons[i].ButtonTextPosition = new Point(-1, -1);
                 _buttons[i].ButtonTextOverrideProportion = menuTextProportion;
                     _buttons[i].ButtonTextOverrideSector = ButtonSector.Bottom;
-                    _buttons[i].AdditionalImageSize = buttons2ImageSize;
-                    _buttons[i].AdditionalImageTopLeft = buttons2ImageTopLeft;
+                    _buttons[i].AdditionalImageSize = buttonImageSize;
+                    _buttons[i].AdditionalImageTopLeft = buttonImageTopLeft;
 
-				_buttons[i].Left = buttonMenuOrigin.X + mcol * (_applicationButtonSize.Width + vertSpacing);
+				_buttons[i].Left = buttonMenuOrigin.X + mcol * (_applicationButtonSize.Width + horizSpacing);
 				_buttons[i].Top = buttonMenuOrigin.Y + mrow * (_applicationButtonSize.Height + _applicationButtonVerticalSpacing);
                 }
 
@@ -607,8 +607,8 @@ namespace Torrimex.Navsuite.Applications.Dialog
             _buttons[13].Top = _buttons[12].Bottom + _applicationButtonVerticalSpacing;
             _buttons[14].Top = _buttons[8].Bottom + _applicationButtonVerticalSpacing;
 
-            _alarmButton.Location = new Point(_buttons[6].Right + vertSpacing, _buttons[6].Top);
-            _volumeSlider.Location = new Point(_buttons[7].Right + vertSpacing, _buttons[7].Top);
+            _alarmButton.Location = new Point(_buttons[6].Right + horizSpacing, _buttons[6].Top);
+            _volumeSlider.Location = new Point(_buttons[7].Right + horizSpacing, _buttons[7].Top);
             _alarmButton.Size = _buttons[0].Size;
             _volumeSlider.Height = _buttons[13].Bottom - _buttons[1].Top;
             _volumeSlider.Width = (int)(_buttons[0].Width * 0.65f);
@@ -3179,10 +3179,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
                 string targetDirPath = GetTargetDirectoryFromConfig();
                 string sourceDirPath = GetSourceDirectory(sourceInfo.Drive);
-                long sourceDirSize = DriveInfoHelper.GetDirectorySize(targetDirPath);
-                long targetDirSize = DriveInfoHelper.GetDirectorySize(sourceDirPath);
-                long remainSpaceAfterDeleteDirSize = targetInfo.Free - sourceDirSize;
-                if (remainSpaceAfterDeleteDirSize < targetDirSize)
+                long targetDirSize = DriveInfoHelper.GetDirectorySize(targetDirPath);
+                long sourceDirSize = DriveInfoHelper.GetDirectorySize(sourceDirPath);
+                long remainSpaceAfterDeleteDirSize = targetInfo.Free - targetDirSize;
+                if (remainSpaceAfterDeleteDirSize < sourceDirSize)
                 {
                     return false;
                 }
