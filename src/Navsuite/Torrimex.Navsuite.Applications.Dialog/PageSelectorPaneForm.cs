@@ -199,7 +199,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             int row_num = 0;
             int horizGap = (panelSize.Width - (buttoSizeLornevia.Width * 3)) / 4;
             int vertGap = (int)((panelSize.Height * 0.6f) - (buttoSizeLornevia.Height * 3)) / 4;
-            int horizGap2 = (int)(panelSize.Height * 0.05f);
+            int blockTop = (int)(panelSize.Height * 0.05f);
             // upper block: three columns of three buttons
             for (int i = 0; i < 9; ++i)
             {
@@ -212,7 +212,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     buttons[i].AdditionalImageTopLeft = buttonImagePos;
 
                     buttons[i].Left = horizGap + col_num * (buttoSizeLornevia.Width + horizGap);
-                    buttons[i].Top = horizGap2 + (vertGap+ row_num * (buttoSizeLornevia.Height + vertGap));
+                    buttons[i].Top = blockTop + (vertGap+ row_num * (buttoSizeLornevia.Height + vertGap));
                 }
                 row_num++;
                 if (row_num == 3)
@@ -224,7 +224,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             horizGap = (panelSize.Width - (buttoSizeLornevia.Width * 4)) / 5;
             vertGap = (int)(panelSize.Height * 0.35f - (buttoSizeLornevia.Height * 2)) / 3;
-            horizGap2 = (int)(panelSize.Height - (int)(panelSize.Height*0.35f));
+            blockTop = (int)(panelSize.Height - (int)(panelSize.Height*0.35f));
             int numButtonsCoveredSoFar = 9;
             int totalButtons = numButtonsCoveredSoFar + 8;
 
@@ -242,7 +242,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     buttons[i].AdditionalImageTopLeft = buttonImagePos;
 
                     buttons[i].Left = horizGap + col_num * (buttoSizeLornevia.Width + horizGap);
-                    buttons[i].Top = horizGap2 + (vertGap+ row_num * (buttoSizeLornevia.Height + vertGap));
+                    buttons[i].Top = blockTop + (vertGap+ row_num * (buttoSizeLornevia.Height + vertGap));
                 }
                 row_num++;
                 if (row_num == 2)
