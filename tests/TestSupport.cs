@@ -105,7 +105,7 @@ namespace Torrimex.Navsuite.Applications.Dialog.Tests
         /// </summary>
         public T Leaf<T>(string name) where T : Control
         {
-            Control leaf = ((SystemSetupDialog)TestSupport.Find<SystemSetupDialog>(Pane).Last()).GetControl(name);
+            Control leaf = TestSupport.Find<SystemSetupDialog>(Pane).Last().GetControl(name);
             Torrimex.Navsuite.Common.UI.NavTreeBranch branch = (Torrimex.Navsuite.Common.UI.NavTreeBranch)leaf.Parent;
             if (!branch.Expanded)
             {

@@ -224,7 +224,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             horizGap = (panelSize.Width - (buttoSizeLornevia.Width * 4)) / 5;
             vertGap = (int)(panelSize.Height * 0.35f - (buttoSizeLornevia.Height * 2)) / 3;
-            blockTop = (int)(panelSize.Height - (int)(panelSize.Height*0.35f));
+            blockTop = panelSize.Height - (int)(panelSize.Height*0.35f);
             int numButtonsCoveredSoFar = 9;
             int totalButtons = numButtonsCoveredSoFar + 8;
 
@@ -292,7 +292,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     g.DrawRectangle(localPen, frame.Outline);
 
                     labelStringSize = g.MeasureString(frame.LabelText, _frameFont);
-                    point.X = frame.Outline.X + (float)(frame.Outline.Width - labelStringSize.Width) / 2f;
+                    point.X = frame.Outline.X + (frame.Outline.Width - labelStringSize.Width) / 2f;
                     point.Y = frame.Outline.Y - labelStringSize.Height * 1.5f;
 
                     g.DrawString(frame.LabelText, _frameFont, localBrush, point);
