@@ -620,9 +620,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 		/// <returns>Collection of images to offer to button overrides.</returns>
 		private HybridDictionary GetMenuIcons()
 		{
-		    HybridDictionary images = new HybridDictionary();
-            images = ImageLoader.IL.GetBitmapsAt(_iconPathBase + MENU_ICON_LOCATION);
-		    return images;
+		    return ImageLoader.IL.GetBitmapsAt(_iconPathBase + MENU_ICON_LOCATION);
 		}
 
         /// <summary>
@@ -1534,8 +1532,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             string rightTextRes = string.IsNullOrEmpty(rightText) ? LT.NoValue : rightText;
 
-            string[] result = new string[] { leftText, rightTextRes };
-            return result;
+            return new string[] { leftText, rightTextRes };
         
         }
 
@@ -2521,11 +2518,8 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             try
             {
-                string msiFileName = Path.GetFileName(msiPath);
                 string msiFileNameWithoutExtension = Path.GetFileNameWithoutExtension(msiPath);
                 string msiCabName = msiFileNameWithoutExtension + ".cab";
-                bool isNSImage = (string.Compare(msiFileName, "NSImage.msi", true) == 0);
-                bool isNSUpgrade = (string.Compare(msiFileName, "NSUpgrade.msi", true) == 0);
 
                 string msiLog = Path.GetFileName(msiPath) + ".log";
                 string msiLogFullPath = Path.Combine("D:\\", msiLog);
@@ -2587,8 +2581,6 @@ namespace Torrimex.Navsuite.Applications.Dialog
             }
             try
             {
-                string msiFileName = Path.GetFileName(upgradePath);
-                string msiFileNameWithoutExtension = Path.GetFileNameWithoutExtension(upgradePath);
                 ProcessStartInfo procStartInfo = new ProcessStartInfo();
                 procStartInfo.WorkingDirectory = Path.GetDirectoryName(upgradePath);
                 procStartInfo.FileName = Path.GetFileName(upgradePath);
@@ -2680,11 +2672,10 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
         private void LanguageChangeCancel()
         {
-            string tempLanguage = LT.CurrentLanguage;
             NavListBox SystemLanguage = (NavListBox)GetControl("SystemLanguage");
             if (SystemLanguage != null)
             {
-                SystemLanguage.Content = tempLanguage;
+                SystemLanguage.Content = LT.CurrentLanguage;
             }
         }
 

@@ -143,9 +143,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             {
                 pageKey = PageDataController.PageKey + Convert.ToString(i + 2).PadLeft(2, '0');
             
-                string tmp = pageTitles[pageKey].ToString();
-                string[] tmpSplit = tmp.Split('|');
-                title = tmpSplit[0];
+                title = pageTitles[pageKey].ToString().Split('|')[0];
 
                 if (buttons[i] != null)
                 {
