@@ -143,9 +143,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             {
                 pageKey = PageDataController.PageKey + Convert.ToString(i + 2).PadLeft(2, '0');
             
-                string tmp = pageTitles[pageKey].ToString();
-                string[] tmpSplit = tmp.Split('|');
-                title = tmpSplit[0];
+                title = pageTitles[pageKey].ToString().Split('|')[0];
 
                 if (buttons[i] != null)
                 {
@@ -199,7 +197,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
             int row_num = 0;
             int horizGap = (panelSize.Width - (buttoSizeLornevia.Width * 3)) / 4;
             int vertGap = (int)((panelSize.Height * 0.6f) - (buttoSizeLornevia.Height * 3)) / 4;
-            int horizGap2 = (int)(panelSize.Height * 0.05f);
+            int blockTop = (int)(panelSize.Height * 0.05f);
             // upper block: three columns of three buttons
             for (int i = 0; i < 9; ++i)
             {
@@ -212,7 +210,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     buttons[i].AdditionalImageTopLeft = buttonImagePos;
 
                     buttons[i].Left = horizGap + col_num * (buttoSizeLornevia.Width + horizGap);
-                    buttons[i].Top = horizGap2 + (vertGap+ row_num * (buttoSizeLornevia.Height + vertGap));
+                    buttons[i].Top = blockTop + (vertGap+ row_num * (buttoSizeLornevia.Height + vertGap));
                 }
                 row_num++;
                 if (row_num == 3)
@@ -224,7 +222,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
 
             horizGap = (panelSize.Width - (buttoSizeLornevia.Width * 4)) / 5;
             vertGap = (int)(panelSize.Height * 0.35f - (buttoSizeLornevia.Height * 2)) / 3;
-            horizGap2 = (int)(panelSize.Height - (int)(panelSize.Height*0.35f));
+            blockTop = panelSize.Height - (int)(panelSize.Height*0.35f);
             int numButtonsCoveredSoFar = 9;
             int totalButtons = numButtonsCoveredSoFar + 8;
 
@@ -242,7 +240,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     buttons[i].AdditionalImageTopLeft = buttonImagePos;
 
                     buttons[i].Left = horizGap + col_num * (buttoSizeLornevia.Width + horizGap);
-                    buttons[i].Top = horizGap2 + (vertGap+ row_num * (buttoSizeLornevia.Height + vertGap));
+                    buttons[i].Top = blockTop + (vertGap+ row_num * (buttoSizeLornevia.Height + vertGap));
                 }
                 row_num++;
                 if (row_num == 2)
@@ -292,7 +290,7 @@ namespace Torrimex.Navsuite.Applications.Dialog
                     g.DrawRectangle(localPen, frame.Outline);
 
                     labelStringSize = g.MeasureString(frame.LabelText, _frameFont);
-                    point.X = frame.Outline.X + (float)(frame.Outline.Width - labelStringSize.Width) / 2f;
+                    point.X = frame.Outline.X + (frame.Outline.Width - labelStringSize.Width) / 2f;
                     point.Y = frame.Outline.Y - labelStringSize.Height * 1.5f;
 
                     g.DrawString(frame.LabelText, _frameFont, localBrush, point);
